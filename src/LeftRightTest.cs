@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class LeftRightTest : MonoBehaviour {
+	public Transform target;
+	public float dirNum;
+	
+
+	public static float AngleDir(Vector3 fwd, Vector3 targetDir, Vector3 up)
+	{
+		Vector3 perp = Vector3.Cross(fwd, targetDir);
+		float dir = Vector3.Dot(perp, up);
+	
+		if (dir > 0.0f) {
+		    return 1.0f;
+		} else if (dir < 0.0f) {
+		    return -1.0f;
+		} else {
+		    return 0.0f;
+		}
+	}
+}

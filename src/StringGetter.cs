@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StringGetter {
+	public static string Content(string stringID){
+		return stringID;
+	}
+}

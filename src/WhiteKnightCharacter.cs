@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+public class WhiteKnightCharacter : SpecificCharacter {
+	public override void Init(){
+		LoadInfoFromFile("[WhiteKnight]");
+		parent.LearnableSkills = new int[]{16,17,18};
+		parent.moveSoundType = MoveSoundType.Loop;
+	}
+
+	public override float AttackAnimate(CharacterScript victim, bool isHit) {
+	    Vector3 relativePos = victim.characterObject.transform.position - parent.characterObject.transform.position;
+	    relativePos -= relativePos.y * Vector3.up;
+	    float dir = LeftRightTest.AngleDir(parent.characterObject.transform.forward,relativePos,Vector3.up);
+	    float angle = dir* Vector3.Angle(parent.characterObject.transform.forward, relativePos);
+	    sTween.rotateBy(parent.characterObject.gameObject, 0.2f, 0f, 0f, angle/360f, 0f);
+		parent.characterObject.PlayAnimation(AnimationEnum.attack);
+		// Impact sound is delayed 0.5 seconds to match the swing.
+		SoundManager.PlayClipEnum(SoundClipEnum.Chem_Sat, 0.5f);
+		
+		if (isHit) {
+            parent.characterObject.StartCoroutine(ShowHitEffect());
+		}
+		// The delay does not scale with FinalSpeed because the clip speed is never changed here.
+		return 0.5f;
+	}
+	
+	private IEnumerator ShowHitEffect() {
+		yield return new WaitForSeconds(0.5f);
+		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
+		parent.characterObject.PlayGetHitAnimation();
+	}
+	
+	public override void PlayMoveSound(){
+		SoundManager.PlayClipLoop(SoundClipEnum.move_float, 0f, "movesound" + parent.characterObject.characterNumber, parent.characterObject.myTransform);
+	}
+}

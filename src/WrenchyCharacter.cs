@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class WrenchyCharacter : SpecificCharacter {
+	public override void Init(){
+		LoadInfoFromFile("[Wrenchy]");
+		parent.LearnableSkills = new int[]{25,26,27};
+	}
+	
+	/// <summary>
+	/// Shares the turn-and-strike pattern but scales the clip and delay by FinalSpeed.
+	/// </summary>
+	public override float AttackAnimate(CharacterScript victim, bool isHit) {
+		Vector3 relativePos = victim.characterObject.transform.position - parent.characterObject.transform.position;
+		relativePos -= relativePos.y*Vector3.up;
+		float dir = LeftRightTest.AngleDir(parent.characterObject.transform.forward,relativePos,Vector3.up);
+		float angle = dir* Vector3.Angle(parent.characterObject.transform.forward, relativePos);
+		sTween.rotateBy(parent.characterObject.gameObject, 0.2f, 0f, 0f, angle/360f, 0f);
+		parent.characterObject.modelTransfom.animation[AnimationEnum.attack.ToString()].speed = parent.FinalSpeed;
+		parent.characterObject.PlayAnimation(AnimationEnum.attack);
+		SoundManager.PlayClipEnum(SoundClipEnum.Chem_Sat, 0.5f);
+		
+		if (isHit) {
+			parent.characterObject.StartCoroutine(ShowHitEffect());
+		}
+		
+		return 0.5f / parent.FinalSpeed;
+	}
+	/// <summary>
+	/// The 0.5 second wait does not scale with FinalSpeed, so at high speed the effect lands after
+	/// the attack ends.
+	/// </summary>
+	private IEnumerator ShowHitEffect() {
+		yield return new WaitForSeconds(0.5f);
+		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
+		parent.characterObject.PlayGetHitAnimation();
+	}
+	
+	public override void PlayMoveSound(){
+		SoundManager.PlayClipEnum(SoundClipEnum.move_chain, 0f, parent.characterObject.myTransform);
+	}
+}
