@@ -252,7 +252,7 @@ public class Ailment
 		if (!isUnitInvisible && unit.isInvisible)
 		{
 			isUnitInvisible = true;
-			if (AssociatedEffectObj != null && unit.OwnerSide != OwnerSideEnum.PLAYER)
+			if (AssociatedEffectObj != null && unit.OwnerSide != (int)Side.PLAYER)
 			{
 				AssociatedEffectObj.transform.position += 100 * Vector3.up;
 			}
@@ -260,7 +260,7 @@ public class Ailment
 		if (isUnitInvisible && !unit.isInvisible)
 		{
 			isUnitInvisible = false;
-			if (AssociatedEffectObj != null && unit.OwnerSide != OwnerSideEnum.PLAYER)
+			if (AssociatedEffectObj != null && unit.OwnerSide != (int)Side.PLAYER)
 			{
 				AssociatedEffectObj.transform.position -= 100 * Vector3.up;
 			}

@@ -2493,7 +2493,7 @@ public class CharacterScript {
     #endregion AI
     #region Skill
     public void LevelUpSkill(int skillIndex) {
-        if(LearnedSkills[skillIndex].Type == SkillType.Passive) {
+        if(LearnedSkills[skillIndex].Type == ActivateType.Passive) {
             LearnedSkills[skillIndex].OnDisabled();
         }
         LearnedSkills[skillIndex].LevelUp();
@@ -2503,7 +2503,7 @@ public class CharacterScript {
         if(Level > 1) {
             LearnedSkills[skillIndex].ResetCooldown();
         }
-        if(LearnedSkills[skillIndex].Type == SkillType.Passive) {
+        if(LearnedSkills[skillIndex].Type == ActivateType.Passive) {
             LearnedSkills[skillIndex].OnCast();
         }
 

@@ -58,7 +58,7 @@ public class StunAilment : SpecifiedAilment
 		// The 9999 duration keeps the effect alive until OnRemoveAilment hides it.
 		stunObj = EffectManager.ShowEffect(GraphicalEffect.Stun, hitPoint, 9999);
 		stunObj.transform.forward = Vector3.up;
-		parent.unit.characterObject.AddLongDurationEffectObj(stunObj.transform);
+		parent.unit.characterObject.AddLongDurationEffectObj(stunObj.transform, null, Vector3.zero);
 
 		// Backward iteration keeps indexes valid if OnDisabled removes the skill from the list.
 		for (int i = parent.unit.PerformingSkill.Count - 1; i >= 0 ; --i)

@@ -26,7 +26,7 @@ public class chip002 : SpecifiedChip
 		// the combined power.
 		if (parent.isLeaderChip)
 		{
-			Ailment aliment = new Ailment (AilmentEnum.FIRE);
+			Ailment aliment = new Ailment ((int)AilmentEnum.FlammableOil);
 			aliment.EffectDuration = 3f;
 			// The power is a percentage of the victim's max HP: power 6 against 500 max HP gives
 			// 30.
@@ -39,7 +39,7 @@ public class chip002 : SpecifiedChip
 	{
 		if (parent.isLeaderChip)
 		{
-			Ailment aliment = new Ailment (AilmentEnum.FIRE);
+			Ailment aliment = new Ailment ((int)AilmentEnum.FlammableOil);
 			aliment.EffectDuration = 3f;
 			aliment.PowerParameters.Add (GetTotalPower () * victim.FinalMaxHP / 100f);
 			victim.AddAilment (aliment);

@@ -50,7 +50,7 @@ public class chip005 : SpecifiedChip
 		// carry over into later attacks on the same victim.
 		if (_victim != null && !_victim.IsDied && !_victim.IsDying && countAttack >= numberAttackToStun)
 		{
-			Ailment aliment = new Ailment (AilmentEnum.STUN);
+			Ailment aliment = new Ailment ((int)AilmentEnum.Stun);
 			aliment.EffectDuration = stunDuration;
 			_victim.AddAilment (aliment);
 			countAttack = 0;

@@ -40,7 +40,7 @@ public class chip008 : SpecifiedChip
 	{
 		if (_victim != null)
 		{
-			Ailment aliment = new Ailment (AilmentEnum.POISONED);
+			Ailment aliment = new Ailment ((int)AilmentEnum.Burn);
 			aliment.EffectDuration = 3f;
 			aliment.PowerParameters.Add (DamagePerSec ());
 			_victim.AddAilment (aliment);

@@ -71,7 +71,7 @@ public class chip019 : SpecifiedChip
 		// stays, so counting carries on against that target.
 		if (_victim != null && countAttack >= numberAttackToStun)
 		{
-			Ailment aliment = new Ailment (AilmentEnum.DAMAGE_ATTACK_DOWN);
+			Ailment aliment = new Ailment ((int)AilmentEnum.ReduceADPercent);
 			aliment.PowerParameters.Add (1f);
 			aliment.EffectDuration = 1f;
 			_victim.AddAilment (aliment);

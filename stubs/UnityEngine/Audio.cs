@@ -1,0 +1,132 @@
+// Stand-in for the Unity engine: AudioSource. In place of a speaker it prints what starts or stops through
+// Debug.Log: "[audio] loop NAME (volume V)", "[audio] play NAME (volume V)", "[audio] one-shot NAME (volume V)",
+// "[audio] stop NAME". A loop plays until stopped; any other clip plays for clip.length seconds (real time).
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+
+	public sealed class AudioSource : Behaviour
+	{
+		AudioClip clipValue;
+		float volumeValue = 1f;
+		bool playing;          // the main clip (Play)
+		float endsAt;          // realtime when a non-loop main clip ends
+		float oneShotEndsAt = -1f;
+		bool wasRunning, touched;
+
+		public AudioSource() { Tracked<AudioSource>.Add(this); }
+
+		/// <summary>Setting another clip while one plays stops it, as in Unity.</summary>
+		public AudioClip clip
+		{
+			get { return clipValue; }
+			set
+			{
+				touched = true;
+				if (ReferenceEquals(value, clipValue)) return;
+				if (PlayingMain) Halt(true);
+				clipValue = value;
+			}
+		}
+		public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		/// <summary>When the source becomes active with a clip and no script has touched it, it starts playing.</summary>
+		public bool playOnAwake { get; set; } = true;
+		public float time { get; set; }
+		public int priority { get; set; } = 128;
+		public float pan { get; set; }
+		public float panLevel { get; set; } = 1f;
+		public float dopplerLevel { get; set; } = 1f;
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public AudioRolloffMode rolloffMode { get; set; }
+		public bool ignoreListenerVolume { get; set; }
+		public bool bypassEffects { get; set; }
+
+		static float Now { get { return Time.realtimeSinceStartup; } }
+		float ClipSeconds(AudioClip c) { float p = Mathf.Abs(pitch); return c == null ? 0f : (p > 1e-6f ? c.length / p : float.PositiveInfinity); }
+		bool PlayingMain { get { return playing && clipValue != null && (loop || Now < endsAt); } }
+
+		/// <summary>True while the clip plays (a loop until Stop; otherwise for clip.length seconds) or a one-shot sounds.</summary>
+		public bool isPlaying
+		{
+			get { return isActiveAndEnabled && (PlayingMain || Now < oneShotEndsAt); }
+		}
+
+		public void Play()
+		{
+			touched = true;
+			if (clipValue == null) return;
+			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			playing = true;
+			time = 0f;
+			endsAt = Now + ClipSeconds(clipValue);
+			Debug.Log("[audio] " + (loop ? "loop " : "play ") + clipValue.name + " (volume " + Format(mute ? 0f : volumeValue) + ")");
+		}
+		public void Play(ulong delay) { Play(); }
+		public void PlayDelayed(float delay) { Play(); }
+
+		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			touched = true;
+			if (clip == null) return;
+			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			oneShotEndsAt = Mathf.Max(oneShotEndsAt, Now + ClipSeconds(clip));
+			Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(mute ? 0f : volumeValue * volumeScale) + ")");
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			if (clip != null) Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(volume) + ")");
+		}
+
+		public void Stop()
+		{
+			touched = true;
+			Halt(true);
+			oneShotEndsAt = -1f;
+		}
+		public void Pause() { touched = true; Halt(true); }
+
+		void Halt(bool print)
+		{
+			if (print && PlayingMain) Debug.Log("[audio] stop " + clipValue.name);
+			playing = false;
+		}
+
+		static string Format(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
+
+		/// <summary>Once a frame: a source that becomes active plays its clip (playOnAwake); one that is
+		/// deactivated, disabled or destroyed stops.</summary>
+		internal void Refresh()
+		{
+			bool running = !destroyed && isActiveAndEnabled;
+			if (running && !wasRunning && playOnAwake && !touched && clipValue != null && !PlayingMain) Play();
+			if (!running && wasRunning)
+			{
+				Halt(true);
+				oneShotEndsAt = -1f;
+				touched = false;
+			}
+			wasRunning = running;
+		}
+
+		/// <summary>Instantiate: the clone keeps the settings and clip but is not playing.</summary>
+		internal override Component CloneComponent()
+		{
+			var copy = (AudioSource)base.CloneComponent();
+			copy.playing = false;
+			copy.oneShotEndsAt = -1f;
+			copy.wasRunning = false;
+			copy.touched = false;
+			Tracked<AudioSource>.Add(copy);
+			return copy;
+		}
+	}
+}
