@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static void Register()
 		{
@@ -13,7 +13,11 @@ namespace Host
 			Engine.SetExecutionOrder(typeof(GameManager), -100);
 			Engine.RegisterScene(0, BuildSplash);
 			Engine.RegisterScene(1, BuildMenu);
+			Engine.RegisterScene(2, BuildBattle);
+			Engine.RegisterScene(3, BuildChipBoard);
 			RegisterPrefabs();
+			RegisterBattlePrefabs();
+			RegisterChipBoardPrefabs();
 		}
 
 		static void RegisterPrefabs()
@@ -91,11 +95,12 @@ namespace Host
 			gui.listUnrefinedChipScreenObj.SetActive(hasLoot);
 			Transform list = gui.listUnrefinedChipScreenObj.transform;
 			gui.unrefinedChips = new GameObject[4];
-			string[] cards = { null, "CommonChipCard", "RareChipCard", "LegendChipCard" };
+			string[] tiers = { null, "Common", "Rare", "Legend" };
 			string[] clicks = { null, "ClickNormalChip", "ClickRareChip", "ClickLegendChip" };
 			for (int i = 1; i < 4; i++)
 			{
-				gui.unrefinedChips[i] = Button(cards[i], list, new Vector3(0, 0.5f, 0), new Vector3(2, 3, 0.1f), m, clicks[i]);
+				gui.unrefinedChips[i] = Button(tiers[i] + "ChipCard", list, new Vector3(0, 0.5f, 0), new Vector3(2, 3, 0.1f), m, clicks[i]);
+				gui.unrefinedChips[i].AddComponent<TextMesh>().text = tiers[i] + " chip card";
 				gui.unrefinedChips[i].SetActive(false);
 			}
 			Button("NextChipButton", list, new Vector3(3.5f, 0.5f, 0), Vector3.one, m, "ClickNext");
@@ -115,9 +120,8 @@ namespace Host
 			AnalyzedChip chip = card.AddComponent<AnalyzedChip>();
 			chip.chipName = Text("ChipName", card.transform, new Vector3(0, 1.2f, 0), "").GetComponent<TextMesh>();
 			chip.chipDescriptions = Text("ChipDescription", card.transform, new Vector3(0, -0.8f, 0), "").GetComponent<TextMesh>();
-			chip.chipDescriptions.fontSize = 20;
 			chip.starObjs = new GameObject[3];
-			for (int i = 0; i < 3; i++) chip.starObjs[i] = Child("Star" + (i + 1), card.transform, new Vector3(i * 0.4f - 0.4f, 0.8f, 0));
+			for (int i = 0; i < 3; i++) chip.starObjs[i] = Text("Star" + (i + 1), card.transform, new Vector3(i * 0.4f - 0.4f, 0.8f, 0), "*");
 			chip.chipshape = Child("ChipShape", card.transform, Vector3.zero).AddComponent<MeshRenderer>();
 			gui.analyzedChipObj = chip;
 

@@ -65,9 +65,9 @@ public class AnalyzedChip : MonoBehaviour {
 				tmpStr += origionalString[i];
 			} else {
 				// The whole overflowing word moves to the new line and the index skips past it.
-				s += tmpStr + "\n" + tmpStr2;
+				s += tmpStr + "\n";
 				
-				tmpStr = string.Empty;
+				tmpStr = tmpStr2;
 				
 				i += tmpStr2.Length-1;
 				
@@ -75,10 +75,7 @@ public class AnalyzedChip : MonoBehaviour {
 			}
 		}
 		
-		// When the last char caused a break, tmpStr is empty, so nothing is lost by skipping.
-		if(!uselessFlag) {
-			s += tmpStr;
-		}
+		s += tmpStr;
 		
 		return s;
 	}

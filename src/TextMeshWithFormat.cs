@@ -34,15 +34,13 @@ public class TextMeshWithFormat : MonoBehaviour {
 				currentLine += origionalString[i];
 			} else {
 				Debug.Log(labelStyle.CalcSize(new GUIContent(currentLine + currentWord)).x);
-				returnString += currentLine + "\n" + currentWord;
-				currentLine = string.Empty;
+				returnString += currentLine + "\n";
+				currentLine = currentWord;
 				i += currentWord.Length - 1;
 				lastestLineEndWithSpace = true;
 			}
 		}
-		if (!lastestLineEndWithSpace) {
-			returnString += currentLine;
-		}
+		returnString += currentLine;
 		
 		return returnString;
 	}

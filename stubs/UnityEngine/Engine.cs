@@ -105,11 +105,18 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs frames for the given seconds of game time (real frames: a paused game still counts them).</summary>
+		/// <summary>
+		/// Runs frames for the given seconds of game time (real frames: a paused game still counts them). Frames run
+		/// faster than real time, so each one first lets the web requests in flight finish (up to 10 s).
+		/// </summary>
 		public static void Run(float seconds)
 		{
 			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameTime));
-			for (int i = 0; i < frames; i++) Step();
+			for (int i = 0; i < frames; i++)
+			{
+				if (PendingWebRequests > 0) WaitForWebRequests(10f);
+				Step();
+			}
 		}
 
 		/// <summary>Destroys every object, kept ones too, and forgets scenes, prefabs and script state the engine holds.</summary>
