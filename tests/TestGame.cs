@@ -27,6 +27,7 @@ namespace Tests
 		public TestGame Start(int seed = 1)
 		{
 			Debug.Out = Log;
+			FB.Logout();
 			var host = new GameHost(PrefsPath, seed, 1280, 720) { Out = Answers };
 			host.Start();
 			this.host = host;
