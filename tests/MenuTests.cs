@@ -70,7 +70,13 @@ namespace Tests
 				Assert.StartsWith("Congratulation!", Engine.GuiItems.First(i => i.Kind == Box && i.Text != "").Text);
 				game.Do("click GREAT", "wait 0.1");
 				Assert.StartsWith("Chip!", Engine.GuiItems.First(i => i.Kind == Box && i.Text != "").Text);
-				game.Do("click GREAT", "click MINES DATA", "wait 2");
+				bool closed = false;
+				GameManager.ShowClosableDialog("Closable", 9999, "OK", DialogPosEnum.CENTER, () => closed = true);
+				game.Do("click GREAT", "wait 5");
+				Assert.True(game.Shows(Box, "Closable"));
+				game.Do("click OK");
+				Assert.True(closed);
+				game.Do("click MINES DATA", "wait 2");
 				Assert.True(game.Shows(GuiItemKind.Label, "Click on the chip card to analyze it"));
 				game.Do("tapobj CommonChipCard", "wait 4", "click DONE", "wait 2", "click MINES DATA", "wait 2");
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorial_AnalyzeChip"));
