@@ -743,7 +743,8 @@ public class ChipsManager : MonoBehaviour
 			int _i = 0;
 			int _chipIndex = _i + currentChipPage * this.chipsPerPage;
 			// Looks for the first chip on the new page that is not on the board, checking at most
-			// the last slot; if even that one is on the board, the selection is dropped.
+			// the last slot; if even that one is on the board or past the last chip, the selection
+			// is dropped.
 			while (chipBoard.inBoardIndexList.Contains(_chipIndex) && _i < this.chipsPerPage - 1)
 			{
 				_i++;
@@ -751,7 +752,7 @@ public class ChipsManager : MonoBehaviour
 			}
 
             //If chip _chipIndex is not added to board then select it
-			if (!chipBoard.inBoardIndexList.Contains(_chipIndex))
+			if (_chipIndex < GameManager.AllChipsInfoList.Count && !chipBoard.inBoardIndexList.Contains(_chipIndex))
 			{
 				if (chipBoard.CanChipBeAdded(_chipIndex))
 				{
@@ -759,12 +760,14 @@ public class ChipsManager : MonoBehaviour
 				}
 				else
 				{
-					currentChipIndex = -1;
+					chipBoard.ClearBoard();
+					DeSelectChip();
 				}
 			}
 			else
 			{
-				currentChipIndex = -1;
+				chipBoard.ClearBoard();
+				DeSelectChip();
 			}
         }
     }
