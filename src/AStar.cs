@@ -331,7 +331,8 @@ public class AStar : MonoBehaviour
 		else 
 		{
 			openPointList.Remove(openList[1].coordinate);
-			openList.RemoveAt(1);
+			openList[1] = openList[openList.Count - 1];
+			openList.RemoveAt(openList.Count - 1);
 			
 			int i = 1;
 			int j = i * 2;
@@ -343,7 +344,7 @@ public class AStar : MonoBehaviour
 				swapIndex = k;
 			}
 			
-			bool isEnd = false;
+			bool isEnd = openList[swapIndex].Fvalue >= openList[i].Fvalue;
 			
 			while (!isEnd)
 			{
@@ -351,20 +352,17 @@ public class AStar : MonoBehaviour
 				openList[swapIndex] = openList[i];
 				openList[i] = swap;
 				
-				if (i > 1)
-				{
-					i /= 2;
-				}
+				i = swapIndex;
 				
 				j = i * 2;
 				k = i * 2 + 1;
 				
 				swapIndex = j;
-				if (j >= openList.Count - 1)
+				if (j >= openList.Count)
 				{
 					isEnd = true;
 				}
-				else if (k >= openList.Count - 1)
+				else if (k >= openList.Count)
 				{
 					swapIndex = j;
 				}

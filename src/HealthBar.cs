@@ -63,7 +63,7 @@ public class HealthBar : MonoBehaviour
         this.unit = this.myTransform.parent.gameObject.GetComponent<CharacterObject>().characterScript;
         this.oldHP = this.unit.CurrentHealth;
         this.oldShield = this.unit.ModifierProtectionField;
-        this.levelText.text = "1";
+        this.levelText.text = this.unit.Level.ToString();
         this.numberOfBars = this.unit.FinalMaxHP / this.numberOfHPPerBar;
         this.SetColor();
         this.UpdateHealthBarObj();

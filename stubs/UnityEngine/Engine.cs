@@ -72,17 +72,13 @@ namespace UnityEngine
 			Time.BeginFrame(FrameTime);
 			InputBeginFrame();
 			PhysicsStep();
-			foreach (MonoBehaviour mb in Sorted())
-			{
-				if (mb.started || !mb.awoken || !Runs(mb)) continue;
-				mb.started = true;
-				object result = Call(mb, "Start");
-				if (result is IEnumerator routine && Runs(mb)) StartCoroutine(mb, routine);
-			}
+			StartPending();
 			foreach (MonoBehaviour mb in Sorted()) if (mb.started && Runs(mb)) Call(mb, "Update");
 			ResumeCoroutines(false);
 			for (int i = timedDestroy.Count - 1; i >= 0; i--)
 				if (timedDestroy[i].Key <= Time.time) { pendingDestroy.Add(timedDestroy[i].Value); timedDestroy.RemoveAt(i); }
+			// As in Unity, a script created during Update or a coroutine starts before its first LateUpdate.
+			StartPending();
 			foreach (MonoBehaviour mb in Sorted()) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
 			GuiBeginFrame();
 			foreach (MonoBehaviour mb in Sorted())
@@ -102,6 +98,18 @@ namespace UnityEngine
 				int level = pendingLevel;
 				pendingLevel = -1;
 				LoadLevel(level);
+			}
+		}
+
+		/// <summary>Start, once, for each running script that has not started yet.</summary>
+		static void StartPending()
+		{
+			foreach (MonoBehaviour mb in Sorted())
+			{
+				if (mb.started || !mb.awoken || !Runs(mb)) continue;
+				mb.started = true;
+				object result = Call(mb, "Start");
+				if (result is IEnumerator routine && Runs(mb)) StartCoroutine(mb, routine);
 			}
 		}
 
