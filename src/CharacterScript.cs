@@ -616,7 +616,11 @@ public class CharacterScript {
         get {
             // movement modifiers can push the stat below zero, which crashes the engine
             // > set min value to 0
-            return UnityEngine.Mathf.Max(Movement + ModifierMovement, 0);
+            float chipMovement = 0;
+            for(int i = 0; i < chipList.Count; i++) {
+                chipMovement += chipList[i].GetValueMovement();
+            }
+            return UnityEngine.Mathf.Max(Movement + ModifierMovement + chipMovement, 0);
         }
     }
     public float Movement {
@@ -1094,6 +1098,11 @@ public class CharacterScript {
 
                 RegenerateHP(1f, false);
             }
+            // A time point stands for a turn: the chips' turn ends here (chip 21's movement after a skill).
+            for(int i = 0; i < chipList.Count; i++) {
+                chipList[i].OnTurnEnd();
+            }
+            characterObject.MoveSpeed = FinalMovement;
         }
         // Out-of-battle regen runs every frame with deltaTime once 3 seconds have passed since the
         // last attack given or hit taken. It is separate from the once-per-second in-battle regen
@@ -1426,9 +1435,11 @@ public class CharacterScript {
         UnityEngine.Debug.LogWarning("Start reviving");
         IsDying = false;
 
-        // notify chips
-        for(int i = 0; i < chipList.Count; i++) {
-            chipList[i].OnRevive();
+        // notify chips: they pay for the repair (a durability point, chip 4) unless it is free (chip 11)
+        if(!CanRepairNotCost()) {
+            for(int i = 0; i < chipList.Count; i++) {
+                chipList[i].OnRevive();
+            }
         }
 
         // add temporary curse & stun
@@ -1837,6 +1848,9 @@ public class CharacterScript {
                 _performingSkill[i].OnHPChange(-amount);
             }
             CurrentHealth -= amount;
+            for(int i = 0; i < chipList.Count; i++) {
+                chipList[i].OnChangeHealth(CurrentHealth);
+            }
             if(CurrentHealth <= 0) {
                 CurrentHealth = 0;
                 // Skips a second Die while a revive is running, since health can hit 0 again then.
@@ -1845,10 +1859,6 @@ public class CharacterScript {
                     characterObject.StopMoving(CharacterState.Dying);
                     Die();
 
-                }
-            } else {
-                for(int i = 0; i < chipList.Count; i++) {
-                    chipList[i].OnChangeHealth(CurrentHealth);
                 }
             }
             if(OwnerSide == 0) {
@@ -1906,6 +1916,9 @@ public class CharacterScript {
         }
     }
     public void RaiseHeat(float heatCost) {
+        for(int i = 0; i < chipList.Count; i++) {
+            heatCost -= heatCost * chipList[i].GetValuePercentHeatCostReduction() / 100;
+        }
         CurrentHeat += heatCost;
     }
     #endregion Heat related
@@ -2208,7 +2221,7 @@ public class CharacterScript {
     /// Check the call chain
     /// Caller(Projectile etc) -> CharScrip, OnkilledAnEnemy() -> 
     /// if this is summoned, ownerUnit is the ..., else (this is the parent)
-    /// If this is parent, Gain exp then update defeated enemy count + 1.
+    /// If this is parent, Gain exp then update defeated enemy count + 1 and tell its chips.
     /// </summary>
     /// <param name="enemyUnit"></param>
     public virtual void OnKilledAnEnemy(CharacterScript enemyUnit) {
@@ -2220,6 +2233,9 @@ public class CharacterScript {
                 GainEXP(gotEXP);
             }
             DefeatedEnemiesCount++;
+            for(int i = 0; i < chipList.Count; i++) {
+                chipList[i].OnKilledAnEnemy(enemyUnit);
+            }
         }
     }
 	#endregion EXP & Level related
@@ -2532,6 +2548,7 @@ public class CharacterScript {
         for(int i = ChipList.Count - 1; i >= 0; i--) {
             ChipList[i].OnCastSkill();
         }
+        characterObject.MoveSpeed = FinalMovement;
     }
 
     public bool IsSkillLearnable(int numberToCheck) {
@@ -2562,7 +2579,7 @@ public class CharacterScript {
     #endregion Skill
     #region Chip
     public void AddChip(BoostChipInfo chipInfo) {
-        Chip _chip = new Chip(chipInfo);
+        Chip _chip = new Chip(chipInfo, this);
         // The first chip of each number on this unit is marked as leader. The flag array holds 50
         // entries, so a chip number of 50 or more would go out of range.
         if(!hasAssignedLeaderchips[chipInfo.chipNumber]) {
@@ -2570,8 +2587,8 @@ public class CharacterScript {
             hasAssignedLeaderchips[chipInfo.chipNumber] = true;
         }
         chipList.Add(_chip);
-        _chip.unit = this;
         _chip.OnAddChip();
+        ModifierItemHeatReduction += _chip.GetValueHeatReduction();
     }
 
     public void RemoveChip(Chip _chip) {

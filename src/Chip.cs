@@ -42,6 +42,16 @@ public class Chip
         _chipInfo = chipInfo;
         SetChip();
     }
+
+    /// <summary>
+    /// A chip on a unit: the unit is set before the script's Init, which may reach it.
+    /// </summary>
+    public Chip(BoostChipInfo chipInfo, CharacterScript unit)
+    {
+        this.unit = unit;
+        _chipInfo = chipInfo;
+        SetChip();
+    }
     #endregion
 
     #region Properties

@@ -47,7 +47,7 @@ public class chip021 : SpecifiedChip
         // in the same turn.
         if (!parent.unit.EffectActiveList.Contains(ChipNameEnum.Skill_Rush))
         {
-            this.parent.OnActiveEffect(null);
+            this.parent.OnActiveEffect(parent.unit);
         }
     }
 
@@ -85,8 +85,7 @@ public class chip021 : SpecifiedChip
     public override void OnActiveEffect(CharacterScript affectedCharacter)
     {
         this.parent.unit.EffectActiveList.Add(ChipNameEnum.Skill_Rush);
-        // affectedCharacter is dereferenced here, so this path needs a non-null character; the 999
-        // duration keeps the effect up until OnInactiveEffect hides it.
+        // The 999 duration keeps the effect up until OnInactiveEffect hides it.
         this.effectObj = EffectManager.ShowEffect(GraphicalEffect.SpeedBoost, parent.unit.characterObject.myTransform.position + affectedCharacter.characterObject.myTransform.up * 0.3f, 999);
     }
 
