@@ -581,15 +581,14 @@ public class GameModel : MonoBehaviour {
 				}
 
 				if(Random.Range(0,100)<chipDropRate){
-					// The tier is Score/50, so 0-49 gives normal, 50-99 gives rare and 100-149
-					// gives legend. At 150 and above GainChip adds no chip but still shows the
-					// dialog.
-					GainChip(Score/50);
+					// The tier is Score/50, so 0-49 gives normal, 50-99 gives rare and 100 and
+					// above gives legend.
+					GainChip(Mathf.Min(Score/50, 2));
 				}
 			}
 		}
 
-		if (unit.characterObject != null) {
+		if (unit.OwnerSide == 1 && unit.characterObject != null) {
 			GamePresentation.OnUnitDie(unit.characterObject);
 		}
 		
@@ -647,9 +646,11 @@ public class GameModel : MonoBehaviour {
 			staticScript.actingSkill.OnCancel();		
 			staticScript.actingSkill = null;
 		}
-		// Re-entering the current phase resets its timer and runs its entry logic again. For
-		// ENDGAME this means EndGame runs again.
-		ChangePhase (CurrentPhase);
+		// Re-entering the current phase resets its timer and runs its entry logic again; the end
+		// of the match runs only once.
+		if (CurrentPhase != TurnPhaseEnum.ENDGAME) {
+			ChangePhase (CurrentPhase);
+		}
 	}
 
 	public static void Invoke(Skill skill, Vector3 targetPosition){

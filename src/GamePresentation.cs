@@ -1182,6 +1182,8 @@ public class GamePresentation : MonoBehaviour {
                 }
                 break;
             case 3: // do nothing, wait for player's actions
+                // The counting in Update stops a frame short of the new high score; the shown value ends on it.
+                increasingHighScore = Mathf.Max(GameModel.LastHighScore, GameModel.Score);
                 break;
             // Step 4 and above are driven from Update and DrawLootProcess.
             default: // 4 // animating looting process
@@ -1999,8 +2001,8 @@ public class GamePresentation : MonoBehaviour {
     }
 
     private void ClickedSwitchWeaponTutorial() {
-        // Closing the tutorial switches to splash ammo, but attackModeString still reads NORMAL
-        // until the button is pressed.
+        // Closing the tutorial switches to splash ammo, and the button reads SPLASH.
+        attackModeString = "SPLASH";
         GameModel.CurrentUnit.ActiveSplashAttack(true);
         UnPauseLogically();
     }

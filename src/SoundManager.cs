@@ -160,7 +160,7 @@ public class SoundManager : MonoBehaviour
 
         aSource.clip = staticScript.GetClip(enumClip);
 
-        aSource.Play();
+        aSource.PlayDelayed(delay);
         staticScript.loopClipPlayers.Add(clipPlayer.transform);
 
         return clipPlayer;

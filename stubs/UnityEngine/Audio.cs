@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: AudioSource. In place of a speaker it prints what starts or stops through
 // Debug.Log: "[audio] loop NAME (volume V)", "[audio] play NAME (volume V)", "[audio] one-shot NAME (volume V)",
-// "[audio] stop NAME". A loop plays until stopped; any other clip plays for clip.length seconds (real time).
+// "[audio] stop NAME". A loop plays until stopped; any other clip plays for clip.length seconds (real time);
+// PlayDelayed starts (and prints) after its delay in real time.
 using System.Globalization;
 
 namespace UnityEngine
@@ -14,6 +15,7 @@ namespace UnityEngine
 		bool playing;          // the main clip (Play)
 		float endsAt;          // realtime when a non-loop main clip ends
 		float oneShotEndsAt = -1f;
+		float startsAt = -1f;  // realtime when a PlayDelayed clip starts
 		bool wasRunning, touched;
 
 		public AudioSource() { Tracked<AudioSource>.Add(this); }
@@ -68,7 +70,12 @@ namespace UnityEngine
 			Debug.Log("[audio] " + (loop ? "loop " : "play ") + clipValue.name + " (volume " + Format(mute ? 0f : volumeValue) + ")");
 		}
 		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
+		public void PlayDelayed(float delay)
+		{
+			touched = true;
+			if (delay > 0f) startsAt = Now + delay;
+			else Play();
+		}
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -98,6 +105,7 @@ namespace UnityEngine
 		{
 			if (print && PlayingMain) Debug.Log("[audio] stop " + clipValue.name);
 			playing = false;
+			startsAt = -1f;
 		}
 
 		static string Format(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
@@ -107,6 +115,7 @@ namespace UnityEngine
 		internal void Refresh()
 		{
 			bool running = !destroyed && isActiveAndEnabled;
+			if (running && startsAt >= 0f && Now >= startsAt) { startsAt = -1f; Play(); }
 			if (running && !wasRunning && playOnAwake && !touched && clipValue != null && !PlayingMain) Play();
 			if (!running && wasRunning)
 			{
@@ -123,6 +132,7 @@ namespace UnityEngine
 			var copy = (AudioSource)base.CloneComponent();
 			copy.playing = false;
 			copy.oneShotEndsAt = -1f;
+			copy.startsAt = -1f;
 			copy.wasRunning = false;
 			copy.touched = false;
 			Tracked<AudioSource>.Add(copy);
