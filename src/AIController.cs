@@ -76,8 +76,8 @@ public class AIController
 		{
 			int randomIndex = Random.Range(0, GameModel.AvaiableTechs.Count);
 
-			// HIGHTJUMP is rerolled while side 1 knows 3 or fewer techs.
-			while ((GameModel.AvaiableTechs[randomIndex] == TechEnum.HIGHTJUMP && GameModel.LearnedTechCount(1) <= 3))
+			// HIGHTJUMP is rerolled while side 1 knows 3 or fewer techs, unless it is the only tech left.
+			while ((GameModel.AvaiableTechs[randomIndex] == TechEnum.HIGHTJUMP && GameModel.LearnedTechCount(1) <= 3 && GameModel.AvaiableTechs.Count > 1))
 			{
 				Debug.LogError("Remove later");
 				randomIndex = Random.Range(0, GameModel.AvaiableTechs.Count);

@@ -98,6 +98,7 @@ new Vector2(-2, 4)
         timeUntilStopShaking = shakeDuration;
         beforeShakePosition = transform.position;
         timeSinceLastChangeDirection = changeDirectionInterval;
+        sfnr.Shake();
     }
     public void Shake(float shakeDuration)
     {

@@ -916,6 +916,11 @@ public class CharacterObject : MonoBehaviour
 				// The plan is only replaced when start and end differ. Otherwise the previous plan
 				// stays.
 				movePlan = AStar.MovePath(startCoor, endCoor);
+				// A search that gives up returns null; the unit then has no steps to take.
+				if (movePlan == null)
+				{
+					movePlan = new List<Vector2>();
+				}
 				if (movePlan.Count > characterScript.FinalMovement)
 				{
 					// The path is cut down to the unit's FinalMovement cells.

@@ -7,7 +7,7 @@ public class LoseControlSkill : SpecifiedSkill
 {
 	private CharacterScript tempPickedTarget;
 	/// <summary>
-	/// Turns per level, indexed by Level - 1, so valid levels are 1 to 4.
+	/// Turns per level, indexed by Level - 1; levels past the table keep the last entry when cast.
 	/// </summary>
 	private int[] durations = {2, 2, 2, 3};
 	
@@ -131,9 +131,9 @@ public class LoseControlSkill : SpecifiedSkill
 
 	public override void OnHitEffect (CharacterScript enemy)
 	{
-		// Ailment 111 lasts durations[Level - 1] turns.
+		// Ailment 111 lasts durations[Level - 1] turns, the last entry past the table's end.
 		Ailment _ailment = new Ailment (111);
-		_ailment.EffectDuration = durations[parent.Level - 1];
+		_ailment.EffectDuration = durations[Mathf.Min (parent.Level, durations.Length) - 1];
 		enemy.AddAilment (_ailment);
 	}
 	

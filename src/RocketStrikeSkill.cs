@@ -50,6 +50,12 @@ public class RocketStrikeSkill : SpecifiedSkill
 		// ####### ANIMATIOND ##########
 		characterObject.PlayAnimation (AnimationEnum.attack);
 		yield return new WaitForSeconds (0.5f);		
+		// The target may have died during the wind-up; then no rocket is fired but the cast still
+		// ends.
+		if (parent.PickedTarget.IsDying || parent.PickedTarget.IsDied) {
+			GameModel.DoneCastingSkill (parent.ExpValue, characterScript);
+			yield break;
+		}
 		
 		GameObject bulletObj = EffectManager.ShowEffect (GraphicalEffect.BigFuckingRocket, 
 				characterObject.myTransform.position + 0.66f * Vector3.up + 0.8f * characterObject.myTransform.forward, 2.0f);
@@ -58,7 +64,7 @@ public class RocketStrikeSkill : SpecifiedSkill
 		
 		bulletScript.Target = parent.PickedTarget.characterObject.myTransform;
 		bulletScript.IsRequireTarget = true;
-		bulletScript.SourceSkill = parent;
+		bulletScript.Shooter = characterScript;
 		bulletScript.Init ();
                 
 		SoundManager.PlayClipEnum (SoundClipEnum.rocket_launch);

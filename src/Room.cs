@@ -193,6 +193,13 @@ public class Room : MonoBehaviour {
 					}
 				}
 				AStar.UpdateBounds(Map.Height, 1, 1, Map.Width);
+				if (!isValid)
+				{
+					for (int do_ = 0; do_ < checkList.Count; do_++)
+					{
+						Map.AddWalkable(checkList[do_]);
+					}
+				}
 			}
 			
 			if (isValid)
@@ -205,12 +212,6 @@ public class Room : MonoBehaviour {
                 }
 				
 				GameObject toInstantiate = GameObject.Instantiate(Resources.Load(obstacleType.Key), Map.GetRealWorldPosition(checkList[0]), Quaternion.identity) as GameObject;
-			}else{
-				for (int in_ = 0; in_ < checkList.Count; in_++)
-				{
-					Map.RemoveUnwalkable(checkList[in_]);
-				}
-			
             }
 				
 			
