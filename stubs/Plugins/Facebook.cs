@@ -22,8 +22,8 @@ public static class FB
 		public Dictionary<string, string[]> Properties;
 	}
 
-	public static string LocalUserId { get; set; } = "10001";
-	public static string LocalUserName { get; set; } = "Local Player";
+	public static string LocalUserId { get; } = "10001";
+	public static string LocalUserName { get; } = "Local Player";
 
 	/// <summary>The posts made with Feed, oldest first.</summary>
 	public static readonly List<FeedPost> Feeds = new List<FeedPost>();
@@ -122,7 +122,7 @@ namespace Facebook
 {
 	public delegate void FacebookDelegate(FBResult result);
 	public delegate void InitDelegate();
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 }
 
 namespace Facebook.MiniJSON

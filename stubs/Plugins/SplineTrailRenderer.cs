@@ -9,9 +9,6 @@ public class SplineTrailRenderer : MonoBehaviour
 
 	readonly List<Vector3> points = new List<Vector3>();
 
-	/// <summary>The recorded positions, oldest first.</summary>
-	public IList<Vector3> Points { get { return points.AsReadOnly(); } }
-
 	void LateUpdate()
 	{
 		Vector3 p = transform.position;

@@ -12,15 +12,8 @@ public class iTween : MonoBehaviour
 {
 	public enum LoopType { none, loop, pingPong }
 
-	public enum EaseType
-	{
-		linear,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInBack, easeOutBack, easeInOutBack
-	}
+	// The scripts name easeInOutExpo and easeInOutBack by string ("easeType", "easeInOutExpo").
+	public enum EaseType { linear, easeInOutExpo, easeInOutBack }
 
 	enum Kind { Move, MoveBy, Rotate, RotateBy, Color }
 
@@ -64,9 +57,7 @@ public class iTween : MonoBehaviour
 	public static void RotateTo(GameObject target, Hashtable args) { Launch(target, Kind.Rotate, args); }
 	public static void RotateTo(GameObject target, Vector3 rotation, float time) { Launch(target, Kind.Rotate, Hash("rotation", rotation, "time", time)); }
 	public static void RotateBy(GameObject target, Hashtable args) { Launch(target, Kind.RotateBy, args); }
-	public static void RotateBy(GameObject target, Vector3 amount, float time) { Launch(target, Kind.RotateBy, Hash("amount", amount, "time", time)); }
 	public static void ColorTo(GameObject target, Hashtable args) { Launch(target, Kind.Color, args); }
-	public static void ColorTo(GameObject target, Color color, float time) { Launch(target, Kind.Color, Hash("color", color, "time", time)); }
 	public static void FadeTo(GameObject target, Hashtable args)
 	{
 		Hashtable a = Normalize(args);

@@ -1,25 +1,22 @@
 // Stand-in for the Unity engine: the legacy Animation component, AnimationClip, AnimationState, WrapMode.
 // Clips have a name, a length and a wrap mode; nothing is posed. Each frame (Engine's end-of-frame hook) every
-// playing state of an enabled Animation on an active object advances by Time.deltaTime * speed: a Loop,
-// PingPong or ClampForever state keeps playing (its time keeps growing, so normalizedTime passes 1), a
-// Once/Clamp/Default state stops at its end and rewinds, and then queued clips start.
+// playing state of an enabled Animation on an active object advances by Time.deltaTime * speed: a Loop
+// state keeps playing (its time keeps growing, so normalizedTime passes 1), a Once/Default state stops at its
+// end and rewinds, and then queued clips start.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum PlayMode { StopSameLayer = 0 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	public sealed class AnimationClip : Object
 	{
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 		public float length { get; set; }
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -45,19 +42,11 @@ namespace UnityEngine
 		public float normalizedTime
 		{
 			get { return clip.length > 0f ? timeValue / clip.length : 0f; }
-			set { timeValue = value * clip.length; }
-		}
-		public float normalizedSpeed
-		{
-			get { return clip.length > 0f ? speed / clip.length : 0f; }
-			set { speed = value * clip.length; }
 		}
 		/// <summary>True while the state plays.</summary>
 		public bool enabled { get; set; }
 		public float weight { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public int layer { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 
 		internal WrapMode EffectiveWrap { get { return wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode; } }
 		internal bool Ends { get { WrapMode w = EffectiveWrap; return w == WrapMode.Default || w == WrapMode.Once; } }
@@ -82,8 +71,7 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		/// <summary>Wrap mode for states whose clip says Default.</summary>
-		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
+		public WrapMode wrapMode { get; }
 
 		// ---- clips ----
 		public void AddClip(AnimationClip clip, string newName)
@@ -106,12 +94,7 @@ namespace UnityEngine
 			states.RemoveAll(s => s.name == clipName);
 			queue.RemoveAll(n => n == clipName);
 		}
-		public void RemoveClip(AnimationClip clip)
-		{
-			foreach (AnimationState s in states.Where(s => s.clip == clip).ToList()) RemoveClip(s.name);
-		}
 		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s == null ? null : s.clip; }
-		public int GetClipCount() { return states.Count; }
 
 		/// <summary>The state of the named clip, or null when the animation has no such clip.</summary>
 		public AnimationState this[string name] { get { return Find(name); } }
@@ -135,30 +118,10 @@ namespace UnityEngine
 		public bool Play(string animation, PlayMode mode) { return StartState(Find(animation)); }
 
 		/// <summary>No blending here: the same as Play.</summary>
-		public void CrossFade(string animation) { StartState(Find(animation)); }
 		public void CrossFade(string animation, float fadeLength) { StartState(Find(animation)); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { StartState(Find(animation)); }
 
 		/// <summary>Plays the clip once every clip now playing has stopped (at once if none plays).</summary>
-		public AnimationState CrossFadeQueued(string animation) { return Queue(animation, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return Queue(animation, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return Queue(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return Queue(animation, queue); }
-		public AnimationState PlayQueued(string animation) { return Queue(animation, QueueMode.CompleteOthers); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return Queue(animation, queue); }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return Queue(animation, queue); }
-
-		/// <summary>Turns the state on at this weight without stopping the others.</summary>
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = Find(animation);
-			if (s == null) return;
-			if (!s.enabled) s.time = 0f;
-			s.enabled = true;
-			s.weight = targetWeight;
-		}
 
 		/// <summary>Stops every clip and rewinds it; forgets queued clips.</summary>
 		public void Stop()
@@ -166,14 +129,6 @@ namespace UnityEngine
 			foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; s.weight = 0f; }
 			queue.Clear();
 		}
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null) { s.enabled = false; s.time = 0f; s.weight = 0f; }
-		}
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = Find(name); if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		bool StartState(AnimationState s)
 		{

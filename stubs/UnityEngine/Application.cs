@@ -10,11 +10,9 @@ namespace UnityEngine
 		/// <summary>A desktop player: the scripts handle it with the mouse.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static int loadedLevel { get { return loadedLevelValue; } }
-		public static bool isEditor { get { return false; } }
 		/// <summary>Unity 4 loads the level at the end of the current frame.</summary>
 		public static void LoadLevel(int index) { Engine.RequestLevel(index); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public sealed class Screen
@@ -39,8 +37,8 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4,
-		WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3,
+		WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11
 	}
 
 	[System.AttributeUsage(System.AttributeTargets.Field)]

@@ -7,10 +7,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string content;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text ?? ""; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 	}
 
 	public class Texture : Object
@@ -32,8 +30,6 @@ namespace UnityEngine
 		public Color[] GetPixels(int miplevel) { return GetPixels(); }
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 		public void Apply() { }
 		internal override Object CloneAsset()
 		{
@@ -45,7 +41,7 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get; set; } = 1f;
+		public float length { get; } = 1f;
 	}
 
 	public sealed class Shader : Object
@@ -78,7 +74,7 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } }
 
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }

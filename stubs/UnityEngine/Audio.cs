@@ -6,8 +6,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
 	public sealed class AudioSource : Behaviour
 	{
 		AudioClip clipValue;
@@ -33,21 +31,12 @@ namespace UnityEngine
 			}
 		}
 		public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
-		public float pitch { get; set; } = 1f;
+		public float pitch { get; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
+		public bool mute { get; }
 		/// <summary>When the source becomes active with a clip and no script has touched it, it starts playing.</summary>
-		public bool playOnAwake { get; set; } = true;
+		public bool playOnAwake { get; } = true;
 		public float time { get; set; }
-		public int priority { get; set; } = 128;
-		public float pan { get; set; }
-		public float panLevel { get; set; } = 1f;
-		public float dopplerLevel { get; set; } = 1f;
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public AudioRolloffMode rolloffMode { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public bool bypassEffects { get; set; }
 
 		static float Now { get { return Time.realtimeSinceStartup; } }
 		float ClipSeconds(AudioClip c) { float p = Mathf.Abs(pitch); return c == null ? 0f : (p > 1e-6f ? c.length / p : float.PositiveInfinity); }
@@ -69,7 +58,6 @@ namespace UnityEngine
 			endsAt = Now + ClipSeconds(clipValue);
 			Debug.Log("[audio] " + (loop ? "loop " : "play ") + clipValue.name + " (volume " + Format(mute ? 0f : volumeValue) + ")");
 		}
-		public void Play(ulong delay) { Play(); }
 		public void PlayDelayed(float delay)
 		{
 			touched = true;
@@ -86,20 +74,6 @@ namespace UnityEngine
 			oneShotEndsAt = Mathf.Max(oneShotEndsAt, Now + ClipSeconds(clip));
 			Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(mute ? 0f : volumeValue * volumeScale) + ")");
 		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			if (clip != null) Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(volume) + ")");
-		}
-
-		public void Stop()
-		{
-			touched = true;
-			Halt(true);
-			oneShotEndsAt = -1f;
-		}
-		public void Pause() { touched = true; Halt(true); }
 
 		void Halt(bool print)
 		{

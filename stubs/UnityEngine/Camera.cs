@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		float? aspectOverride;
@@ -21,31 +19,24 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public float fieldOfView { get; } = 60f;
+		public float nearClipPlane { get; } = 0.3f;
+		public float farClipPlane { get; } = 1000f;
+		public bool orthographic { get; }
+		public float orthographicSize { get; } = 5f;
+		public float depth { get; }
 		/// <summary>Normalised viewport rect on the screen (default the whole screen).</summary>
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
 		public Rect pixelRect
 		{
 			get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		/// <summary>Width / height of the pixel rect (from Screen) unless set.</summary>
 		public float aspect
 		{
 			get { if (aspectOverride.HasValue) return aspectOverride.Value; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
 			set { aspectOverride = value; }
 		}
-		public void ResetAspect() { aspectOverride = null; }
 
 		// ---- which cameras exist ----
 		static IEnumerable<Camera> Enabled()
@@ -56,8 +47,6 @@ namespace UnityEngine
 		public static Camera main { get { return Enabled().FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")); } }
 		/// <summary>Enabled cameras of active objects, by depth (then creation order).</summary>
 		public static Camera[] allCameras { get { return Enabled().OrderBy(c => c.depth).ToArray(); } }
-		public static int allCamerasCount { get { return Enabled().Count(); } }
-		public static Camera current { get { return null; } }
 
 		// ---- projection ----
 		void HalfExtents(float z, out float halfW, out float halfH)
@@ -92,8 +81,6 @@ namespace UnityEngine
 			Rect p = pixelRect;
 			return new Vector3(p.width != 0f ? (position.x - p.x) / p.width : 0f, p.height != 0f ? (position.y - p.y) / p.height : 0f, position.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
 		/// <summary>A ray from the near plane through the viewport point (z ignored).</summary>
 		public Ray ViewportPointToRay(Vector3 position)

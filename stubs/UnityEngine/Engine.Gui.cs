@@ -64,9 +64,6 @@ namespace UnityEngine
 		/// visible and not blocked by a modal window returns true, once.</summary>
 		public static void ClickButton(string text) { GuiFrame.QueueText(text); }
 
-		/// <summary>Presses at a GUI-space point in the next frame: the first enabled, unblocked button whose visible
-		/// rect contains it returns true, once.</summary>
-		public static void ClickAt(float x, float y) { ClickGuiAt(new Vector2(x, y)); }
 		internal static void ClickGuiAt(Vector2 guiPoint) { GuiFrame.QueuePoint(guiPoint); }
 
 		/// <summary>After a frame: whether a button took the last queued click (false while it is still queued,

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player loop's input, physics and per-frame component hooks, and the host's
-// input commands (Engine.Tap, Engine.Drag, Engine.TapObject).
+// input commands (Engine.Tap, Engine.Drag).
 //   InputBeginFrame: the next queued mouse state (position, left button), OnMouseDown / OnMouseUp on the collider
 //     under the mouse (Camera.main), and a GUI click at a tapped point (Engine.ClickGuiAt).
 //   PhysicsStep: OnTriggerEnter / OnTriggerExit when two enabled colliders of active objects (at least one a
@@ -92,29 +92,6 @@ namespace UnityEngine
 			for (int k = 1; k <= n; k++) mouseQueue.Enqueue(new MouseFrame { screen = Vector2.Lerp(a, b, (float)k / n), held = true });
 			mouseQueue.Enqueue(new MouseFrame { screen = b, held = false });
 		}
-
-		/// <summary>
-		/// Taps where Camera.main shows the named active GameObject (the centre of its collider's bounds if it has an
-		/// enabled collider, else its position). Returns the GUI-space point tapped, or null (with an error logged)
-		/// when there is no main camera, no such object, or the object is behind the camera.
-		/// </summary>
-		public static Vector2? TapObject(string name)
-		{
-			Camera cam = Camera.main;
-			if (cam == null) { Debug.LogError("tapobj: no main camera"); return null; }
-			GameObject go = GameObject.Find(name);
-			if (go == null) { Debug.LogError("tapobj: no active object named " + name); return null; }
-			Collider col = go.GetComponent<Collider>();
-			Vector3 world = col != null && col.enabled ? col.bounds.center : go.transform.position;
-			Vector3 sp = cam.WorldToScreenPoint(world);
-			if (sp.z <= 0f) { Debug.LogError("tapobj: " + name + " is behind the main camera"); return null; }
-			var gui = new Vector2(sp.x, Screen.height - sp.y);
-			Tap(gui.x, gui.y);
-			return gui;
-		}
-
-		/// <summary>True while host input (taps, drags) is still queued for coming frames.</summary>
-		public static bool InputPending { get { return mouseQueue.Count > 0; } }
 
 		/// <summary>Blocks (real time) until every WWW request in flight is done or the timeout passes; true when none is left.
 		/// Frames run faster than real time, so a host can call this before running frames that expect an answer.</summary>

@@ -147,7 +147,6 @@ namespace UnityEngine
 		static partial void ResetSubsystems();
 
 		internal static IEnumerable<GameObject> AllGameObjects() { return live.ToArray(); }
-		internal static IEnumerable<MonoBehaviour> AllBehaviours() { return Sorted(); }
 
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
 

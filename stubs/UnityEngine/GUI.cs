@@ -9,54 +9,34 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 
 		public static Color color { get { return GuiFrame.color; } set { GuiFrame.color = value; } }
-		public static Color backgroundColor { get { return GuiFrame.backgroundColor; } set { GuiFrame.backgroundColor = value; } }
-		public static Color contentColor { get { return GuiFrame.contentColor; } set { GuiFrame.contentColor = value; } }
-		public static int depth { get { return GuiFrame.depth; } set { GuiFrame.depth = value; } }
-		/// <summary>False makes the buttons drawn afterwards unclickable (they are still recorded).</summary>
-		public static bool enabled { get { return GuiFrame.enabled; } set { GuiFrame.enabled = value; } }
+		public static int depth { set { GuiFrame.depth = value; } }
 		public static bool changed { get; set; }
 		public static string tooltip { get; set; } = "";
-		/// <summary>The skin that style-less calls use; null (the default) means a plain built-in skin.</summary>
-		public static GUISkin skin { get { return GuiFrame.Skin; } set { GuiFrame.skin = value; } }
-		public static Matrix4x4 matrix { get { return GuiFrame.matrix.ToMatrix4x4(); } set { GuiFrame.matrix = GuiMatrix.From(value); } }
+		/// <summary>The skin that style-less calls use: a plain built-in skin.</summary>
+		public static GUISkin skin { get { return GuiFrame.Skin; } }
 
 		public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
-		public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
-		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { GuiFrame.Record(GuiItemKind.Label, position, content, style, "GUI.Label"); }
 
 		public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-		public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image), skin.box); }
-		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
 		public static void Box(Rect position, GUIContent content, GUIStyle style) { GuiFrame.Record(GuiItemKind.Box, position, content, style, "GUI.Box"); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return GuiFrame.DoButton(position, content, style, "GUI.Button"); }
 
 		// The recorded text is the texture's name; the rect is the given one whatever the scale mode.
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { GuiFrame.RecordTexture(position, image, "GUI.DrawTexture"); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTextureWithTexCoords(position, image, texCoords, true); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend) { GuiFrame.RecordTexture(position, image, "GUI.DrawTextureWithTexCoords"); }
 
 		// A group moves the origin to its top left and clips what is drawn inside to it.
 		public static void BeginGroup(Rect position) { BeginGroup(position, GUIContent.none, GUIStyle.none); }
-		public static void BeginGroup(Rect position, string text) { BeginGroup(position, new GUIContent(text), GUIStyle.none); }
-		public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, new GUIContent(image), GUIStyle.none); }
-		public static void BeginGroup(Rect position, GUIContent content) { BeginGroup(position, content, GUIStyle.none); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position, GUIContent.none, style); }
 		public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position, new GUIContent(text), style); }
-		public static void BeginGroup(Rect position, Texture image, GUIStyle style) { BeginGroup(position, new GUIContent(image), style); }
 		public static void BeginGroup(Rect position, GUIContent content, GUIStyle style)
 		{
 			// Unity draws the style's background (and the content) behind the group unless both are "none".
@@ -76,29 +56,15 @@ namespace UnityEngine
 			return scrollPosition;
 		}
 		public static void EndScrollView() { GuiFrame.PopGroup("GUI.EndScrollView"); }
-		public static void EndScrollView(bool handleScrollWheel) { GuiFrame.PopGroup("GUI.EndScrollView"); }
 
 		// Windows are placed in screen space (groups do not move them); the function runs at once, its contents
 		// relative to the window's top left and clipped to it. The window cannot be dragged: the rect comes back.
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return Window(id, clientRect, func, new GUIContent(image), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, skin.window); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(image), style); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent title, GUIStyle style) { return GuiFrame.DoWindow(id, clientRect, func, title, style, false); }
 
 		// A modal window: while one is shown (this frame or the last), only the buttons inside it can be clicked.
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { return ModalWindow(id, clientRect, func, new GUIContent(text), skin.window); }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, Texture image) { return ModalWindow(id, clientRect, func, new GUIContent(image), skin.window); }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, GUIContent content) { return ModalWindow(id, clientRect, func, content, skin.window); }
 		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return ModalWindow(id, clientRect, func, new GUIContent(text), style); }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return ModalWindow(id, clientRect, func, new GUIContent(image), style); }
 		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style) { return GuiFrame.DoWindow(id, clientRect, func, content, style, true); }
-
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
-		public static void FocusWindow(int windowID) { }
-		public static void BringWindowToFront(int windowID) { }
 	}
 
 	/// <summary>The state of the GUI in the current frame: the group stack, the matrix, the recorded items and the clicks.</summary>

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public sealed class GUILayoutOption
 	{
-		internal enum Type { fixedWidth, fixedHeight, minWidth, maxWidth, minHeight, maxHeight, stretchWidth, stretchHeight }
+		internal enum Type { fixedWidth, fixedHeight, minWidth, maxWidth, minHeight, maxHeight }
 		internal readonly Type type;
 		internal readonly float value;
 		internal GUILayoutOption(Type type, float value) { this.type = type; this.value = value; }
@@ -39,38 +39,19 @@ namespace UnityEngine
 		// ---- controls ----
 
 		public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), GUI.skin.label, options); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), GUI.skin.label, options); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUI.skin.label, options); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
-		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(image), style, options); }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GuiFrame.Record(GuiItemKind.Label, Place(content, style, options), content, style, "GUILayout.Label"); }
 
-		public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), GUI.skin.box, options); }
-		public static void Box(GUIContent content, params GUILayoutOption[] options) { Box(content, GUI.skin.box, options); }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(text), style, options); }
-		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GuiFrame.Record(GuiItemKind.Box, Place(content, style, options), content, style, "GUILayout.Box"); }
-
 		public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return Button(new GUIContent(image), GUI.skin.button, options); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, GUI.skin.button, options); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(image), style, options); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GuiFrame.DoButton(Place(content, style, options), content, style, "GUILayout.Button"); }
 
-		public static void Space(float pixels)
-		{
-			Flow f = Current;
-			f.cursor += pixels;
-		}
 		public static void FlexibleSpace() { }
 
 		// ---- groups ----
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { Begin(true, options); }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { Begin(true, options); }
 		public static void EndHorizontal() { End("GUILayout.EndHorizontal"); }
 		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, options); }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { Begin(false, options); }
 		public static void EndVertical() { End("GUILayout.EndVertical"); }
 
 		static void Begin(bool horizontal, GUILayoutOption[] options)
@@ -95,12 +76,6 @@ namespace UnityEngine
 
 		// An area is a group (moves and clips) with its own vertical flow inside.
 		public static void BeginArea(Rect screenRect) { BeginArea(screenRect, GUIContent.none, GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, string text) { BeginArea(screenRect, new GUIContent(text), GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, Texture image) { BeginArea(screenRect, new GUIContent(image), GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, GUIContent content) { BeginArea(screenRect, content, GUIStyle.none); }
-		public static void BeginArea(Rect screenRect, GUIStyle style) { BeginArea(screenRect, GUIContent.none, style); }
-		public static void BeginArea(Rect screenRect, string text, GUIStyle style) { BeginArea(screenRect, new GUIContent(text), style); }
-		public static void BeginArea(Rect screenRect, Texture image, GUIStyle style) { BeginArea(screenRect, new GUIContent(image), style); }
 		public static void BeginArea(Rect screenRect, GUIContent content, GUIStyle style)
 		{
 			if (content != null && content.Shown != "" || style != null && style != GUIStyle.none)
@@ -121,14 +96,8 @@ namespace UnityEngine
 
 		// ---- options ----
 
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Type.fixedWidth, width); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Type.fixedHeight, height); }
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(GUILayoutOption.Type.minWidth, minWidth); }
 		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(GUILayoutOption.Type.maxWidth, maxWidth); }
-		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(GUILayoutOption.Type.minHeight, minHeight); }
-		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(GUILayoutOption.Type.maxHeight, maxHeight); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchWidth, expand ? 1f : 0f); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchHeight, expand ? 1f : 0f); }
 
 		// ---- placing ----
 

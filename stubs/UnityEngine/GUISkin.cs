@@ -31,7 +31,7 @@ namespace UnityEngine
 		public GUIStyle textField { get; set; }
 		public GUIStyle textArea { get; set; }
 		public GUIStyle toggle { get; set; }
-		public GUIStyle[] customStyles { get { return m_CustomStyles; } set { m_CustomStyles = value ?? new GUIStyle[0]; } }
+		public GUIStyle[] customStyles { set { m_CustomStyles = value ?? new GUIStyle[0]; } }
 
 		GUIStyle[] BuiltIns { get { return new[] { box, button, label, window, textField, textArea, toggle }; } }
 

@@ -4,11 +4,11 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-	public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2, TextOnly = 3 }
-	public enum TextClipping { Overflow = 0, Clip = 1 }
+	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5 }
+	public enum FontStyle { Normal = 0, Bold = 1 }
+	public enum ScaleMode { StretchToFill = 0, ScaleToFit = 2 }
+	public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2 }
+	public enum TextClipping { Overflow = 0 }
 
 	public class GUIContent
 	{
@@ -16,14 +16,8 @@ namespace UnityEngine
 		public Texture image { get; set; }
 		public string tooltip { get; set; }
 
-		public GUIContent() : this("", null, "") { }
 		public GUIContent(string text) : this(text, null, "") { }
-		public GUIContent(Texture image) : this("", image, "") { }
-		public GUIContent(string text, Texture image) : this(text, image, "") { }
-		public GUIContent(string text, string tooltip) : this(text, null, tooltip) { }
-		public GUIContent(Texture image, string tooltip) : this("", image, tooltip) { }
 		public GUIContent(string text, Texture image, string tooltip) { this.text = text ?? ""; this.image = image; this.tooltip = tooltip ?? ""; }
-		public GUIContent(GUIContent src) : this(src == null ? "" : src.text, src == null ? null : src.image, src == null ? "" : src.tooltip) { }
 
 		public static GUIContent none = new GUIContent("");
 
@@ -71,9 +65,6 @@ namespace UnityEngine
 		static GUIStyle s_None;
 		public static GUIStyle none { get { return s_None ?? (s_None = new GUIStyle { name = "none" }); } }
 
-		// Unity: a string where a GUIStyle is expected names a style of the current skin.
-		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
-
 		public string name { get { return m_Name; } set { m_Name = value ?? ""; } }
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }
@@ -90,21 +81,10 @@ namespace UnityEngine
 
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = Copy(value); } }
 		public RectOffset margin { get { return m_Margin; } set { m_Margin = Copy(value); } }
-		public RectOffset border { get { return m_Border; } set { m_Border = Copy(value); } }
-		public RectOffset overflow { get { return m_Overflow; } set { m_Overflow = Copy(value); } }
 		static RectOffset Copy(RectOffset r) { return r == null ? new RectOffset() : r.Clone(); }
 
-		public GUIStyleState normal { get { return m_Normal; } set { m_Normal = Copy(value); } }
-		public GUIStyleState hover { get { return m_Hover; } set { m_Hover = Copy(value); } }
-		public GUIStyleState active { get { return m_Active; } set { m_Active = Copy(value); } }
-		public GUIStyleState focused { get { return m_Focused; } set { m_Focused = Copy(value); } }
-		public GUIStyleState onNormal { get { return m_OnNormal; } set { m_OnNormal = Copy(value); } }
-		public GUIStyleState onHover { get { return m_OnHover; } set { m_OnHover = Copy(value); } }
-		public GUIStyleState onActive { get { return m_OnActive; } set { m_OnActive = Copy(value); } }
-		public GUIStyleState onFocused { get { return m_OnFocused; } set { m_OnFocused = Copy(value); } }
-		static GUIStyleState Copy(GUIStyleState s) { return s == null ? new GUIStyleState() : s.Clone(); }
-
-		public bool isHeightDependantOnWidth { get { return fixedHeight == 0f && wordWrap && imagePosition != ImagePosition.ImageOnly; } }
+		public GUIStyleState normal { get { return m_Normal; } }
+		public GUIStyleState hover { get { return m_Hover; } }
 
 		// ---- the text measure: a monospace-ish estimate from the font size, no real font ----
 
@@ -143,14 +123,6 @@ namespace UnityEngine
 		{
 			if (fixedHeight > 0f) return fixedHeight;
 			return WrappedLines(VisibleText(content), width - padding.horizontal) * lineHeight + padding.vertical;
-		}
-
-		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
-		{
-			maxWidth = CalcSize(content).x;
-			int longestWord = 0;
-			foreach (string word in VisibleText(content).Split(' ', '\n')) longestWord = System.Math.Max(longestWord, word.Length);
-			minWidth = wordWrap ? longestWord * CharWidth + padding.horizontal : maxWidth;
 		}
 
 		int WrappedLines(string text, float available)

@@ -20,9 +20,6 @@ namespace UnityEngine
 			Vector2 p = pivotPoint + GuiFrame.Origin;
 			GuiFrame.matrix = GuiMatrix.AroundPivot(scale.x, 0, 0, scale.y, p) * GuiFrame.matrix;
 		}
-
-		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return GuiFrame.matrix.Apply(guiPoint + GuiFrame.Origin); }
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return GuiFrame.matrix.Inverse().Apply(screenPoint) - GuiFrame.Origin; }
 	}
 
 	/// <summary>A 2D affine matrix: x' = a*x + c*y + tx, y' = b*x + d*y + ty (doubles, snapped to whole values when
@@ -53,14 +50,6 @@ namespace UnityEngine
 				l.a * r.tx + l.c * r.ty + l.tx, l.b * r.tx + l.d * r.ty + l.ty);
 		}
 
-		public GuiMatrix Inverse()
-		{
-			double det = a * d - b * c;
-			if (System.Math.Abs(det) < 1e-12) return identity;
-			double ia = d / det, ib = -b / det, ic = -c / det, id = a / det;
-			return new GuiMatrix(ia, ib, ic, id, -(ia * tx + ic * ty), -(ib * tx + id * ty));
-		}
-
 		public Vector2 Apply(Vector2 p) { return new Vector2((float)(a * p.x + c * p.y + tx), (float)(b * p.x + d * p.y + ty)); }
 
 		// The axis-aligned bounding box of the transformed rect.
@@ -73,14 +62,5 @@ namespace UnityEngine
 			float y0 = Mathf.Min(Mathf.Min(p1.y, p2.y), Mathf.Min(p3.y, p4.y)), y1 = Mathf.Max(Mathf.Max(p1.y, p2.y), Mathf.Max(p3.y, p4.y));
 			return Rect.MinMaxRect(x0, y0, x1, y1);
 		}
-
-		public Matrix4x4 ToMatrix4x4()
-		{
-			Matrix4x4 m = Matrix4x4.identity;
-			m.m00 = (float)a; m.m01 = (float)c; m.m03 = (float)tx;
-			m.m10 = (float)b; m.m11 = (float)d; m.m13 = (float)ty;
-			return m;
-		}
-		public static GuiMatrix From(Matrix4x4 m) { return new GuiMatrix(m.m00, m.m10, m.m01, m.m11, m.m03, m.m13); }
 	}
 }

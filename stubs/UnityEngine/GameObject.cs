@@ -12,15 +12,10 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		Transform transformValue;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true)
 		{
 			isAsset = Engine.BuildingAsset;
 			Engine.Register(this);
-		}
-		public GameObject(string name, params System.Type[] components) : this(name)
-		{
-			foreach (System.Type t in components) AddComponent(t);
 		}
 		/// <summary>A bare object that is not yet part of a scene (used by Instantiate).</summary>
 		internal GameObject(string name, bool unregistered)
@@ -31,7 +26,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformValue; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool activeSelf { get { return activeSelfValue; } }
@@ -44,7 +38,6 @@ namespace UnityEngine
 				return !destroyed;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -73,11 +66,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
@@ -133,7 +121,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public static GameObject Find(string name)
@@ -142,7 +129,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.AllGameObjects())

@@ -6,67 +6,25 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = 0.0174532924f;
         public const float Rad2Deg = 57.29578f;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Cos(float f) { return (float)System.Math.Cos(f); }
         public static float Tan(float f) { return (float)System.Math.Tan(f); }
-        public static float Asin(float f) { return (float)System.Math.Asin(f); }
         public static float Acos(float f) { return (float)System.Math.Acos(f); }
-        public static float Atan(float f) { return (float)System.Math.Atan(f); }
-        public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)System.Math.Pow(f, p); }
-        public static float Exp(float power) { return (float)System.Math.Exp(power); }
-        public static float Log(float f) { return (float)System.Math.Log(f); }
-        public static float Log(float f, float p) { return (float)System.Math.Log(f, p); }
-        public static float Log10(float f) { return (float)System.Math.Log10(f); }
 
         public static float Abs(float f) { return System.Math.Abs(f); }
-        public static int Abs(int value) { return System.Math.Abs(value); }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
 
-        // Unity: the params overloads return 0 for an empty list.
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
-
         // Rounding goes through System.Math.Round, i.e. half-to-even, as in Unity.
         public static float Floor(float f) { return (float)System.Math.Floor(f); }
-        public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Round(float f) { return (float)System.Math.Round(f); }
         public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
@@ -76,12 +34,6 @@ namespace UnityEngine
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
         public static float Clamp(float value, float min, float max)
-        {
-            if (value < min) value = min;
-            else if (value > max) value = max;
-            return value;
-        }
-        public static int Clamp(int value, int min, int max)
         {
             if (value < min) value = min;
             else if (value > max) value = max;
@@ -101,59 +53,14 @@ namespace UnityEngine
             if (d > 180f) d -= 360f;
             return a + d * Clamp01(t);
         }
-        public static float InverseLerp(float from, float to, float value)
-        {
-            if (from == to) return 0f;
-            return Clamp01((value - from) / (to - from));
-        }
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            target = current + DeltaAngle(current, target);
-            return MoveTowards(current, target, maxDelta);
-        }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        }
 
         public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Abs(t - length);
-        }
         // Shortest signed difference between two angles in degrees, in (-180, 180].
         public static float DeltaAngle(float current, float target)
         {
             float d = Repeat(target - current, 360f);
             if (d > 180f) d -= 360f;
             return d;
-        }
-
-        public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-        public static int NextPowerOfTwo(int value)
-        {
-            int p = 1;
-            while (p < value && p > 0) p <<= 1;
-            return p;
-        }
-        public static int ClosestPowerOfTwo(int value)
-        {
-            int next = NextPowerOfTwo(value), prev = next >> 1;
-            if (prev == 0) return next;
-            return next - value < value - prev ? next : prev;
         }
 
         // Unity-style number formatting for ToString(): invariant culture, and like Unity's Mono runtime

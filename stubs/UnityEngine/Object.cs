@@ -40,18 +40,12 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Engine.DestroyLater(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object FindObjectOfType(System.Type type)
-		{
-			var all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
 			var found = new List<Object>();
@@ -63,7 +57,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
 	/// <summary>Instantiate: clones a GameObject hierarchy with its components, remapping references inside the clone to the clone.</summary>

@@ -13,28 +13,18 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+		public Vector3 center { get { return m_Center; } }
+		public Vector3 min { get { return m_Center - m_Extents; } }
+		public Vector3 max { get { return m_Center + m_Extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
 		public bool Intersects(Bounds b)
 		{
 			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
 		}
-		public Vector3 ClosestPoint(Vector3 p) { return Vector3.Min(Vector3.Max(p, min), max); }
-		public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
@@ -48,15 +38,10 @@ namespace UnityEngine
 		Vector2 m_UV;
 		Collider m_Collider;
 
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public Vector3 barycentricCoordinate { get { return m_Barycentric; } set { m_Barycentric = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public int triangleIndex { get { return m_Triangle; } }
+		public Vector3 point { get { return m_Point; } }
+		public float distance { get { return m_Distance; } }
 		/// <summary>The UV where a MeshCollider (a quad here) was hit, 0..1 across it; zero for other colliders.</summary>
 		public Vector2 textureCoord { get { return m_UV; } }
-		public Vector2 textureCoord2 { get { return m_UV; } }
-		public Vector2 lightmapCoord { get { return m_UV; } }
 		public Collider collider { get { return m_Collider; } }
 		/// <summary>The hit collider's transform (there are no rigid bodies to prefer).</summary>
 		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
@@ -71,8 +56,7 @@ namespace UnityEngine
 	[System.Flags]
 	public enum CollisionFlags
 	{
-		None = 0, Sides = 1, Above = 2, Below = 4,
-		CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4
+		None = 0, Below = 4
 	}
 
 	/// <summary>Base of every collider. A plain Collider has no shape and is never hit.</summary>
@@ -86,20 +70,10 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public bool enabled { get; set; } = true;
+		public bool enabled { get; } = true;
 		public bool isTrigger { get; set; }
 		/// <summary>World-space axis-aligned box around the collider.</summary>
 		public Bounds bounds { get { return WorldBounds(); } }
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
-
-		/// <summary>This collider alone, ignoring layers (Unity's Collider.Raycast).</summary>
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			hitInfo = new RaycastHit();
-			if (!Intersect(ray, out float t, out Vector3 n, out Vector2 uv) || t > distance) return false;
-			hitInfo = new RaycastHit(this, ray.GetPoint(t), n, t, uv);
-			return true;
-		}
 
 		// ---- shape queries (world space); ray.direction is a unit vector, so t is a distance ----
 		internal virtual bool Intersect(Ray ray, out float t, out Vector3 normal, out Vector2 uv)
@@ -252,8 +226,8 @@ namespace UnityEngine
 	/// <summary>A sphere: `center` in local space, `radius` scaled by the largest scale axis.</summary>
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
+		public Vector3 center { get; } = Vector3.zero;
+		public float radius { get; } = 0.5f;
 
 		Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
 		float WorldRadius
@@ -274,52 +248,6 @@ namespace UnityEngine
 		internal override bool Round(Vector3 toward, out Vector3 core, out float r) { core = WorldCenter; r = WorldRadius; return true; }
 	}
 
-	/// <summary>A capsule along a local axis (`direction` 0 = X, 1 = Y, 2 = Z).</summary>
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
-
-		internal void Segment(out Vector3 a, out Vector3 b, out float r)
-		{
-			Transform tr = transform;
-			Vector3 s = tr.lossyScale;
-			int dir = Mathf.Clamp(direction, 0, 2);
-			float sa = Mathf.Abs(s[dir]);
-			float so = Mathf.Max(Mathf.Abs(s[(dir + 1) % 3]), Mathf.Abs(s[(dir + 2) % 3]));
-			r = Mathf.Abs(radius) * so;
-			float half = Mathf.Max(0f, Mathf.Abs(height) * sa * 0.5f - r);
-			Vector3 axis = Vector3.zero;
-			axis[dir] = 1f;
-			axis = tr.rotation * axis;
-			Vector3 c = tr.TransformPoint(center);
-			a = c - axis * half; b = c + axis * half;
-		}
-		internal override bool Intersect(Ray ray, out float t, out Vector3 normal, out Vector2 uv)
-		{
-			uv = Vector2.zero;
-			Segment(out Vector3 a, out Vector3 b, out float r);
-			return RayCapsule(ray, a, b, r, out t, out normal);
-		}
-		internal override Vector3 ClosestPoint(Vector3 p) { Segment(out Vector3 a, out Vector3 b, out float r); return ClosestOnCapsule(a, b, r, p); }
-		internal override Bounds WorldBounds()
-		{
-			Segment(out Vector3 a, out Vector3 b, out float r);
-			var bb = new Bounds(a, Vector3.zero);
-			bb.Encapsulate(b);
-			bb.Expand(2f * r);
-			return bb;
-		}
-		internal override bool Round(Vector3 toward, out Vector3 core, out float r)
-		{
-			Segment(out Vector3 a, out Vector3 b, out r);
-			core = ClosestOnSegment(a, b, toward);
-			return true;
-		}
-	}
-
 	/// <summary>
 	/// Stands for a flat screen mesh: a 1 x 1 quad in the local XY plane, centred on the object, facing -Z
 	/// (like Unity's Quad primitive), scaled and rotated by the transform. Rays hit it from either side.
@@ -328,9 +256,6 @@ namespace UnityEngine
 	/// </summary>
 	public class MeshCollider : Collider
 	{
-		public bool convex { get; set; }
-		public bool smoothSphereCollisions { get; set; }
-
 		internal override bool Intersect(Ray ray, out float t, out Vector3 normal, out Vector2 uv)
 		{
 			t = 0f; normal = Vector3.zero; uv = Vector2.zero;
@@ -364,15 +289,10 @@ namespace UnityEngine
 	{
 		CollisionFlags lastFlags;
 
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
+		public float radius { get; } = 0.5f;
+		public float height { get; } = 2f;
 		public Vector3 center { get; set; } = Vector3.zero;
-		public float slopeLimit { get; set; } = 45f;
-		public float stepOffset { get; set; } = 0.3f;
-		public float skinWidth { get; set; } = 0.08f;
-		public bool detectCollisions { get; set; } = true;
 		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get { return lastFlags; } }
 		/// <summary>True after a Move that ended on the ground, or while the capsule's bottom is at or below y = 0.</summary>
 		public bool isGrounded { get { return (lastFlags & CollisionFlags.Below) != 0 || Bottom(transform.position) <= 1e-4f; } }
 
@@ -408,14 +328,6 @@ namespace UnityEngine
 			lastFlags = flags;
 			velocity = Time.deltaTime > 0f ? (target - before) / Time.deltaTime : Vector3.zero;
 			return flags;
-		}
-
-		/// <summary>Moves by speed (per second) this frame plus gravity; returns isGrounded.</summary>
-		public bool SimpleMove(Vector3 speed)
-		{
-			speed.y = 0f;
-			Move((speed + Physics.gravity) * Time.deltaTime);
-			return isGrounded;
 		}
 
 		internal override bool Intersect(Ray ray, out float t, out Vector3 normal, out Vector2 uv)
@@ -463,21 +375,12 @@ namespace UnityEngine
 		}
 
 		// ---- Raycast ----
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out RaycastHit h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(origin, direction, out RaycastHit h, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Raycast(origin, direction, out RaycastHit h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			if (direction.sqrMagnitude < 1e-20f) return false;
 			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 		}
-		public static bool Raycast(Ray ray) { return Raycast(ray, out RaycastHit h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance) { return Raycast(ray, out RaycastHit h, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { return Raycast(ray, out RaycastHit h, distance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 		/// <summary>The nearest hit within distance among enabled colliders of active objects whose layer is in the mask.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -487,23 +390,6 @@ namespace UnityEngine
 			foreach (RaycastHit h in Hits(ray, distance, layerMask))
 				if (!found || h.distance < hitInfo.distance) { hitInfo = h; found = true; }
 			return found;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return Hits(ray, distance, layerMask).ToArray(); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
-		{
-			if (direction.sqrMagnitude < 1e-20f) return new RaycastHit[0];
-			return RaycastAll(new Ray(origin, direction), distance, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out RaycastHit h, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out RaycastHit h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-		{
-			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 		}
 
 		static List<RaycastHit> Hits(Ray ray, float distance, int layerMask)
@@ -532,11 +418,8 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static bool CheckSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers).Length > 0; }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
 		/// <summary>Approximate contact test used for trigger messages: bounding boxes, refined for round shapes.</summary>
-		internal static bool Overlaps(Collider a, Collider b) { return Overlaps(a, a.WorldBounds(), b, b.WorldBounds()); }
 		internal static bool Overlaps(Collider a, Bounds ba, Collider b, Bounds bb)
 		{
 			if (!ba.Intersects(bb)) return false;

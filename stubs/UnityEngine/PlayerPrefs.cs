@@ -15,23 +15,16 @@ namespace UnityEngine
 		/// <summary>The file the values are kept in; setting it loads what the file holds.</summary>
 		public static string FilePath
 		{
-			get { return path; }
 			set { path = value; Reload(); }
 		}
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 
 		public static void SetInt(string key, int value) { values[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { values[key] = value; Save(); }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 
 		public static void Save()
 		{

@@ -6,7 +6,6 @@ namespace UnityEngine
     // (about the fixed axes), i.e. Euler(x, y, z) == AngleAxis(y, up) * AngleAxis(x, right) * AngleAxis(z, forward).
     public struct Quaternion
     {
-        public const float kEpsilon = 1E-06f;
         public float x;
         public float y;
         public float z;
@@ -14,35 +13,7 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new System.IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new System.IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
         // Euler angles in degrees, each in [0, 360).
         public Vector3 eulerAngles
@@ -69,7 +40,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap360(double radians)
@@ -104,15 +74,6 @@ namespace UnityEngine
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)System.Math.Cos(h));
         }
 
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalized(this);
-            if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            double s = System.Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z);
-            angle = (float)(2.0 * System.Math.Atan2(s, q.w) * (180.0 / System.Math.PI));
-            axis = s < 1e-9 ? Vector3.right : new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
-        }
-
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -124,8 +85,6 @@ namespace UnityEngine
             Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
             return FromBasis(xAxis, yAxis, zAxis);
         }
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
         // Rotation whose matrix has the given orthonormal columns (images of right, up, forward).
         internal static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
@@ -172,15 +131,8 @@ namespace UnityEngine
             Vector3 c = Vector3.Cross(a, b);
             return Normalized(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-        // Angle in degrees between two rotations, [0, 180].
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            return Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
-        }
 
         public static Quaternion Inverse(Quaternion rotation)
         {
@@ -189,14 +141,7 @@ namespace UnityEngine
             return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
         }
 
-        // Both interpolations take the shortest path; t is clamped to [0, 1] (Unity 4).
-        public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (Dot(from, to) < 0f) to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-            return Normalized(new Quaternion(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t,
-                                             from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t));
-        }
+        // The interpolation takes the shortest path; t is clamped to [0, 1] (Unity 4).
         public static Quaternion Slerp(Quaternion from, Quaternion to, float t) { return SlerpUnclamped(from, to, Mathf.Clamp01(t)); }
 
         internal static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -218,14 +163,6 @@ namespace UnityEngine
             }
             return Normalized(new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb),
                                              (float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb)));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            float t = Mathf.Min(1f, maxDegreesDelta / angle);
-            return SlerpUnclamped(from, to, t);
         }
 
         static Quaternion Normalized(Quaternion q)
@@ -256,10 +193,6 @@ namespace UnityEngine
                 (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
                 (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
         }
-
-        // Unity: rotations are equal when their dot product exceeds 0.999999 (so q and -q compare unequal).
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) <= 0.999999f; }
 
         public override bool Equals(object other)
         {

@@ -6,21 +6,16 @@ namespace UnityEngine
 		// Material slots. A new renderer has one default material of its own, so `renderer.material.color`
 		// works on any renderer the host creates without assigning one.
 		Material[] slots = { new Material { name = "Default-Diffuse" } };
-		// Slots whose material is this renderer's own copy (made by the `material`/`materials` getters); as
-		// in Unity, the getters first copy any other material, assigned ones included.
+		// Slots whose material is this renderer's own copy (made by the `material` getter); as
+		// in Unity, the getter first copies any other material, assigned ones included.
 		bool[] owned = { true };
 
 		public bool enabled { get; set; } = true;
-		public bool castShadows { get; set; } = true;
-		public bool receiveShadows { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
 		/// <summary>The first material, as assigned (no copy).</summary>
 		public Material sharedMaterial
 		{
 			get { return slots.Length > 0 ? slots[0] : null; }
-			set { SetSlot(0, value, false); }
 		}
 
 		/// <summary>Unity: the first time it is read, the renderer gets its own copy of the shared material
@@ -35,26 +30,6 @@ namespace UnityEngine
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])slots.Clone(); }
-			set
-			{
-				slots = value == null ? new Material[0] : (Material[])value.Clone();
-				owned = new bool[slots.Length];
-			}
-		}
-
-		/// <summary>Every slot made this renderer's own copy (see material); a copy of the array.</summary>
-		public Material[] materials
-		{
-			get
-			{
-				for (int i = 0; i < slots.Length; i++) OwnSlot(i);
-				return (Material[])slots.Clone();
-			}
-			set
-			{
-				slots = value == null ? new Material[0] : (Material[])value.Clone();
-				owned = new bool[slots.Length];
-			}
 		}
 
 		Material OwnSlot(int i)
@@ -92,14 +67,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer { }
-
-	/// <summary>A trail behind a moving object: only its settings are kept.</summary>
-	public class TrailRenderer : Renderer
-	{
-		public float time { get; set; } = 5f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public bool autodestruct { get; set; }
-	}
+	/// <summary>A trail behind a moving object: nothing is kept or drawn.</summary>
+	public class TrailRenderer : Renderer { }
 }

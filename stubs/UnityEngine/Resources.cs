@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv", ".cfg", "" };
 
 		public static Object Load(string path) { return Load(path, null); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		public static Object Load(string path, System.Type type)
 		{

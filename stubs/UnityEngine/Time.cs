@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale
 		{

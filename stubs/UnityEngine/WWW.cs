@@ -14,23 +14,9 @@ namespace UnityEngine
 
 		public WWWForm() { }
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, string value, Encoding e) { AddField(fieldName, value); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
 		internal IEnumerable<KeyValuePair<string, string>> Fields { get { return fields; } }
-		/// <summary>The fields as application/x-www-form-urlencoded bytes.</summary>
-		public byte[] data
-		{
-			get
-			{
-				using (var content = new FormUrlEncodedContent(fields))
-					return content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-			}
-		}
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
 	}
 
 	public sealed class WWW : IWaitable, System.IDisposable
@@ -47,25 +33,14 @@ namespace UnityEngine
 
 		readonly Task<Result> task;
 
-		/// <summary>GET.</summary>
-		public WWW(string url) : this(url, HttpMethod.Get, null) { }
 		/// <summary>POST of the form's fields as application/x-www-form-urlencoded.</summary>
 		public WWW(string url, WWWForm form) : this(url, HttpMethod.Post, new FormUrlEncodedContent(form == null ? new List<KeyValuePair<string, string>>() : form.Fields)) { }
-		/// <summary>POST of raw bytes (GET when postData is null).</summary>
-		public WWW(string url, byte[] postData) : this(url, postData == null ? HttpMethod.Get : HttpMethod.Post, postData == null ? null : MakeBytes(postData)) { }
 
 		WWW(string url, HttpMethod method, HttpContent content)
 		{
 			this.url = url;
 			task = Send(url, method, content);
 			lock (pending) { pending.RemoveAll(w => w.task.IsCompleted); pending.Add(this); }
-		}
-
-		static HttpContent MakeBytes(byte[] postData)
-		{
-			var c = new ByteArrayContent(postData);
-			c.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-			return c;
 		}
 
 		static async Task<Result> Send(string url, HttpMethod method, HttpContent content)
@@ -93,21 +68,13 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
 		bool IWaitable.IsDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		Result Done { get { return task.IsCompleted ? task.Result : null; } }
 		/// <summary>Null on success; otherwise the HTTP status line ("404 Not Found") or the failure's message.</summary>
 		public string error { get { Result r = Done; return r == null ? null : r.error; } }
 		/// <summary>The response body as UTF-8 text ("" until done).</summary>
 		public string text { get { Result r = Done; return r == null ? "" : Encoding.UTF8.GetString(r.body); } }
-		public byte[] bytes { get { Result r = Done; return r == null ? new byte[0] : r.body; } }
-		public Dictionary<string, string> responseHeaders { get { Result r = Done; return r == null ? new Dictionary<string, string>() : r.headers; } }
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return System.Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return System.Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
 		/// <summary>Blocks until every request in flight is done or the timeout passes; true when all are done.</summary>
 		internal static bool WaitForPending(float timeoutSeconds)
