@@ -38,17 +38,7 @@ namespace UnityEngine
 			return list;
 		}
 		/// <summary>Those on active scene objects (not prefabs, not destroyed), in creation order.</summary>
-		internal static List<T> InScene()
-		{
-			items.RemoveAll(c => c.destroyed);
-			var list = new List<T>();
-			foreach (T c in items)
-			{
-				GameObject go = c.gameObject;
-				if (!ReferenceEquals(go, null) && !go.isAsset && !go.destroyed && go.activeInHierarchy) list.Add(c);
-			}
-			return list;
-		}
+		internal static List<T> InScene() { return Alive().FindAll(c => c.gameObject.activeInHierarchy); }
 	}
 
 	public static partial class Engine
