@@ -272,20 +272,14 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	// ---- easing: each curve maps 0..1 to 0..1; the "out" and "in-out" forms are built from the "in" form ----
+	// ---- easing: each curve maps 0..1 to 0..1; the in-out form is built from the "in" curve ----
 
 	static System.Func<float, float> Curve(EaseType type)
 	{
-		string name = type.ToString();
 		System.Func<float, float> easeIn;
-		if (name.EndsWith("Quad")) easeIn = x => x * x;
-		else if (name.EndsWith("Cubic")) easeIn = x => x * x * x;
-		else if (name.EndsWith("Sine")) easeIn = x => 1f - Mathf.Cos(x * Mathf.PI / 2f);
-		else if (name.EndsWith("Expo")) easeIn = x => x <= 0f ? 0f : Mathf.Pow(2f, 10f * (x - 1f));
-		else if (name.EndsWith("Back")) easeIn = x => x * x * (2.70158f * x - 1.70158f);
+		if (type == EaseType.easeInOutExpo) easeIn = x => x <= 0f ? 0f : Mathf.Pow(2f, 10f * (x - 1f));
+		else if (type == EaseType.easeInOutBack) easeIn = x => x * x * (2.70158f * x - 1.70158f);
 		else return x => x;
-		if (name.StartsWith("easeInOut")) return x => x < 0.5f ? easeIn(2f * x) / 2f : 1f - easeIn(2f - 2f * x) / 2f;
-		if (name.StartsWith("easeOut")) return x => 1f - easeIn(1f - x);
-		return easeIn;
+		return x => x < 0.5f ? easeIn(2f * x) / 2f : 1f - easeIn(2f - 2f * x) / 2f;
 	}
 }

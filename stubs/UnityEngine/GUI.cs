@@ -84,9 +84,8 @@ namespace UnityEngine
 		internal static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
 		internal static int depth;
 		internal static bool enabled = true;
-		internal static GUISkin skin;
 		static GUISkin defaultSkin;
-		internal static GUISkin Skin { get { return skin != null ? skin : (defaultSkin ?? (defaultSkin = new GUISkin { name = "BuiltinSkin" })); } }
+		internal static GUISkin Skin { get { return defaultSkin ?? (defaultSkin = new GUISkin { name = "BuiltinSkin" }); } }
 
 		static List<GuiItem> items = new List<GuiItem>();
 		static int modalDepth;                 // > 0 inside a modal window's function
@@ -231,7 +230,6 @@ namespace UnityEngine
 			matrix = GuiMatrix.identity;
 			color = backgroundColor = contentColor = Color.white;
 			enabled = true;
-			skin = null;
 			GUILayout.ResetState();
 		}
 

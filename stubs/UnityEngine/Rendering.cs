@@ -23,7 +23,7 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return OwnSlot(0); }
-			set { SetSlot(0, value, false); }
+			set { SetSlot(0, value); }
 		}
 
 		/// <summary>A copy of the slot array; the materials in it are the shared ones.</summary>
@@ -43,7 +43,7 @@ namespace UnityEngine
 			return slots[i];
 		}
 
-		void SetSlot(int i, Material m, bool own)
+		void SetSlot(int i, Material m)
 		{
 			if (slots.Length <= i)
 			{
@@ -51,7 +51,7 @@ namespace UnityEngine
 				System.Array.Resize(ref owned, i + 1);
 			}
 			slots[i] = m;
-			owned[i] = own;
+			owned[i] = false;
 		}
 
 		/// <summary>Instantiate: the clone has its own slot array; it shares the materials until its own
