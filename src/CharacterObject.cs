@@ -717,7 +717,7 @@ public class CharacterObject : MonoBehaviour
 
 		Vector3 slideMotion = slideDirection * slideSpeed * Time.deltaTime;
 		Vector3 estimatePos = myTransform.position + slideMotion;
-		Vector2 estimateCoor = Map.GetApproximateWalkableCoordinate(estimatePos);
+		Vector2 estimateCoor = Map.GetApproximateCoordinate(estimatePos);
 		bool isWalkable = Map.IsWalkable(estimateCoor.x, estimateCoor.y) || isIgnoringObstacle;
 		if (ownerSide == 1 && !isWalkable)
 		{

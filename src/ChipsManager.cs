@@ -590,6 +590,7 @@ public class ChipsManager : MonoBehaviour
             if (GUI.Button(backButton, "BACK", buttonStyle))
             {
                 GameManager.LoadScene(1);
+                SoundManager.PlayClipLoop(SoundClipEnum.AdvancingtheTroops, 1f, SoundClipEnum.AdvancingtheTroops.ToString(), true);
                 return;
             }
         }
@@ -603,6 +604,7 @@ public class ChipsManager : MonoBehaviour
     //Seclect a chip to add to board, set currentChipIndex
     private void SelectChip(int _selectChipIndex)
     {
+        PutBackPickedUpChip();
         chipBoard.ClearBoard();
         currentChipIndex = _selectChipIndex;
         chipControlButtonParent.SetActive(true);
@@ -617,6 +619,16 @@ public class ChipsManager : MonoBehaviour
             chipBoard.inBoardIndexList.Remove(_selectChipIndex);
             chipBoard.HighlightChip(GameManager.AllChipsInfoList[_selectChipIndex]);
         }
+    }
+
+    // An installed chip that was picked up and loses the selection without CONFIRM or REMOVE goes
+    // back onto its saved cells.
+    private void PutBackPickedUpChip()
+    {
+        if (currentChipIndex < 0 || chipBoard.inBoardIndexList.Contains(currentChipIndex) || !GameManager.BoostPack[curBoardIndex].Contains(GameManager.AllChipsInfoList[currentChipIndex]))
+            return;
+        chipBoard.ClearBoard();
+        chipBoard.SaveChip(GameManager.AllChipsInfoList[currentChipIndex]);
     }
 
     //Reset currentChipIndex
@@ -740,6 +752,7 @@ public class ChipsManager : MonoBehaviour
     {
         if (currentChipIndex >= 0)
         {
+			PutBackPickedUpChip();
 			int _i = 0;
 			int _chipIndex = _i + currentChipPage * this.chipsPerPage;
 			// Looks for the first chip on the new page that is not on the board, checking at most

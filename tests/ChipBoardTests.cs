@@ -152,6 +152,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APickedUpChipLeftForAnotherGoesBackOntoItsCells()
+		{
+			using (var game = Owning(true, 1, 0).Start().Do(OpenBoard).Do(Row(0), "click CONFIRM", "wait 0.3", "tapobj 1x2", Row(1), "wait 0.3"))
+			{
+				Assert.Equal(new[] { "1x1", "1x2" }, Cells("CellUsed1"));
+				Assert.True(Labelled(game, "Water Recycle", true));
+				game.Do("click CONFIRM", "wait 0.3");
+				Assert.Equal(new[] { new Vector2(1, 1), new Vector2(1, 2) }, GameManager.BoostPack[0][0].positions);
+				Assert.Equal(new[] { new Vector2(1, 3) }, GameManager.BoostPack[0][1].positions);
+			}
+		}
+
+		[Fact]
 		public void FirstVisitTutorialLeadsFromChoosingToMovingToConfirming()
 		{
 			using (var game = Owning(false, 0, 0).Start().Do(OpenBoard))
@@ -180,6 +193,8 @@ namespace Tests
 			using (var game = Owning(true, 0, 0).Start().Do(OpenBoard).Do(Row(1), "click CONFIRM", "click BACK", "wait 2"))
 			{
 				Assert.Equal(1, GameManager.CurrentSceneIndex);
+				// CHIPS stopped the menu's theme; BACK plays it again.
+				Assert.True(SoundManager.IsClipPlaying(SoundClipEnum.AdvancingtheTroops));
 				Assert.True(game.Shows(GuiItemKind.Button, "CHIPS"));
 				game.Do("click PLAY");
 				Assert.Equal(2, GameManager.CurrentSceneIndex);

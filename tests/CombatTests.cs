@@ -315,6 +315,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AKnockedBackUnitStopsAtTheMapsEdge()
+		{
+			using (TestGame game = Battle(1))
+			{
+				CharacterObject unit = GameModel.CurrentUnit.characterObject;
+				Vector2 edge = Cells().First(c => c.x == 1 && Map.IsWalkable(c.x, c.y));
+				unit.myTransform.position = Map.GetRealWorldPosition(edge);
+				unit.SlideTo(Map.GetRealWorldPosition(edge) * 3 - Map.GetRealWorldPosition(edge + new Vector2(1, 0)) * 2);
+				Play(game, 1, () =>
+				{
+					Vector2 cell = Map.GetApproximateCoordinate(unit.myTransform.position);
+					Assert.True(Map.IsWalkable(cell.x, cell.y), "slid onto " + cell);
+					return false;
+				});
+				Assert.False(unit.IsSliding);
+			}
+		}
+
+		[Fact]
 		public void AHitShakesTheCamera()
 		{
 			using (TestGame game = Battle(1))
