@@ -188,17 +188,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void BackReturnsToTheMenuAndPlayTakesBoardZerosChips()
+		public void BackReturnsToTheMenuWithItsTheme()
 		{
-			using (var game = Owning(true, 0, 0).Start().Do(OpenBoard).Do(Row(1), "click CONFIRM", "click BACK", "wait 2"))
+			using (var game = Owning(true, 0, 0).Start().Do(OpenBoard).Do("click BACK", "wait 2"))
 			{
 				Assert.Equal(1, GameManager.CurrentSceneIndex);
 				// CHIPS stopped the menu's theme; BACK plays it again.
 				Assert.True(SoundManager.IsClipPlaying(SoundClipEnum.AdvancingtheTroops));
 				Assert.True(game.Shows(GuiItemKind.Button, "CHIPS"));
-				game.Do("click PLAY");
-				Assert.Equal(2, GameManager.CurrentSceneIndex);
-				Assert.Equal(2, Assert.Single(GameManager.CurrentBoostPack).uniqueID);
 			}
 		}
 

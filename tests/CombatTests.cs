@@ -9,24 +9,6 @@ namespace Tests
 {
 	public class CombatTests
 	{
-		static TestGame Battle(int seed)
-		{
-			return new TestGame().Start(seed).Do("wait 2", "click PLAY", "wait 3");
-		}
-
-		/// <summary>Runs frames for the given game seconds (pressing CONTINUE on a new enemy's card) until done says stop.</summary>
-		static void Play(TestGame game, float seconds, System.Func<bool> done = null)
-		{
-			for (int frame = 0; frame < seconds * 30; frame++)
-			{
-				if (game.Shows(GuiItemKind.Button, "CONTINUE"))
-					game.Do("click CONTINUE");
-				else
-					Engine.Step();
-				if (done != null && done()) return;
-			}
-		}
-
 		static IEnumerable<Vector2> Cells()
 		{
 			for (int x = 1; x <= Map.Width; x++)
@@ -82,7 +64,7 @@ namespace Tests
 			var shown = new List<bool[]>();
 			foreach (int seed in new[] { 1, 2, 3, 4 })
 			{
-				using (Battle(seed))
+				using (TestGame.Battle(seed))
 				{
 					Assert.Equal(31, Map.Width);
 					Assert.Equal(31, Map.Height);
@@ -127,7 +109,7 @@ namespace Tests
 		[Fact]
 		public void AUnitThatGetsNoPathStaysWhereItIs()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				// Lose Control walks the unit to a random cell (CharacterScript._PerformLostControl). A*
 				// gives up on some: a far cell across the map after 300 steps, or, as here, a wall cell.
@@ -151,11 +133,11 @@ namespace Tests
 			EnemySpawnManager.OnSwitchMode += onSwitch;
 			try
 			{
-				using (TestGame game = Battle(1))
+				using (TestGame game = TestGame.Battle(1))
 				{
 					var texts = new HashSet<string>();
 					var spawned = new List<CharacterScript>();
-					Play(game, 150, () =>
+					game.Play(150, () =>
 					{
 						foreach (GuiItem item in Engine.GuiItems) texts.Add(item.Text);
 						foreach (CharacterScript unit in GameModel.Units[1].Where(unit => !spawned.Contains(unit)))
@@ -188,7 +170,7 @@ namespace Tests
 		[Fact]
 		public void TheEnemyLearnsHighJumpWhenItIsTheOnlyTechLeft()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				// The player holds five techs, the enemy three; the next enemy death is the enemy's turn.
 				foreach (TechEnum tech in new[] { TechEnum.RANGE, TechEnum.ATTACKSPEED, TechEnum.KNOCKBACK, TechEnum.REGEN, TechEnum.LIFESTEAL })
@@ -217,7 +199,7 @@ namespace Tests
 		[Fact]
 		public void TheCannoneerShootsItsTargetKillsItGainsExpAndLevelsUp()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
 				CharacterScript villain = GameModel.Units[1][0];
@@ -229,7 +211,7 @@ namespace Tests
 				CannonBall ball = null;
 				float ballDistance = float.MaxValue;
 				bool ballCloses = false;
-				Play(game, 30, () =>
+				game.Play(30, () =>
 				{
 					if (ball == null)
 						ball = Object.FindObjectsOfType(typeof(CannonBall)).OfType<CannonBall>().FirstOrDefault(b => b.StartedFlying);
@@ -249,12 +231,12 @@ namespace Tests
 
 				// The villain dies and leaves; the unit gains its EXP, levels up with raised stats and shows them.
 				int maxHealth = unit.FinalMaxHP;
-				Play(game, 30, () => villain.IsDying);
+				game.Play(30, () => villain.IsDying);
 				Assert.DoesNotContain(villain, GameModel.Units[1]);
 				Assert.Equal(1, unit.DefeatedEnemiesCount);
 				Assert.Equal(2, unit.Level);
 				Assert.True(unit.FinalMaxHP > maxHealth || unit.FinalAttackDamage > 20);
-				Play(game, 2, () => game.Shows(GuiItemKind.Window, "LEVEL UP"));
+				game.Play(2, () => game.Shows(GuiItemKind.Window, "LEVEL UP"));
 				Assert.True(villain.characterObject == null);
 				Assert.True(game.Shows(GuiItemKind.Window, "LEVEL UP"));
 				Assert.True(game.Shows(GuiItemKind.Label, "Max Health: " + maxHealth));
@@ -266,7 +248,7 @@ namespace Tests
 		[Fact]
 		public void HitsFollowArmourCritBlockAndDodge()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
 				CharacterScript villain = GameModel.Units[1][0];
@@ -275,20 +257,20 @@ namespace Tests
 				villain.ModifierArmor = 25;
 				unit.ModifierCritChance = 100;
 				int health = villain.CurrentHealth;
-				Play(game, 30, () => villain.CurrentHealth < health);
+				game.Play(30, () => villain.CurrentHealth < health);
 				Assert.Equal((int)(unit.FinalAttackDamage * unit.FinalCritRate * 100 / 125), health - villain.CurrentHealth);
 
 				// A sure dodge: the ball still flies, but it misses.
 				villain.ModifierDodgeChance = 100;
 				health = villain.CurrentHealth;
-				Play(game, 5);
+				game.Play(5);
 				Assert.Equal(health, villain.CurrentHealth);
 
 				// The villain's claw (an instant attack) on a unit that always blocks loses the block damage.
 				unit.ModifierBlockChance = 100;
 				unit.ModifierBlockDamage = 4;
 				int unitHealth = unit.CurrentHealth;
-				Play(game, 30, () => unit.CurrentHealth < unitHealth);
+				game.Play(30, () => unit.CurrentHealth < unitHealth);
 				Assert.Equal((int)(villain.FinalAttackDamage * 100 / (100 + unit.FinalArmor)) - 4, unitHealth - unit.CurrentHealth);
 			}
 		}
@@ -296,7 +278,7 @@ namespace Tests
 		[Fact]
 		public void HitsStealLifeStunAndKnockBack()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
 				CharacterScript villain = GameModel.Units[1][0];
@@ -306,7 +288,7 @@ namespace Tests
 				unit.ModifierKnockBack = 100;
 
 				int health = villain.CurrentHealth, unitHealth = unit.CurrentHealth;
-				Play(game, 30, () => villain.CurrentHealth < health);
+				game.Play(30, () => villain.CurrentHealth < health);
 				int damage = health - villain.CurrentHealth;
 				Assert.Equal(unitHealth + damage / 2, unit.CurrentHealth);
 				Assert.Contains(villain.ailmentList, ailment => ailment.ailmentNumber == 1);
@@ -317,13 +299,13 @@ namespace Tests
 		[Fact]
 		public void AKnockedBackUnitStopsAtTheMapsEdge()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterObject unit = GameModel.CurrentUnit.characterObject;
 				Vector2 edge = Cells().First(c => c.x == 1 && Map.IsWalkable(c.x, c.y));
 				unit.myTransform.position = Map.GetRealWorldPosition(edge);
 				unit.SlideTo(Map.GetRealWorldPosition(edge) * 3 - Map.GetRealWorldPosition(edge + new Vector2(1, 0)) * 2);
-				Play(game, 1, () =>
+				game.Play(1, () =>
 				{
 					Vector2 cell = Map.GetApproximateCoordinate(unit.myTransform.position);
 					Assert.True(Map.IsWalkable(cell.x, cell.y), "slid onto " + cell);
@@ -336,16 +318,16 @@ namespace Tests
 		[Fact]
 		public void AHitShakesTheCamera()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				// The camera follows the unit at a fixed height; a projectile's hit (CameraControl.Shake) shakes it.
 				var heights = new List<float>();
-				Play(game, 1, () => { heights.Add(Camera.main.transform.position.y); return false; });
+				game.Play(1, () => { heights.Add(Camera.main.transform.position.y); return false; });
 				Assert.True(heights.Max() - heights.Min() < 0.001f);
 
 				CameraControl.currentCamera.Shake();
 				heights.Clear();
-				Play(game, 0.7f, () => { heights.Add(Camera.main.transform.position.y); return false; });
+				game.Play(0.7f, () => { heights.Add(Camera.main.transform.position.y); return false; });
 				Assert.True(heights.Max() - heights.Min() > 0.005f);
 			}
 		}
@@ -355,7 +337,7 @@ namespace Tests
 		[Fact]
 		public void ALearnedSkillIsCastWithHeatAndCooldownAndTheBarShowsIt()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
 				// Before it is learned the bar holds nothing: Overdrive needs ATTACKSPEED and a level-up.
@@ -368,7 +350,7 @@ namespace Tests
 				Assert.True(game.Shows(GuiItemKind.Box, "1"));
 
 				// The unit's AI casts it: heat goes up by its cost, the cooldown runs and the bar counts it down.
-				Play(game, 60, () => overdrive.IsCoolingDown());
+				game.Play(60, () => overdrive.IsCoolingDown());
 				Assert.True(overdrive.IsCoolingDown());
 				Assert.InRange(unit.CurrentHeat, 1, overdrive.FinalHeatCost);
 				game.Do("wait 1");
@@ -386,7 +368,7 @@ namespace Tests
 		[Fact]
 		public void LoseControlPastLevelFourStillTakesControl()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				// An enemy Jammick whose Lose Control has reached level 5 (difficulty 2 enemies start at level 10 and up).
 				CharacterScript jammick = Spawn(game, 4);
@@ -402,7 +384,7 @@ namespace Tests
 		[Fact]
 		public void RocketStrikeHitsItsTargetOnceAndNotAfterItDied()
 		{
-			using (TestGame game = Battle(1))
+			using (TestGame game = TestGame.Battle(1))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
 				CharacterScript wingenal = Spawn(game, 3);

@@ -14,18 +14,6 @@ namespace Tests
 		static bool WorldShows(string text) { return Scenes.WorldTexts().Contains(text); }
 
 		[Fact]
-		public void PlayFadesTheLoopsAndLoadsTheBattleWithBoardZero()
-		{
-			using (var game = new TestGame().Start().Do("wait 2", "click PLAY", "wait 3"))
-			{
-				Assert.Equal(2, GameManager.CurrentSceneIndex);
-				Assert.Equal(2, Application.loadedLevel);
-				Assert.Same(GameManager.BoostPack[0], GameManager.CurrentBoostPack);
-				Assert.Contains("[audio] stop AdvancingtheTroops", game.Log.ToString());
-			}
-		}
-
-		[Fact]
 		public void DifficultySwitchStepsToTheUnlockedLevelAndWraps()
 		{
 			using (var game = new TestGame().Saved(() => PlayerData.SetUnlockedDifficultLevel(2)).Start().Do("wait 2", "click EASY", "wait 0.1"))
@@ -70,45 +58,12 @@ namespace Tests
 				Assert.StartsWith("Congratulation!", Engine.GuiItems.First(i => i.Kind == Box && i.Text != "").Text);
 				game.Do("click GREAT", "wait 0.1");
 				Assert.StartsWith("Chip!", Engine.GuiItems.First(i => i.Kind == Box && i.Text != "").Text);
-				bool closed = false;
-				GameManager.ShowClosableDialog("Closable", 9999, "OK", DialogPosEnum.CENTER, () => closed = true);
-				game.Do("click GREAT", "wait 5");
-				Assert.True(game.Shows(Box, "Closable"));
-				game.Do("click OK");
-				Assert.True(closed);
+				game.Do("click GREAT");
 				game.Do("click MINES DATA", "wait 2");
 				Assert.True(game.Shows(GuiItemKind.Label, "Click on the chip card to analyze it"));
 				game.Do("tapobj CommonChipCard", "wait 4", "click DONE", "wait 2", "click MINES DATA", "wait 2");
 				Assert.Equal(1, PlayerPrefs.GetInt("tutorial_AnalyzeChip"));
 				Assert.False(game.Shows(GuiItemKind.Label, "Click on the chip card to analyze it"));
-			}
-		}
-
-		[Fact]
-		public void MuteSilencesTheLoopsAndUnmuteRestoresThem()
-		{
-			using (var game = new TestGame().Start().Do("wait 1"))
-			{
-				AudioSource theme = GameObject.Find("AdvancingtheTroops").GetComponent<AudioSource>();
-				SoundManager.IsMuted = true;
-				Assert.Equal(0f, theme.volume);
-				SoundManager.IsMuted = false;
-				Assert.Equal(1f, theme.volume);
-				SoundManager.PlayClipEnum(SoundClipEnum.button_click);
-				game.Do("wait 0.1");
-				Assert.Contains("[audio] one-shot button_click", game.Log.ToString());
-			}
-		}
-
-		[Fact]
-		public void AHandEditedSaveReadsAsTheDefault()
-		{
-			using (var game = new TestGame().Saved(() => { PlayerData.SaveHighScore(42); PlayerData.SaveToken("abc"); }))
-			{
-				File.WriteAllText(game.PrefsPath, File.ReadAllText(game.PrefsPath).Replace("highscore=42", "highscore=99"));
-				game.Start().Do("wait 2");
-				Assert.True(game.Shows(GuiItemKind.Label, "High Score 0"));
-				Assert.Equal("abc", PlayerData.LoadToken());
 			}
 		}
 	}

@@ -62,6 +62,9 @@ namespace Tests
 					client.PostAsync(Url + "/user.php", form).Result.EnsureSuccessStatusCode();
 			}
 
+			/// <summary>Stops the server and returns what it printed after its first line.</summary>
+			public string Printed() { process.Kill(); return process.StandardOutput.ReadToEnd(); }
+
 			public void Dispose() { process.Kill(); process.Dispose(); }
 		}
 	}

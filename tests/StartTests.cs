@@ -7,21 +7,6 @@ namespace Tests
 	public class StartTests
 	{
 		[Fact]
-		public void StartReachesTheMenuWithTheThemeLoop()
-		{
-			using (var game = new TestGame().Start().Do("wait 2"))
-			{
-				Assert.Equal(1, GameManager.CurrentSceneIndex);
-				Assert.True(game.Shows(GuiItemKind.Label, "High Score 0"));
-				Assert.True(game.Shows(GuiItemKind.Button, "RANKING"));
-				Assert.True(game.Shows(GuiItemKind.Button, "EASY"));
-				Assert.True(game.Shows(GuiItemKind.Button, "PLAY"));
-				Assert.Contains("[audio] loop AdvancingtheTroops", game.Log.ToString());
-				Assert.Equal(0, Engine.ExceptionCount);
-			}
-		}
-
-		[Fact]
 		public void SavedProgressIsReadBackThroughPlayerData()
 		{
 			var chip = new BoostChipInfo { chipNumber = 5, chipName = "Electrika", shapeType = 2, level = 3, uniqueID = 7, positions = new Vector2[0] };

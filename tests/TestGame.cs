@@ -41,6 +41,26 @@ namespace Tests
 			return this;
 		}
 
+		/// <summary>A battle started from the menu's PLAY, with what save leaves saved before the start.</summary>
+		public static TestGame Battle(int seed, Action save = null)
+		{
+			return new TestGame().Saved(save ?? delegate { }).Start(seed).Do("wait 2", "click PLAY", "wait 3");
+		}
+
+		/// <summary>Runs frames for up to the given game seconds, clicking a new enemy's card away, until done says stop; true if it did.</summary>
+		public bool Play(float seconds, Func<bool> done = null)
+		{
+			for (int frame = 0; frame < seconds * 30; frame++)
+			{
+				if (Shows(GuiItemKind.Button, "CONTINUE"))
+					Do("click CONTINUE");
+				else
+					Engine.Step();
+				if (done != null && done()) return true;
+			}
+			return false;
+		}
+
 		public bool Shows(GuiItemKind kind, string text)
 		{
 			return Engine.GuiItems.Any(item => item.Kind == kind && item.Text == text);

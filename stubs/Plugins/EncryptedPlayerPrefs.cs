@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static class EncryptedPlayerPrefs
 {
-	const string Secret = "gb-standin-7f3a91c2";
+	const string Secret = "standin-7f3a91c2";
 	const string CheckSuffix = "_chk";
 
 	public static int GetInt(string key) { return GetInt(key, 0); }
