@@ -58,8 +58,6 @@ namespace Host
 
 		static void BuildMenu()
 		{
-			bool hasLoot = GameManager.UnrefinedLoot.HasLoot();
-
 			GameObject lookAt = new GameObject("MenuLookAt");
 			GameObject path = new GameObject("StartMenuPath");
 			iTweenPath menuPath = path.AddComponent<iTweenPath>();
@@ -91,8 +89,8 @@ namespace Host
 			MineDataMonitorGUI gui = monitor.AddComponent<MineDataMonitorGUI>();
 			Transform m = monitor.transform;
 
+			// The monitor is only reached with loot; MineDataMonitorGUI switches the list and the no-loot text when it runs out.
 			gui.listUnrefinedChipScreenObj = Child("ChipListScreen", m, Vector3.zero);
-			gui.listUnrefinedChipScreenObj.SetActive(hasLoot);
 			Transform list = gui.listUnrefinedChipScreenObj.transform;
 			gui.unrefinedChips = new GameObject[4];
 			string[] tiers = { null, "Common", "Rare", "Legend" };
@@ -112,7 +110,7 @@ namespace Host
 			Button("DoneAnalyzeButton", gui.functionScreenObj.transform, new Vector3(3.5f, -1.8f, 0), Vector3.one, m, "ClickDoneAnalyze");
 			gui.emptyScreenObj = Child("EmptyScreen", m, Vector3.zero);
 			gui.noLootTextObj = Text("NoLootText", m, Vector3.zero, "No chip card to analyze");
-			gui.noLootTextObj.SetActive(!hasLoot);
+			gui.noLootTextObj.SetActive(false);
 
 			gui.analyzedChipScreenObj = Child("AnalyzedChipScreen", m, Vector3.zero);
 			GameObject card = Button("AnalyzedChipCard", gui.analyzedChipScreenObj.transform, new Vector3(0, 0.5f, 0), new Vector3(2, 3, 0.1f), m, "ClickAnalyzedChip");

@@ -175,7 +175,6 @@ public class GameManager : MonoBehaviour
 		AllChipsInfoList.Insert(index, chipInfo);
 		PlayerData.SaveOwnedChipList(AllChipsInfoList);
 		PlayerData.SetLatestChip(Mathf.Max(chipInfo.uniqueID, PlayerData.LatestChipID()));
-		AllChipsScriptList.Insert(index, new Chip(chipInfo));
 	}
 	#endregion
 

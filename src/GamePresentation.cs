@@ -850,8 +850,9 @@ public class GamePresentation : MonoBehaviour {
 
         // update counting
         if (endGameStep == 2) {
-            // This only runs while the shown value is below the real score, so it stops once it
-            // reaches GameModel.Score. When the score is not a new high score it never climbs.
+            // This only runs while the shown value is below the real score, and it may end a frame
+            // short of GameModel.Score, which step 3 then shows. When the score is not a new high
+            // score it never climbs.
             if (increasingHighScore < GameModel.Score) {
                 // In step 2 the countdown starts at 1 second on a new high score, so percent runs
                 // from 0 to 1. Example: LastHighScore 100, Score 200, countdown 0.4 gives percent

@@ -22,7 +22,7 @@ public class chip002 : SpecifiedChip
 
 	public override void OnPerformAttackInstant (CharacterScript victim, bool isHitAttack, bool isCritted, int damage)
 	{
-		// Only the leader chip applies the burn, so stacked chips give a single ailment carrying
+		// Only the leader chip applies the Flammable Oil, so stacked chips give a single ailment carrying
 		// the combined power.
 		if (parent.isLeaderChip)
 		{

@@ -33,7 +33,7 @@ public class chip008 : SpecifiedChip
 	}
 
 	/// <summary>
-	/// Poison is applied once per attack, after the hits, to the last victim hit. _victim is never
+	/// Burn is applied once per attack, after the hits, to the last victim hit. _victim is never
 	/// cleared, so later attacks keep using it until a new victim replaces it.
 	/// </summary>
 	public override void OnFinishAttack ()
@@ -45,7 +45,7 @@ public class chip008 : SpecifiedChip
 			aliment.PowerParameters.Add (DamagePerSec ());
 			_victim.AddAilment (aliment);
 			parent.unit.EffectActiveList.Remove (ChipNameEnum.Water_Leak);
-			// Records this unit as the last attacker, presumably so damage from the poison is
+			// Records this unit as the last attacker, presumably so damage from the burn is
 			// credited to it.
 			_victim.LastAttacker = parent.unit;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK: FB signs in one local user (named by settings), answers "/me", keeps posted scores and feed posts in memory.
+// Stand-in for the Facebook SDK: FB signs in one fixed local user, answers "/me", takes a posted score and keeps feed posts in memory.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,8 +10,8 @@ using Facebook;
 using Facebook.MiniJSON;
 
 /// <summary>
-/// The SDK facade. Callbacks run at once (synchronously). The local user is named by LocalUserId and
-/// LocalUserName, which the host sets from its options.
+/// The SDK facade. Callbacks run at once (synchronously). The local user is always LocalUserId, named
+/// LocalUserName.
 /// </summary>
 public static class FB
 {
@@ -27,16 +27,13 @@ public static class FB
 
 	/// <summary>The posts made with Feed, oldest first.</summary>
 	public static readonly List<FeedPost> Feeds = new List<FeedPost>();
-	static readonly Dictionary<string, string> scores = new Dictionary<string, string>();
 
-	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get { return IsLoggedIn ? LocalUserId : ""; } }
 	public static string AccessToken { get { return IsLoggedIn ? "local-access-token-" + LocalUserId : ""; } }
 
 	public static void Init(InitDelegate onInitComplete)
 	{
-		IsInitialized = true;
 		if (onInitComplete != null) onInitComplete();
 	}
 
@@ -49,7 +46,7 @@ public static class FB
 
 	public static void Logout() { IsLoggedIn = false; }
 
-	/// <summary>"/me" (GET) and "/me/scores" (POST keeps formData["score"], GET lists the kept scores); anything else is an error.</summary>
+	/// <summary>"/me" (GET) and "/me/scores" (POST, with formData["score"]); anything else is an error.</summary>
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
 		string path = (query ?? "").Split('?')[0].TrimEnd('/');
@@ -60,22 +57,8 @@ public static class FB
 		}
 		else if (path == "/me/scores" && method == HttpMethod.POST)
 		{
-			string score;
-			if (formData == null || !formData.TryGetValue("score", out score)) { Fail(callback, "(#100) The parameter score is required"); return; }
-			scores[LocalUserId] = score;
+			if (formData == null || !formData.ContainsKey("score")) { Fail(callback, "(#100) The parameter score is required"); return; }
 			Answer(callback, new Dictionary<string, object> { { "success", true } });
-		}
-		else if (path == "/me/scores" && method == HttpMethod.GET)
-		{
-			var data = new List<object>();
-			foreach (var pair in scores)
-			{
-				long n;
-				object value = long.TryParse(pair.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? (object)n : pair.Value;
-				string name = pair.Key == LocalUserId ? LocalUserName : "";
-				data.Add(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "id", pair.Key }, { "name", name } } }, { "score", value } });
-			}
-			Answer(callback, new Dictionary<string, object> { { "data", data } });
 		}
 		else
 		{

@@ -1,5 +1,5 @@
-// Stands in for the game's score server `user.php`: the actions update, get_scoreboard, get_info and
-// force_update_topscore (shared/reference/data-formats.md section 6), answered from the scores it was sent.
+// Stands in for the game's score server `user.php`: the actions update, get_scoreboard and get_info
+// (shared/reference/data-formats.md section 6), answered from the scores it was sent.
 // Scores live in memory, and in a JSON file when one is given.
 using System;
 using System.Collections.Generic;
@@ -41,8 +41,6 @@ public sealed class ScoreBoard
 	{
 		string action = form["action"] ?? "";
 		string userid = form["userid"] ?? "";
-		if (action == "force_update_topscore")
-			return "ok";
 		if (action != "update" && action != "get_scoreboard" && action != "get_info")
 			return "error: unknown action '" + action + "'";
 		if (!string.Equals(form["verifier"], Verifier(userid, form["token"] ?? ""), StringComparison.OrdinalIgnoreCase))

@@ -31,15 +31,13 @@ namespace UnityEngine
 			}
 		}
 		public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
-		public float pitch { get; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; }
 		/// <summary>When the source becomes active with a clip and no script has touched it, it starts playing.</summary>
 		public bool playOnAwake { get; } = true;
 		public float time { get; set; }
 
 		static float Now { get { return Time.realtimeSinceStartup; } }
-		float ClipSeconds(AudioClip c) { float p = Mathf.Abs(pitch); return c == null ? 0f : (p > 1e-6f ? c.length / p : float.PositiveInfinity); }
+		float ClipSeconds(AudioClip c) { return c == null ? 0f : c.length; }
 		bool PlayingMain { get { return playing && clipValue != null && (loop || Now < endsAt); } }
 
 		/// <summary>True while the clip plays (a loop until Stop; otherwise for clip.length seconds) or a one-shot sounds.</summary>
@@ -56,7 +54,7 @@ namespace UnityEngine
 			playing = true;
 			time = 0f;
 			endsAt = Now + ClipSeconds(clipValue);
-			Debug.Log("[audio] " + (loop ? "loop " : "play ") + clipValue.name + " (volume " + Format(mute ? 0f : volumeValue) + ")");
+			Debug.Log("[audio] " + (loop ? "loop " : "play ") + clipValue.name + " (volume " + Format(volumeValue) + ")");
 		}
 		public void PlayDelayed(float delay)
 		{
@@ -72,7 +70,7 @@ namespace UnityEngine
 			if (clip == null) return;
 			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			oneShotEndsAt = Mathf.Max(oneShotEndsAt, Now + ClipSeconds(clip));
-			Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(mute ? 0f : volumeValue * volumeScale) + ")");
+			Debug.Log("[audio] one-shot " + clip.name + " (volume " + Format(volumeValue * volumeScale) + ")");
 		}
 
 		void Halt(bool print)

@@ -22,8 +22,6 @@ namespace UnityEngine
 		public float fieldOfView { get; } = 60f;
 		public float nearClipPlane { get; } = 0.3f;
 		public float farClipPlane { get; } = 1000f;
-		public bool orthographic { get; }
-		public float orthographicSize { get; } = 5f;
 		public float depth { get; }
 		/// <summary>Normalised viewport rect on the screen (default the whole screen).</summary>
 		public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
@@ -51,7 +49,7 @@ namespace UnityEngine
 		// ---- projection ----
 		void HalfExtents(float z, out float halfW, out float halfH)
 		{
-			halfH = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+			halfH = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
 			halfW = halfH * aspect;
 		}
 
@@ -60,7 +58,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 local = Quaternion.Inverse(t.rotation) * (position - t.position);
 			float z = local.z;
-			float depthForSize = orthographic ? 1f : (Mathf.Abs(z) < 1e-12f ? 1e-12f : z);
+			float depthForSize = Mathf.Abs(z) < 1e-12f ? 1e-12f : z;
 			HalfExtents(depthForSize, out float halfW, out float halfH);
 			return new Vector3(0.5f + local.x / (2f * halfW), 0.5f + local.y / (2f * halfH), z);
 		}
@@ -87,7 +85,7 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			Vector3 direction = orthographic ? t.forward : origin - t.position;
+			Vector3 direction = origin - t.position;
 			return new Ray(origin, direction);
 		}
 		/// <summary>A ray from the near plane through the screen point (pixels, bottom-left origin; z ignored).</summary>

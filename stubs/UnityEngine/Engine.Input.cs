@@ -139,7 +139,6 @@ namespace UnityEngine
 			// inactive ones too: they notice being (re)activated (playAutomatically, playOnAwake)
 			foreach (Animation a in Tracked<Animation>.Alive()) a.Advance(dt);
 			foreach (ParticleSystem p in Tracked<ParticleSystem>.Alive()) p.Advance(dt);
-			foreach (ParticleEmitter p in Tracked<ParticleEmitter>.InScene()) p.Advance(dt);
 			foreach (AudioSource s in Tracked<AudioSource>.AllThenPrune())
 			{
 				GameObject go = s.gameObject;
@@ -205,7 +204,6 @@ namespace UnityEngine
 			Tracked<Animation>.Clear();
 			Tracked<AudioSource>.Clear();
 			Tracked<ParticleSystem>.Clear();
-			Tracked<ParticleEmitter>.Clear();
 		}
 	}
 }

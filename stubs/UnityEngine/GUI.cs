@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public static Color color { get { return GuiFrame.color; } set { GuiFrame.color = value; } }
 		public static int depth { set { GuiFrame.depth = value; } }
-		public static bool changed { get; set; }
-		public static string tooltip { get; set; } = "";
 		/// <summary>The skin that style-less calls use: a plain built-in skin.</summary>
 		public static GUISkin skin { get { return GuiFrame.Skin; } }
 
@@ -192,7 +190,7 @@ namespace UnityEngine
 			}
 			return false;
 		}
-		static bool Hit() { lastClickHit = true; GUI.changed = true; return true; }
+		static bool Hit() { lastClickHit = true; return true; }
 		static string StripTags(string s) { return System.Text.RegularExpressions.Regex.Replace(s, "<[^>]*>", ""); }
 
 		internal static Rect DoWindow(int id, Rect clientRect, GUI.WindowFunction func, GUIContent title, GUIStyle style, bool modal)
@@ -266,9 +264,6 @@ namespace UnityEngine
 		{
 			ResetCallState();
 			depth = 0;
-			GUI.changed = false;
-			GUI.tooltip = "";
-			GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
 			items = new List<GuiItem>();
 			modalDepth = 0;
 			modalThisFrame = modalLastFrame = false;

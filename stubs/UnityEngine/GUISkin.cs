@@ -12,9 +12,6 @@ namespace UnityEngine
 			button = Make("button", new RectOffset(6, 6, 3, 3), new RectOffset(4, 4, 3, 3), TextAnchor.MiddleCenter, false);
 			label = Make("label", new RectOffset(2, 2, 1, 2), new RectOffset(4, 4, 2, 2), TextAnchor.UpperLeft, true);
 			window = Make("window", new RectOffset(8, 8, 18, 8), new RectOffset(0, 0, 0, 0), TextAnchor.UpperCenter, false);
-			textField = Make("textfield", new RectOffset(3, 3, 3, 3), new RectOffset(4, 4, 2, 2), TextAnchor.UpperLeft, false);
-			textArea = Make("textarea", new RectOffset(3, 3, 3, 3), new RectOffset(4, 4, 2, 2), TextAnchor.UpperLeft, true);
-			toggle = Make("toggle", new RectOffset(15, 0, 3, 0), new RectOffset(4, 4, 2, 2), TextAnchor.UpperLeft, false);
 		}
 
 		static GUIStyle Make(string name, RectOffset padding, RectOffset margin, TextAnchor alignment, bool wordWrap)
@@ -28,12 +25,9 @@ namespace UnityEngine
 		public GUIStyle button { get; set; }
 		public GUIStyle label { get; set; }
 		public GUIStyle window { get; set; }
-		public GUIStyle textField { get; set; }
-		public GUIStyle textArea { get; set; }
-		public GUIStyle toggle { get; set; }
 		public GUIStyle[] customStyles { set { m_CustomStyles = value ?? new GUIStyle[0]; } }
 
-		GUIStyle[] BuiltIns { get { return new[] { box, button, label, window, textField, textArea, toggle }; } }
+		GUIStyle[] BuiltIns { get { return new[] { box, button, label, window }; } }
 
 		/// <summary>The skin's own style object (callers may change it in place), or null when the skin has none of that name.</summary>
 		public GUIStyle FindStyle(string styleName)
@@ -67,7 +61,6 @@ namespace UnityEngine
 		{
 			var c = (GUISkin)base.CloneAsset();
 			c.box = Clone(box); c.button = Clone(button); c.label = Clone(label); c.window = Clone(window);
-			c.textField = Clone(textField); c.textArea = Clone(textArea); c.toggle = Clone(toggle);
 			c.m_CustomStyles = new GUIStyle[m_CustomStyles.Length];
 			for (int i = 0; i < m_CustomStyles.Length; i++) c.m_CustomStyles[i] = Clone(m_CustomStyles[i]);
 			return c;

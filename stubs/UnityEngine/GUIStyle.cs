@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: GUIStyle (with a text measure from the font size instead of a real font),
-// GUIStyleState, GUIContent and the IMGUI enums TextAnchor, FontStyle, ScaleMode, ImagePosition, TextClipping.
+// GUIStyleState, GUIContent and the IMGUI enums TextAnchor, FontStyle, ScaleMode, ImagePosition.
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
 	public enum FontStyle { Normal = 0, Bold = 1 }
 	public enum ScaleMode { StretchToFill = 0, ScaleToFit = 2 }
 	public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2 }
-	public enum TextClipping { Overflow = 0 }
 
 	public class GUIContent
 	{
@@ -54,9 +53,8 @@ namespace UnityEngine
 			}
 			m_Name = other.m_Name;
 			fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-			wordWrap = other.wordWrap; richText = other.richText; clipping = other.clipping; imagePosition = other.imagePosition;
-			contentOffset = other.contentOffset; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
+			wordWrap = other.wordWrap; richText = other.richText; imagePosition = other.imagePosition;
+			fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
 			m_Padding = other.m_Padding.Clone(); m_Margin = other.m_Margin.Clone(); m_Border = other.m_Border.Clone(); m_Overflow = other.m_Overflow.Clone();
 			m_Normal = other.m_Normal.Clone(); m_Hover = other.m_Hover.Clone(); m_Active = other.m_Active.Clone(); m_Focused = other.m_Focused.Clone();
 			m_OnNormal = other.m_OnNormal.Clone(); m_OnHover = other.m_OnHover.Clone(); m_OnActive = other.m_OnActive.Clone(); m_OnFocused = other.m_OnFocused.Clone();
@@ -71,13 +69,9 @@ namespace UnityEngine
 		public TextAnchor alignment { get; set; }
 		public bool wordWrap { get; set; }
 		public bool richText { get; set; } = true;
-		public TextClipping clipping { get; set; }
 		public ImagePosition imagePosition { get; set; }
-		public Vector2 contentOffset { get; set; }
 		public float fixedWidth { get; set; }
 		public float fixedHeight { get; set; }
-		public bool stretchWidth { get; set; } = true;
-		public bool stretchHeight { get; set; }
 
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = Copy(value); } }
 		public RectOffset margin { get { return m_Margin; } set { m_Margin = Copy(value); } }

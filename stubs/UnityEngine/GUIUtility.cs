@@ -3,9 +3,6 @@ namespace UnityEngine
 {
 	public class GUIUtility
 	{
-		public static int hotControl { get; set; }
-		public static int keyboardControl { get; set; }
-
 		// As Unity: GUI.matrix = T(pivot) * R(angle) * T(-pivot) * GUI.matrix, the pivot taken in the current group.
 		// Recorded rects are the bounding boxes of the transformed rects.
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: ParticleSystem (Shuriken) and the legacy ParticleEmitter. State only: nothing is
-// drawn and nothing is emitted by itself; particles exist only when Emit/SetParticles put them there, and they
-// move by their velocity and die when their lifetime runs out (advanced once a frame by the engine).
+// drawn and nothing is emitted by itself; a system's particles exist only when SetParticles puts them there, and
+// they move by their velocity and die when their lifetime runs out (advanced once a frame by the engine).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -111,59 +111,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A particle of the legacy ParticleEmitter.</summary>
-	public struct Particle
-	{
-		public Vector3 position { get; set; }
-		public Vector3 velocity { get; set; }
-		public float energy { get; set; }
-		public float startEnergy { get; set; }
-		public float size { get; set; }
-		public Color color { get; set; }
-	}
-
-	/// <summary>The legacy particle emitter: settings and particles; Emit() adds minEmission particles that live minEnergy seconds.</summary>
+	/// <summary>The legacy particle emitter: its emit flag only; a burst leaves nothing, as nothing is drawn.</summary>
 	public class ParticleEmitter : Component
 	{
-		List<Particle> list = new List<Particle>();
-
-		public ParticleEmitter() { Tracked<ParticleEmitter>.Add(this); }
-
-		public bool enabled { get; } = true;
 		/// <summary>Whether the emitter would keep emitting; kept as state only.</summary>
 		public bool emit { get; set; } = true;
-		public float minSize { get; } = 0.1f;
-		public float minEnergy { get; } = 3f;
-		public float minEmission { get; } = 50f;
-		public Vector3 worldVelocity { get; }
 
-		public void Emit() { Emit(Mathf.RoundToInt(minEmission)); }
-		public void Emit(int count)
-		{
-			Vector3 pos = transform.position;
-			for (int i = 0; i < count; i++)
-				list.Add(new Particle { position = pos, velocity = worldVelocity, size = minSize, energy = minEnergy, startEnergy = minEnergy, color = Color.white });
-		}
-
-		internal void Advance(float dt)
-		{
-			if (!enabled || gameObject == null || !gameObject.activeInHierarchy) return;
-			for (int i = list.Count - 1; i >= 0; i--)
-			{
-				Particle p = list[i];
-				p.energy -= dt;
-				if (p.energy <= 0f) { list.RemoveAt(i); continue; }
-				p.position += p.velocity * dt;
-				list[i] = p;
-			}
-		}
-
-		internal override Component CloneComponent()
-		{
-			var copy = (ParticleEmitter)base.CloneComponent();
-			copy.list = new List<Particle>(list);
-			Tracked<ParticleEmitter>.Add(copy);
-			return copy;
-		}
+		public void Emit() { }
 	}
 }
