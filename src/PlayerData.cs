@@ -71,7 +71,7 @@ public class PlayerData  {
 			if (boostPack[packIndex].uniqueID > i)
 				continue;
 			int ownedChipIndex = ownedChipCount;
-			while (boostPack[packIndex].uniqueID < i && ownedChipIndex >= 0)
+			while (boostPack[packIndex].uniqueID < i && packIndex < boostPack.Count - 1 && ownedChipIndex >= 0)
 			{
 				packIndex++;
 				ownedChipIndex--;
@@ -79,7 +79,7 @@ public class PlayerData  {
 			// boostPack[packIndex].uniqueID > i , may too greater
 			// boostPack[packIndex].uniqueID = i , found
 			// boostPack[packIndex].uniqueID < i , not exist
-			if (boostPack[packIndex].uniqueID > i)
+			if (boostPack[packIndex].uniqueID != i)
 				continue;
 			
 			ownedChipIndex = ownedChipCount;

@@ -49,9 +49,9 @@ public class SpecificCharacter {
 			if (keyValue[0].Equals("Damage"))
 				parent.BaseAttackDamage = int.Parse(keyValue[1]);
 			else if (keyValue[0].Equals("DamageGain"))
-				parent.AttackDamageGainPerLevel = float.Parse(keyValue[1]);
+				parent.AttackDamageGainPerLevel = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 			else if (keyValue[0].Equals("Speed"))
-				parent.Speed = float.Parse(keyValue[1]);
+				parent.Speed = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 			else if (keyValue[0].Equals("Range"))
 				parent.Range = int.Parse(keyValue[1]);
 			else if (keyValue[0].Equals("Rangetype"))
@@ -59,13 +59,13 @@ public class SpecificCharacter {
 			else if (keyValue[0].Equals("MaxHealth"))
 				parent.BaseHP = int.Parse(keyValue[1]);
 			else if (keyValue[0].Equals("HPGain"))
-				parent.HPGainPerLevel = float.Parse(keyValue[1]);
+				parent.HPGainPerLevel = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 			else if (keyValue[0].Equals("HPGainMid"))
-				parent.HPGainPerLevelMid = float.Parse(keyValue[1]);
+				parent.HPGainPerLevelMid = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 			else if (keyValue[0].Equals("HPGainHigh"))
-				parent.HPGainPerLevelHigh = float.Parse(keyValue[1]);
+				parent.HPGainPerLevelHigh = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 			else if (keyValue[0].Equals("Movement"))
-				parent.Movement  = float.Parse(keyValue[1]);
+				parent.Movement  = float.Parse(keyValue[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		classInfo.Close();
 	}

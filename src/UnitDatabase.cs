@@ -75,12 +75,12 @@ public class UnitDatabase : MonoBehaviour
             }
             if (reads[0].Equals("DamageGain"))
             {
-                info.damagePerLevel = float.Parse(reads[1]);
+                info.damagePerLevel = float.Parse(reads[1], System.Globalization.CultureInfo.InvariantCulture);
                 continue;
             }
             if (reads[0].Equals("Speed"))
             {
-                info.speed = float.Parse(reads[1]);
+                info.speed = float.Parse(reads[1], System.Globalization.CultureInfo.InvariantCulture);
                 continue;
             }
             if (reads[0].Equals("Range"))
@@ -105,12 +105,12 @@ public class UnitDatabase : MonoBehaviour
             }
             if (reads[0].Equals("HPGain"))
             {
-                info.healthPerLevel = float.Parse(reads[1]);
+                info.healthPerLevel = float.Parse(reads[1], System.Globalization.CultureInfo.InvariantCulture);
                 continue;
             }
             if (reads[0].Equals("Movement"))
             {
-                info.movement = float.Parse(reads[1]);
+                info.movement = float.Parse(reads[1], System.Globalization.CultureInfo.InvariantCulture);
                 continue;
             }
             if (reads[0].Equals("Durability"))
