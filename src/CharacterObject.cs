@@ -287,10 +287,11 @@ public class CharacterObject : MonoBehaviour
 			timeSinceLastShowNotice += Time.deltaTime;
 		}
         
-		// A dead unit drops every pending notice. Its isBigTexts entries stay behind.
+		// A dead unit drops every pending notice, with their isBigTexts entries.
 		if (characterScript.IsDied)
 		{
 			noticeList.Clear();
+			isBigTexts.Clear();
 		}
 
 		// At most one notice is shown per frame, oldest first.
@@ -709,9 +710,9 @@ public class CharacterObject : MonoBehaviour
 	private void Sliding()
 	{
 		timeSinceStartSliding += Time.deltaTime;
-		if (slideMode == 1)
+		if (slideMode == 1 || slideMode == 2)
 		{
-			// nhanh dần
+			// faster and faster (1) or slower and slower (2)
 			slideSpeed = slideFirstSpeed + timeSinceStartSliding * slideAcceleration;
 		}
 
@@ -794,9 +795,9 @@ public class CharacterObject : MonoBehaviour
 	private void Droping(float _deltaTime)
 	{
 		timeSinceStartDropping += _deltaTime;
-		// Each frame moves the unit by elapsed-time times gravity, so the fall speeds up. The last
-		// step snaps to the landing point so it never sinks below it.
-		Vector3 moveForecast = timeSinceStartDropping * Physics.gravity;
+		// Each frame moves the unit by its speed (elapsed-time times gravity) times the frame time,
+		// so the fall speeds up. The last step snaps to the landing point so it never sinks below it.
+		Vector3 moveForecast = timeSinceStartDropping * Physics.gravity * _deltaTime;
 		if (myTransform.position.y + moveForecast.y <= lastTargetPos.y)
 		{
 			myTransform.position = lastTargetPos;

@@ -419,16 +419,16 @@ public class CharacterScript {
     public int ModifierMaxHP {
         get { return _modifierMaxHP; }
         set {
-            // This difference is old minus new, so it is positive when the modifier shrinks. A
-            // shrinking modifier heals by the difference; a growing one only clamps health to
-            // FinalMaxHP, which is read before the new value is stored.
-            int increasedHPAmount = _modifierMaxHP - value;
+            // This difference is new minus old, so it is positive when the modifier grows. A
+            // growing modifier heals by the difference; a shrinking one only clamps health to
+            // FinalMaxHP, which is read after the new value is stored.
+            int increasedHPAmount = value - _modifierMaxHP;
+            _modifierMaxHP = value;
             if(increasedHPAmount > 0) {
                 _Heal(increasedHPAmount);
             } else {
                 _currentHealth = UnityEngine.Mathf.Min(_currentHealth, FinalMaxHP);
             }
-            _modifierMaxHP = value;
         }
     }
     public float ModifierItemMaxHP {
@@ -567,8 +567,7 @@ public class CharacterScript {
         set { _modifierItemBlockChance = value; }
     }
     public float FinalBlockChance {
-        // The item block chance modifier is not added to the final value.
-        get { return BlockChance + _modifierBlockChance; }
+        get { return BlockChance + _modifierBlockChance + _modifierItemBlockChance; }
     }
     public float BlockChance {
         get { return _blockChance; }
@@ -620,7 +619,7 @@ public class CharacterScript {
             for(int i = 0; i < chipList.Count; i++) {
                 chipMovement += chipList[i].GetValueMovement();
             }
-            return UnityEngine.Mathf.Max(Movement + ModifierMovement + chipMovement, 0);
+            return UnityEngine.Mathf.Max(Movement + ModifierMovement + ModifierItemMovement + chipMovement, 0);
         }
     }
     public float Movement {
@@ -1811,12 +1810,8 @@ public class CharacterScript {
     public void InflictDamage(int amount, bool isCritted) {
         InflictDamage(amount, isCritted, false);
     }
-    /// <summary>
-    /// The isReflect flag is not passed on here, so every damage through this overload, including
-    /// DamageByReflect, is shown as non-reflect.
-    /// </summary>
     public void InflictDamage(int amount, bool isCritted, bool isReflect) {
-        InflictDamage(amount, isCritted, false, false);
+        InflictDamage(amount, isCritted, isReflect, false);
     }
 
     public void InflictDamage(int amount, bool isCritted, bool isReflect, bool isLeaking) {

@@ -41,5 +41,24 @@ namespace Tests
 				GameModel.OnDeploy -= onDeploy;
 			}
 		}
+
+		[Fact]
+		public void ASlowingSlideMovesTheUnitFromItsFirstFrames()
+		{
+			using (TestGame game = TestGame.Battle(1))
+			{
+				// Speed mode 2 starts at 10 units a second and slows by 2 each second.
+				CharacterObject unit = GameModel.CurrentUnit.characterObject;
+				Vector2 cell = GameModel.CurrentUnit.CurrentCoor + new Vector2(2, 0);
+				Vector3 start = unit.transform.position, target = Map.GetRealWorldPosition(cell);
+				Assert.True(Map.IsWalkable(cell.x, cell.y));
+				unit.SlideTo(target, false, 2);
+				game.Do("wait 0.1");
+				Assert.InRange(Vector3.Distance(start, unit.transform.position), 0.5f, 1.5f);
+				game.Do("wait 0.5");
+				Assert.Equal(cell, GameModel.CurrentUnit.CurrentCoor);
+				Assert.Equal(0, Engine.ExceptionCount);
+			}
+		}
 	}
 }
