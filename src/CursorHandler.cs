@@ -169,6 +169,6 @@ public class CursorHandler : MonoBehaviour {
 
 	public static void ResetMisclickCounter () {
 		staticScript.misclickedMoveTimes = 0;
-		staticScript.noticeMisclickedAttackTimes = 0;
+		staticScript.misclickedAttackTimes = 0;
 	}
 }

@@ -507,9 +507,9 @@ public class GameModel : MonoBehaviour {
 			}
 			
 			count--;
-			// When the counter runs out, the keep-angle pass is turned into the random pass with a
-			// fresh count of 100. The random pass running out ends the search.
-			if(count==0){
+			// When the counter runs out with no cell found, the keep-angle pass is turned into the
+			// random pass with a fresh count of 100. The random pass running out ends the search.
+			if(count==0 && !isFound){
 				count=100;
 				if(shouldKeepAngle){
 					shouldKeepAngle=false;

@@ -19,6 +19,6 @@ public class LookAtCam : MonoBehaviour {
 	
 	void LateUpdate () {
 		//always shows the wanted UI
-		transform.rotation = Quaternion.Euler(-cameraX, 0, 0);
+		transform.rotation = Quaternion.Euler(cameraX, 0, 0);
 	}
 }

@@ -36,7 +36,7 @@ public class TextMeshWithFormat : MonoBehaviour {
 				Debug.Log(labelStyle.CalcSize(new GUIContent(currentLine + currentWord)).x);
 				returnString += currentLine + "\n";
 				currentLine = currentWord;
-				i += currentWord.Length - 1;
+				i += Mathf.Max(currentWord.Length - 1, 0);
 				lastestLineEndWithSpace = true;
 			}
 		}

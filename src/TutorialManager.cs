@@ -324,9 +324,8 @@ public class TutorialManager : MonoBehaviour
                 staticScript.textStyle.fontSize = 20;
                 GUIContent content = new GUIContent(staticScript.textContent);
                 // Shrinks the font by 2 until the wrapped text fits the height, for example 20,
-                // then 18, then 16. If the text never fits, the loop does not end once fontSize
-                // reaches zero or below.
-                while(staticScript.textStyle.CalcHeight(content, staticScript.textRect.width) > staticScript.textRect.height){
+                // then 18, then 16. If the text never fits, it stops at 2.
+                while(staticScript.textStyle.CalcHeight(content, staticScript.textRect.width) > staticScript.textRect.height && staticScript.textStyle.fontSize > 2){
                     staticScript.textStyle.fontSize -= 2;
                 }
                 break;

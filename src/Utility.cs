@@ -88,7 +88,7 @@ public class Utility : MonoBehaviour
 	// Calc foot's position at Map
 	public static Vector3 PointAtMap (Vector3 cameraPosition, Vector3 mousePoint) {
 		float x = ((mousePoint.x - cameraPosition.x) / (mousePoint.y - cameraPosition.y));
-		float X = (cameraPosition.y * x) - cameraPosition.z;
+		float X = ((-cameraPosition.y) * x) + cameraPosition.x;
 		
 		float z = ((mousePoint.z - cameraPosition.z) / (mousePoint.y - cameraPosition.y));
 		float Z = ((-cameraPosition.y) * z) + cameraPosition.z;

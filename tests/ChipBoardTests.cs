@@ -185,6 +185,12 @@ namespace Tests
 				Assert.False(TutorialManager.IsShowingTutorial);
 				Assert.All(new[] { "ChooseChip", "MoveChip", "ConfirmChip" }, step => Assert.Equal(1, PlayerPrefs.GetInt("tutorial_" + step)));
 			}
+			// On an 800 x 600 screen the confirm text has no room at any size: the shrinking stops at 2.
+			using (var game = Owning(false, 0, 0).Start(1, 800, 600).Do(OpenBoard).Do(Row(3), "wait 0.3", "tapobj DownArrow", "wait 0.3"))
+			{
+				Assert.True(game.Shows(GuiItemKind.Label, "Click \"CONFIRM\" to install your chip. It's will boost your robot strength in battle"));
+				Assert.Equal(2, GameManager.Skin.GetStyle("TutorialLabel").fontSize);
+			}
 		}
 
 		[Fact]

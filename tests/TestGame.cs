@@ -24,11 +24,11 @@ namespace Tests
 			return this;
 		}
 
-		public TestGame Start(int seed = 1)
+		public TestGame Start(int seed = 1, int width = 1280, int height = 720)
 		{
 			Debug.Out = Log;
 			FB.Logout();
-			var host = new GameHost(PrefsPath, seed, 1280, 720) { Out = Answers };
+			var host = new GameHost(PrefsPath, seed, width, height) { Out = Answers };
 			host.Start();
 			this.host = host;
 			return this;
