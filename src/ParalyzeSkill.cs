@@ -40,6 +40,11 @@ public class ParalyzeSkill : SpecifiedSkill
         parent.Duration = stunDuration;
         parent.ExpValue = 20;
         parent.RequiredTechs.Add(TechEnum.PARALYZE);
+        // A skill built without a unit has no arms to grab with.
+        if (characterObject == null)
+        {
+            return;
+        }
         handTransform1 = characterObject.widgetTransforms[0];
         handTransform2 = characterObject.widgetTransforms[1];
         handTransform3 = characterObject.widgetTransforms[2];
@@ -156,6 +161,7 @@ public class ParalyzeSkill : SpecifiedSkill
             {
                 handTransform1.position = hand3TargetPos;
                 handTransform2.position = hand2TargetPos;
+                isMovingHand = false;
             }
             else
             {

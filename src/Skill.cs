@@ -246,7 +246,7 @@ public class Skill{
 	}
 	public void _Update(float _deltaTime) {
 		skillScript._Update(_deltaTime);
-		Duration -= _deltaTime;
+		duration -= _deltaTime;
 		// Duration reaching 0 or less ends the skill through OnDisabled, which removes it from the
 		// unit's performing and passive lists.
 		if (Duration <= 0) {
@@ -435,12 +435,12 @@ public class Skill{
     /// <summary>
     /// The result is cached in canBeActivatedTemp and cantActivateReason, so callers only see
     /// changes after this runs again (on set-up, level up and coordinate change). Checks run in
-    /// priority order and the first failure wins. Death and a skill number of 0 or below fail with
-    /// an empty reason.
+    /// priority order and the first failure wins. No unit, death and a skill number of 0 or below
+    /// fail with an empty reason.
     /// </summary>
     public void UpdateCanBeActivatedStatus() {
         cantActivateReason = string.Empty;
-        if (source.IsDied || source.IsDying) {
+        if (source == null || source.IsDied || source.IsDying) {
             canBeActivatedTemp = false;
             return;
         }

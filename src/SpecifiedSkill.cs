@@ -24,12 +24,13 @@ public class SpecifiedSkill
     protected int[] ranges = new int[0];
 
     /// <summary>
-    /// Must run after parent is assigned, since both cached references and Init read parent.source.
+    /// Must run after parent is assigned, since both cached references and Init read parent.source;
+    /// a skill built without a unit has no unit object.
     /// </summary>
     public void Awake()
     {
         characterScript = parent.source;
-        characterObject = parent.source.characterObject;
+        characterObject = (parent.source == null) ? null : parent.source.characterObject;
         Init();
     }
 
@@ -555,13 +556,12 @@ public class SpecifiedSkill
     {
         if (!characterObject.IsMoved)
         {
-            // Each pass uses the unit's current position, not the movable square, so every
-            // iteration gives the same result.
+            // Each pass looks around one of the squares the unit could move to.
             List<Vector2> list = characterScript.MovableSquares();
             List<CharacterScript> list2 = new List<CharacterScript>();
             for (int i = 0; i < list.Count; i++)
             {
-                list2 = GameModel.GetUnitsNearPos(characterObject.myTransform.position, parent.Range, GameModel.GetEnemySide(characterScript.OwnerSide));
+                list2 = GameModel.GetUnitsNearPos(Map.GetRealWorldPosition(list[i]), parent.Range, GameModel.GetEnemySide(characterScript.OwnerSide));
                 if (list2.Contains(targetUnit))
                 {
                     return true;

@@ -48,7 +48,7 @@ namespace Tests
 			}
 		}
 
-		static CharacterScript Spawn(TestGame game, int unitNumber)
+		internal static CharacterScript Spawn(TestGame game, int unitNumber)
 		{
 			float angle = 0;
 			GameModel.RespawnUnitRandomly(ref angle, false, false, new MinionInfo { unitNumber = unitNumber });
