@@ -60,11 +60,11 @@ public class chip009 : SpecifiedChip
 			for (int k = 0; k < _listEnemy.Count; k++)
 			{
 				Debug.Log ("DAMAGE SPLASH OF CHIP: " + _listEnemy [k].CharacterName);
-				// _damage * totalPercent / 100 is integer division, so CeilToInt does no rounding:
-				// 45 damage at 3% gives 1.
-				_listEnemy [k].InflictDamage (Mathf.CeilToInt (_damage * totalPercent / 100));
+				// Rounded up: 45 damage at 3% gives 2.
+				_listEnemy [k].InflictDamage (Mathf.CeilToInt (_damage * totalPercent / 100f));
 				parent.OnActiveEffect (_listEnemy [k]);
 			}
+			_listEnemy.Clear ();
 		}
 	}
 

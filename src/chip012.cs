@@ -56,6 +56,7 @@ public class chip012 : SpecifiedChip
 			// Heal from the last hit's damage times the summed percentage, truncated: 45 damage at
 			// 7% heals 3.
 			parent.unit.Heal ((int)(_damage * 0.01f * totalPercent));
+			haveLifeSteal = false;
 			parent.unit.EffectActiveList.Remove (ChipNameEnum.Water_Recycle_2);
 		}
 	}

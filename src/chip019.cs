@@ -38,9 +38,9 @@ public class chip019 : SpecifiedChip
 			countAttack++;
 		} else
 		{
-			// This starts at 0 where chip005 starts at 1, so it takes one more hit than
-			// numberAttackToStun: at the default of 5, six hits on the same victim.
-			countAttack = 0;
+			// A new victim starts the count at 1, as in chip005: at the default of 5, five hits on
+			// the same victim.
+			countAttack = 1;
 			_victim = victim;
 			if (!parent.unit.EffectActiveList.Contains (ChipNameEnum.Ice_Fist))
 			{
@@ -56,7 +56,7 @@ public class chip019 : SpecifiedChip
 			countAttack++;
 		} else
 		{
-			countAttack = 0;
+			countAttack = 1;
 			_victim = victim;
 			if (!parent.unit.EffectActiveList.Contains (ChipNameEnum.Ice_Fist))
 			{

@@ -79,7 +79,7 @@ public class chip022 : SpecifiedChip
 					
 					// Only whole points go to the modifier; the fraction carries on. Example: 0.6
 					// + 0.6 = 1.2 applies 1 and keeps 0.2.
-					if (remainDamage > 1)
+					if (remainDamage >= 1)
 					{
 						int x = Mathf.FloorToInt(remainDamage);
 						this.parent.unit.ModifierItemAttackDamage += x;

@@ -113,6 +113,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ElectricRodSplashesARoundedUpShareOfTheHit()
+		{
+			// Electric Rod level 7: 4% of the hit on each enemy within 2 of the victim, rounded up; 20 x 4% = 0.8 gave 0.
+			using (var game = Installed(9, 7).Do(Play))
+			{
+				CharacterScript unit = GameModel.CurrentUnit;
+				CharacterScript villain = GameModel.Units[1][0];
+				CharacterScript next = CombatTests.Spawn(game, 4);
+				next.characterObject.myTransform.position = villain.characterObject.myTransform.position + Vector3.right;
+				int health = next.CurrentHealth;
+				// A cannon hit on the villain as CharacterScript._Attack reports it to the chips, then the attack's end.
+				unit.ChipList[0].OnPerformAttackProjectile(villain, true, false, unit.FinalAttackDamage);
+				unit.ChipList[0].OnFinishAttack();
+				Assert.Equal(20, unit.FinalAttackDamage);
+				Assert.Equal(health - 1, next.CurrentHealth);
+			}
+		}
+
+		[Fact]
 		public void WaterCoolingTakesHeatOffEveryKill()
 		{
 			// Bug #14: kills were never passed on to the chips. Water Cooling level 5 takes 15 heat a kill.
