@@ -279,6 +279,10 @@ public class GamePresentation : MonoBehaviour {
         Screen.sleepTimeout = -1;
     }
 
+    private void OnDestroy() {
+        CursorHandler.OnRelease -= OnCursorRelease;
+    }
+
     private List<int> playingGiftListAtEndGame = new List<int>();
 
     private IEnumerator Start() {
@@ -626,8 +630,9 @@ public class GamePresentation : MonoBehaviour {
         // The panel starts just off the right edge.
         currentUnitInwavePanelRect.x = Screen.width;
 
-        unitInWaveAvatarRect = new Rect[4];
-        unitInWaveCountRect = new Rect[4];
+        // From wave 10 a wave lists the villain and four minion types.
+        unitInWaveAvatarRect = new Rect[5];
+        unitInWaveCountRect = new Rect[5];
 
         unitInWaveAvatarRect[0].width = unitInWavePanelRect.width * 0.8f;
         unitInWaveAvatarRect[0].height = unitInWaveAvatarRect[0].width;
@@ -643,9 +648,9 @@ public class GamePresentation : MonoBehaviour {
             unitInWaveAvatarRect[i].width = unitInWavePanelRect.width * 0.6f;
             unitInWaveAvatarRect[i].height = unitInWaveAvatarRect[i].width;
             unitInWaveAvatarRect[i].x = (unitInWavePanelRect.width - unitInWaveAvatarRect[i].width) / 2;
-            // Avatars after the first are smaller, centred, and spaced 20% of the panel height
-            // apart.
-            unitInWaveAvatarRect[i].y = unitInWavePanelRect.height * 0.1f + unitInWavePanelRect.height * 0.2f * i;
+            // Avatars after the first are smaller, centred, and spaced 17.5% of the panel height
+            // apart, so the fifth one's count still ends inside the panel.
+            unitInWaveAvatarRect[i].y = unitInWavePanelRect.height * 0.1f + unitInWavePanelRect.height * 0.175f * i;
 
             unitInWaveCountRect[i].x = unitInWaveCountRect[0].x;
             unitInWaveCountRect[i].width = unitInWaveCountRect[0].width;
@@ -860,10 +865,10 @@ public class GamePresentation : MonoBehaviour {
                 float percent = 1f - nextEndGameStepCountdown;
                 increasingHighScore = Mathf.CeilToInt(Mathf.Lerp(GameModel.LastHighScore, GameModel.Score, percent));
                 // This gives a minimum visible climb of ceil(percent * 10) above the old high
-                // score, so small gains still count up. Example: percent 0.25 gives at least
-                // LastHighScore + 3.
+                // score, so small gains still count up, but never past the score. Example: percent
+                // 0.25 gives at least LastHighScore + 3.
                 if (increasingHighScore < GameModel.LastHighScore + Mathf.CeilToInt(percent * 10)) {
-                    increasingHighScore = GameModel.LastHighScore + Mathf.CeilToInt(percent * 10);
+                    increasingHighScore = Mathf.Min(GameModel.LastHighScore + Mathf.CeilToInt(percent * 10), GameModel.Score);
                 }
             }
         }
@@ -1215,8 +1220,8 @@ public class GamePresentation : MonoBehaviour {
                 }
 
                 if (isShowingLevelUpProcess) {
-                    // Every window uses id 0. The branches are exclusive, so only one GUI.Window
-                    // is drawn per frame.
+                    // The level-up and status windows share id 0, as their branches are exclusive.
+                    // The pause and new-enemy windows, drawn over them while paused, use id 1.
                     statChangeWindowRect = GUI.Window(0, statChangeWindowRect, DrawStatsChangeWindow, "LEVEL UP", windowStyle);
                 } else {
                     if (isShowingStatusWindow && !IsPaused) {
@@ -1250,9 +1255,9 @@ public class GamePresentation : MonoBehaviour {
                     CameraControl.currentCamera.RotateCamera();
                 }
             } else if (isShowingPauseMenu) {
-                pauseWindowRect = GUI.Window(0, pauseWindowRect, DrawOptionWindow, "OPTIONS", windowStyle);
+                pauseWindowRect = GUI.Window(1, pauseWindowRect, DrawOptionWindow, "OPTIONS", windowStyle);
             } else if (isShowingNewEnemy) {
-                newEnemyWindowRect = GUI.Window(0, newEnemyWindowRect, DrawNewEnemyWindow, string.Empty, windowStyle);
+                newEnemyWindowRect = GUI.Window(1, newEnemyWindowRect, DrawNewEnemyWindow, string.Empty, windowStyle);
                 // The new-enemy card also closes by itself once the 15-second countdown passes 0,
                 // or at once in auto-play.
                 if (GUI.Button(newEnemyContinueButtonRect, "CONTINUE", buttonStyle) || stopShowingNewEnemy < 0 || GameManager.IsAutoPlay) {
@@ -1316,8 +1321,7 @@ public class GamePresentation : MonoBehaviour {
     private void DrawUnitsInWave() {
         GUI.BeginGroup(currentUnitInwavePanelRect);
         for (int i = 0; i < allMinionsNumberInWave.Count; i++) {
-            // Only 4 avatar slots exist, so a wave with more than 4 unit numbers would index past
-            // unitInWaveAvatarRect.
+            // 5 avatar slots exist, one for each unit number a wave lists.
             GUI.DrawTextureWithTexCoords(unitInWaveAvatarRect[i], GameManager.CharacterAvatarAtlas, unitInWaveTexCoords[i]);
             int key = allMinionsNumberInWave[i];
             int val = 0;
@@ -1762,6 +1766,7 @@ public class GamePresentation : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         staticScript.isShowingLevelUpProcess = true;
         timeSinceLastChangeIndex = 0;
+        stopLevelUpProcessCountdown = 0;
         changedStats = statsChange;
         listStats = stats;
 
@@ -1829,8 +1834,9 @@ public class GamePresentation : MonoBehaviour {
                                                                                           timeSinceLastChangeIndex * 100 / changeIndexInterval);
             // The style index counts down from the largest font to the smallest across one
             // interval. Example: 17 styles at t = 0.15 s gives 16 - floor(0.15 * 16 / 0.3) = 8. At
-            // t = 0 it is 16; just before 0.3 s it nears 0.
-            int plusStyleIndex = (staticScript.statChangePlusStyles.Length - 1) - Mathf.FloorToInt(timeSinceLastChangeIndex * (staticScript.statChangePlusStyles.Length - 1) / changeIndexInterval);
+            // t = 0 it is 16; just before 0.3 s it nears 0. A frame longer than the interval (one step
+            // a frame) leaves t past 0.3 s, where it stays at 0.
+            int plusStyleIndex = Mathf.Max(0, (staticScript.statChangePlusStyles.Length - 1) - Mathf.FloorToInt(timeSinceLastChangeIndex * (staticScript.statChangePlusStyles.Length - 1) / changeIndexInterval));
             staticScript.statChangePlusStyle = staticScript.statChangePlusStyles[plusStyleIndex];
         }
     }

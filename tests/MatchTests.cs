@@ -284,5 +284,27 @@ namespace Tests
 				Assert.Contains("action=update userid=" + FB.LocalUserId + " -> ok best score " + score + " for " + FB.LocalUserName, server.Printed());
 			}
 		}
+
+		[Fact]
+		public void TheLevelUpWindowStepsThroughItsGainsAlsoAfterALongFrameInThePause()
+		{
+			using (var game = TestGame.Battle(3, PlayerData.SetUnlockWeaponSwitch))
+			{
+				// Half a second after a level-up its window pops the health gain, then the damage gain, each on a roll:
+				// levels are gained until a window has both.
+				for (int i = 0; i < 10 && Engine.GuiItems.Count(item => item.Kind == Label && item.Text.StartsWith("+")) < 2; i++)
+				{
+					GameModel.CurrentUnit.GainEXP(100);
+					game.Do("wait 0.6");
+				}
+				Assert.True(game.Shows(GuiItemKind.Window, "LEVEL UP"));
+				// While paused the window runs on real time: a frame longer than a step goes one step and keeps the rest.
+				game.Do("tap 1152 100");
+				System.Threading.Thread.Sleep(800);
+				game.Do("wait 0.1");
+				Assert.True(game.Shows(GuiItemKind.Window, "LEVEL UP"));
+				Assert.Equal(0, Engine.ExceptionCount);
+			}
+		}
 	}
 }
