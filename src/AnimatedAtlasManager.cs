@@ -68,10 +68,10 @@ public class AnimatedAtlasManager : MonoBehaviour
                     }
                     else
                     {
-                        // Removing an entry while iterating skips the next entry for one frame.
-                        // Removal also uses the giftID, so with duplicate IDs the first match is
-                        // removed, not necessarily this entry.
-                        StopPlaying(playingGiftIndexDict[i].giftID);
+                        // This entry itself is removed, and i steps back so the next entry is
+                        // still updated this frame.
+                        playingGiftIndexDict.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -104,9 +104,10 @@ public class AnimatedAtlasManager : MonoBehaviour
             frameImages = staticScript.GetImages(_giftName);
             staticScript.imageDict.Add(_giftName.ToString(), frameImages);
         }
-        // Textures are cached by name. If the atlas is unknown, index is -1 and the array lookups
-        // below throw.
+        // Textures are cached by name. If the atlas is unknown, index is -1 and nothing is played.
         int index = System.Array.IndexOf(staticScript.preloadAtlases, frameImages);
+        if (index < 0)
+            return;
         int numberOfImages = staticScript.preloadAtlasesCount[index];
         int widthPerImage = staticScript.preloadAtlasesWidth[index];
         int heightPerImage = staticScript.preloadAtlasesHeight[index];

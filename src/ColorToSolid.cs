@@ -77,6 +77,15 @@ public class ColorToSolid : MonoBehaviour {
 
     }
 
+    // The texture copy lives as long as the unit it was made for.
+    void OnDestroy()
+    {
+        if (mainTexture != null)
+        {
+            Destroy(mainTexture);
+        }
+    }
+
     private void LongUpdate()
     {
         if (changeDelay <= 0 && timeSinceStartChanging < changeTime)

@@ -40,10 +40,16 @@ public class ColoredFromSolid : MonoBehaviour {
 
     private void ChangeColorToSolid()
     {
+        Texture2D previousCopy = mainTexture;
         renderer.material.shader = selfIlluminShader;
         origionalTexture = renderer.material.mainTexture;
         mainTexture = Instantiate(origionalTexture) as Texture2D;
         renderer.material.mainTexture = mainTexture;
+        // The copy an earlier call made is replaced on the material, so it is released.
+        if (previousCopy != null)
+        {
+            Destroy(previousCopy);
+        }
         currentCols = mainTexture.GetPixels(0);
         trueCols = new Color[currentCols.Length];
         System.Array.Copy(currentCols, trueCols, currentCols.Length);

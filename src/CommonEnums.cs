@@ -628,10 +628,10 @@ public enum SoundClipEnum {
 	Swooshing_2_single,
 	flamethrower,
 	fire_ball,
-	Fire_Burning = 153,
+	Fire_Burning = 154,
 
 	/// <summary>
-	/// Explicit 155, so 154 is left unused.
+	/// Explicit 155, the value that follows Fire_Burning 154.
 	/// </summary>
 	Arrow = 155,
 	Arrow_powerful,

@@ -192,6 +192,12 @@ public class EffectManager : MonoBehaviour {
 		// appears, not where it stood when the call was made.
 		yield return new WaitForSeconds(delay);
 
+		// A unit destroyed during the wait has no position left to show the effect at.
+		if(trackingUnit == null)
+		{
+			yield break;
+		}
+
 		ShowEffect(effect, trackingUnit.transform.position + offset, duration);
 	}
 
@@ -690,11 +696,11 @@ public class EffectManager : MonoBehaviour {
 				singlePS.Play();
 			}
 
-			// Legacy emitters get one Emit burst here. Their emit flag was set false by IEHide and
-			// is not turned back on in this method.
+			// Legacy emitters get their emit flag, which IEHide set false, back, and one Emit burst.
 			ParticleEmitter[] pes = resultObj.GetComponentsInChildren<ParticleEmitter>();//To re-enable emitting for all particle emitter
 			foreach(ParticleEmitter singlePE in pes)
 			{
+				singlePE.emit = true;
 				singlePE.Emit();
 			}
 			
@@ -808,12 +814,17 @@ public class EffectManager : MonoBehaviour {
 		
 		//TO END ALL EFFECT CREATED BY EFFECT
 		ParticleEmitter[] pes = fxObject.GetComponentsInChildren<ParticleEmitter>();
-		// Only legacy ParticleEmitters are stopped here. ParticleSystems keep emitting until the
-		// object is deactivated.
+		// Legacy ParticleEmitters and ParticleSystems stop emitting here; ShowEffect turns both
+		// back on when the object is reused.
 		foreach(ParticleEmitter singlePE in pes)
 		{
 			singlePE.emit = false;
 		}//End To end all particleEmitter
+		ParticleSystem[] allPSs = fxObject.GetComponentsInChildren<ParticleSystem>();
+		foreach(ParticleSystem singlePS in allPSs)
+		{
+			singlePS.enableEmission = false;
+		}
 		
 		//Do waiting for all particle become disappear
 		yield return new WaitForSeconds(particleEndTime);

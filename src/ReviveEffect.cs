@@ -124,8 +124,10 @@ public class ReviveEffect : MonoBehaviour {
 				Debug.DrawRay (particleList[i].position, gatherDisplacement, Color.green);
 				Debug.DrawRay (particleList[i].position, rotateDisplacement, Color.yellow);
 			}
-			
-			particleList[i].position += (rotateDisplacement + gatherDisplacement);
+			else
+			{
+				particleList[i].position += (rotateDisplacement + gatherDisplacement);
+			}
 			
 			gatherDuration[i] -= deltaTime;
 			

@@ -22,12 +22,12 @@ public class ScrollingMultiUVs : MonoBehaviour {
 				{
 					return;
 				}
-				Vector2 uvOffset = renderer.sharedMaterials[i].mainTextureOffset; //get current offset
+				Vector2 uvOffset = renderer.sharedMaterials[materialIndices[i]].mainTextureOffset; //get current offset
 				uvOffset += (uvAnimationRates[i]*Time.deltaTime); //have function to animate material while keeping it in bounds
 				if (uvOffset.y >= 100) {
 					uvOffset.y -= 100;	
 				}
-				renderer.sharedMaterials[i].SetTextureOffset("_MainTex", uvOffset); //set offset of that texture.
+				renderer.sharedMaterials[materialIndices[i]].SetTextureOffset("_MainTex", uvOffset); //set offset of that texture.
 				doneAlready.Add(i);
 			}
 		}

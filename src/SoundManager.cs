@@ -31,6 +31,7 @@ public class SoundManager : MonoBehaviour
         set
         {
             staticScript._isMuted = value;
+            ValidateLoopPlayers();
 
             int volume = 1;
             if (value)
@@ -157,6 +158,10 @@ public class SoundManager : MonoBehaviour
         {
             aSource.volume = 0;
         }
+        else
+        {
+            aSource.volume = 1;
+        }
 
         aSource.clip = staticScript.GetClip(enumClip);
 
@@ -198,31 +203,41 @@ public class SoundManager : MonoBehaviour
     {
         ValidateLoopPlayers();
 
-        for (int i = loopClipPlayers.Count - 1; i >= 0; i--)
+        // The players fade together, each from its own starting volume.
+        Transform[] players = loopClipPlayers.ToArray();
+        float[] currentVolumes = new float[players.Length];
+        for (int i = players.Length - 1; i >= 0; i--)
         {
-            Transform singlePlayer = loopClipPlayers[i];
+            currentVolumes[i] = players[i].audio.volume;
+        }
+
+        // Ten steps, 90% down to 0% of the starting volume, each lasting a tenth of
+        // fadingTime; e.g. fadingTime 2 fades over 2 seconds.
+        int fadeRunner = 9;
+        while (fadeRunner >= 0)
+        {
+            for (int i = players.Length - 1; i >= 0; i--)
+            {
+                if (players[i] != null)
+                    players[i].audio.volume = currentVolumes[i] * fadeRunner/10f;
+            }
+            yield return new WaitForSeconds(0.1f * fadingTime);
+            fadeRunner--;
+        }
+
+        for (int i = players.Length - 1; i >= 0; i--)
+        {
+            Transform singlePlayer = players[i];
             if (singlePlayer == null)
             {
-                loopClipPlayers.RemoveAt(i);
+                loopClipPlayers.Remove(singlePlayer);
                 continue;
             }
 
-            float currentVolume = singlePlayer.audio.volume;
-
-            // Ten steps, 90% down to 0% of the starting volume, each lasting a tenth of
-            // fadingTime; e.g. fadingTime 2 fades over 2 seconds.
-            int fadeRunner = 9;
-            while (fadeRunner >= 0)
-            {
-                singlePlayer.audio.volume = currentVolume * fadeRunner/10f;
-                yield return new WaitForSeconds(0.1f * fadingTime);
-                fadeRunner--;
-            }
-
-            // The starting volume is put back so the pooled player comes back at its old level
-            // when reused.
+            // The starting volume is put back; PlayClipLoop sets the volume again when the
+            // pooled player is reused.
             singlePlayer.audio.clip = null;
-            singlePlayer.audio.volume = currentVolume;
+            singlePlayer.audio.volume = currentVolumes[i];
 
             // Waits one more frame before hiding the player, after the clip is cleared.
             yield return new WaitForEndOfFrame();

@@ -196,6 +196,20 @@ namespace Tests
 				// CHIPS stopped the menu's theme; BACK plays it again.
 				Assert.True(SoundManager.IsClipPlaying(SoundClipEnum.AdvancingtheTroops));
 				Assert.True(game.Shows(GuiItemKind.Button, "CHIPS"));
+
+				// Mute (the battle's MUTE) passes over a loop whose unit is gone; CHIPS fades the theme and a
+				// second loop at once; unmuted, BACK's theme plays at full volume on a player stopped while muted.
+				GameObject unit = new GameObject("Unit");
+				SoundManager.PlayClipLoop(SoundClipEnum.move_wheel, 0f, "movesound", unit.transform, false);
+				Object.Destroy(unit);
+				game.Do("wait 0.1");
+				SoundManager.IsMuted = true;
+				SoundManager.PlayClipLoop(SoundClipEnum.ReadyfortheFight, 0f, "ReadyfortheFight", true);
+				game.Do("click CHIPS", "wait 2.2");
+				Assert.False(SoundManager.IsClipPlaying(SoundClipEnum.AdvancingtheTroops) || SoundManager.IsClipPlaying(SoundClipEnum.ReadyfortheFight));
+				SoundManager.IsMuted = false;
+				game.Do("click BACK", "wait 2");
+				Assert.Equal(1f, GameObject.Find("AdvancingtheTroops").audio.volume);
 			}
 		}
 

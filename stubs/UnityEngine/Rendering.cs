@@ -30,6 +30,7 @@ namespace UnityEngine
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])slots.Clone(); }
+			set { slots = (Material[])value.Clone(); owned = new bool[slots.Length]; }
 		}
 
 		Material OwnSlot(int i)
