@@ -423,12 +423,19 @@ public class AStar : MonoBehaviour
 			{
 				//Recalculate ParentPoint if needed
 				int[] scores = PathScore(point.coordinate, currentPoint, endPoint);
-				// Reparents when the current point offers a cheaper G.
+				// Reparents when the current point offers a cheaper G, then sifts the lowered F up.
 				if (scores[1] < point.Gvalue)
 				{
 					point.parent = currentPoint;
 					point.Fvalue = scores[0];
 					point.Gvalue = scores[1];
+					int i = openList.IndexOf(point);
+					while (openList[i / 2].Fvalue > openList[i].Fvalue)
+					{
+						openList[i] = openList[i / 2];
+						openList[i / 2] = point;
+						i /= 2;
+					}
 				}
 			}
 		}

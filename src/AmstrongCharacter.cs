@@ -44,13 +44,13 @@ public class AmstrongCharacter : SpecificCharacter
 
         if (isHit)
         {
-            this.parent.characterObject.StartCoroutine(this.ShowHitEffect());
+            this.parent.characterObject.StartCoroutine(this.ShowHitEffect(victim));
         }
 
         return 0.35f / this.parent.FinalSpeed;
     }
 
-    IEnumerator ShowHitEffect()
+    IEnumerator ShowHitEffect(CharacterScript victim)
     {
         // The hit shows 0.5 s in, which can be after the caller's wait when FinalSpeed is above
         // 0.7.
@@ -58,8 +58,7 @@ public class AmstrongCharacter : SpecificCharacter
 
         EffectManager.ShowEffect(GraphicalEffect.HitByNormal, this.parent.characterObject.myTransform.position + this.parent.characterObject.myTransform.forward + Vector3.up * 1.2f, 3.0f);
 
-        // Plays the get-hit animation on this unit's own object, not on the victim.
-        this.parent.characterObject.PlayGetHitAnimation();
+        victim.characterObject.PlayGetHitAnimation();
     }
 
     public override void PlayMoveSound()

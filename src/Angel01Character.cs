@@ -141,8 +141,7 @@ public class Angel01Character : SpecificCharacter
         SoundManager.PlayClipEnum(SoundClipEnum.energy_swosh);
 
         this.rightGunAnimation.Play("attack");
-        // The right-gun bolt is offset 0.2 to the right. It deals damage even on a miss, and it
-        // never gets IsCritted.
+        // The right-gun bolt is offset 0.2 to the right.
         GameObject fakeBulletObj = EffectManager.ShowEffect(GraphicalEffect.AngelBolt, this.parent.characterObject.transform.position + 0.66f * Vector3.up + 0.8f * this.parent.characterObject.transform.forward + 0.2f * this.parent.characterObject.transform.right, 20.0f);
 
         BaseAmmunition fakeBulletScript = fakeBulletObj.GetComponent<BaseAmmunition>();
@@ -150,7 +149,8 @@ public class Angel01Character : SpecificCharacter
         fakeBulletScript.TargetEnemy = targetedEnemy;
         fakeBulletScript.delay = 0.02f;
         fakeBulletScript.Start();
-        fakeBulletScript.DamageAmount = damage / 2;
+        fakeBulletScript.DamageAmount = isHit ? damage / 2 : 0;
+        fakeBulletScript.IsCritted = isCrit;
 
         this.parent.OnCreateAmmunition(fakeBulletScript);
 
@@ -168,7 +168,6 @@ public class Angel01Character : SpecificCharacter
         bulletScript.delay = 0.12f;
         bulletScript.Start();
 
-        // Only this second bolt respects isHit and isCrit.
         if (isHit)
         {
             bulletScript.DamageAmount = damage / 2;

@@ -28,17 +28,17 @@ public class AntiBotCharacter : SpecificCharacter {
 		if (isHit){
 			// The hit effect then waits another 0.5 seconds, landing 1 second after the attack
 			// started.
-			parent.characterObject.StartCoroutine(ShowHitEffect());
+			parent.characterObject.StartCoroutine(ShowHitEffect(victim));
 		}
 		
 		// Queues the end clip after the attack instead of cutting it.
 		parent.characterObject.CrossFadeQueued(AnimationEnum.attack_end, 0.02f);
 	}
 	
-	private IEnumerator ShowHitEffect() {
+	private IEnumerator ShowHitEffect(CharacterScript victim) {
 		yield return new WaitForSeconds(0.5f);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

@@ -25,16 +25,16 @@ public class CableNexCharacter : SpecificCharacter {
 		if (isHit){
 			// The hit effect is placed at the victim's shield position instead of in front of the
 			// attacker.
-			parent.characterObject.StartCoroutine(ShowHitEffect(victim.characterObject.shieldPosTransform.position));
+			parent.characterObject.StartCoroutine(ShowHitEffect(victim, victim.characterObject.shieldPosTransform.position));
 		}
 		
 		return 0.5f / parent.FinalSpeed;
 	}
 	
-	private IEnumerator ShowHitEffect(Vector3 position) {
-		yield return new WaitForSeconds(0.5f);
+	private IEnumerator ShowHitEffect(CharacterScript victim, Vector3 position) {
+		yield return new WaitForSeconds(0.5f / parent.FinalSpeed);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, position, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

@@ -24,7 +24,7 @@ public class DualklawCharacter : SpecificCharacter {
 		
 		if (isHit){
 			SoundManager.PlayClipEnum(SoundClipEnum.claw_attack);
-			parent.characterObject.StartCoroutine(ShowHitEffect());
+			parent.characterObject.StartCoroutine(ShowHitEffect(victim));
 		}
 		
 		// Fixed 0.5 second delay that does not scale with attack speed.
@@ -35,10 +35,10 @@ public class DualklawCharacter : SpecificCharacter {
 	/// Waits 0.5 seconds to match the attack swing, then shows the effect one unit in front of the
 	/// attacker at chest height.
 	/// </summary>
-	private IEnumerator ShowHitEffect() {
+	private IEnumerator ShowHitEffect(CharacterScript victim) {
 		yield return new WaitForSeconds(0.5f);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

@@ -790,7 +790,7 @@ public class Map : MonoBehaviour {
     /// <returns></returns>
     public static bool IsStraightWalkable(Vector2 startCoor, Vector2 endCoor)
     {
-        return Map.IsStraightWalkable(startCoor, endCoor, -1);
+        return Map.IsStraightWalkable(startCoor, endCoor, 0);
     }
 
     /// <summary>
@@ -839,9 +839,8 @@ public class Map : MonoBehaviour {
             {
                 upCube.y = downCube.y = (int)yInXAxis[i] + 1;
             }
-            // Cells are only tested when side is 0 or more. The two-argument overload passes -1,
-            // so for it these two loops test nothing. Only the vertical-line check further down
-            // can then make the result false.
+            // Cells are only tested when side is 0 or more. The two-argument overload passes 0,
+            // as IsWalkable does not read the side.
             if (side >= 0)
             {
                 if (!IsWalkable(upCube.x, upCube.y, side) || !IsWalkable(downCube.x, downCube.y, side))
@@ -1033,13 +1032,13 @@ public class Map : MonoBehaviour {
                 AddUnwalkable(corrospondedCoors[i]);
             }
             // The cells are marked first so the path check sees them, then reverted if any route
-            // gets blocked. RemoveUnwalkable leaves movableFlag false.
+            // gets blocked.
             isValid = IsAllPathsValid();
             if (!isValid)
             {
                 for (int i = 0; i < corrospondedCoors.Length; i++)
                 {
-                    RemoveUnwalkable(corrospondedCoors[i]);
+                    AddWalkable(corrospondedCoors[i]);
                 }
             }
         }

@@ -43,7 +43,7 @@ public class SplashBullet : Bullet
 		Collider[] colls = Physics.OverlapSphere(center,radius);
 						for(int i = 0; i < colls.Length; i++) {
 							CharacterObject obj = colls[i].GetComponentInParent<CharacterObject>();
-							if(obj != null && obj != Shooter.characterObject && obj != targetEnemy.characterObject) {
+							if(obj != null && obj != Shooter.characterObject && obj != targetEnemy.characterObject && !enemies.Contains(obj.characterScript)) {
 								enemies.Add(obj.characterScript);
 							}
 						}

@@ -19,16 +19,16 @@ public class WhiteKnightCharacter : SpecificCharacter {
 		SoundManager.PlayClipEnum(SoundClipEnum.Chem_Sat, 0.5f);
 		
 		if (isHit) {
-            parent.characterObject.StartCoroutine(ShowHitEffect());
+            parent.characterObject.StartCoroutine(ShowHitEffect(victim));
 		}
 		// The delay does not scale with FinalSpeed because the clip speed is never changed here.
 		return 0.5f;
 	}
 	
-	private IEnumerator ShowHitEffect() {
+	private IEnumerator ShowHitEffect(CharacterScript victim) {
 		yield return new WaitForSeconds(0.5f);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

@@ -20,16 +20,16 @@ public class Wp00Character : SpecificCharacter {
         SoundManager.PlayClipEnum(SoundClipEnum.Chem_Sat, 0.5f);
 		
 		if (isHit) {
-			parent.characterObject.StartCoroutine(ShowHitEffect());
+			parent.characterObject.StartCoroutine(ShowHitEffect(victim));
 		}
 		// Fixed delay, unlike units whose attack clip follows FinalSpeed.
 		return 0.5f;
 	}
 	
-	private IEnumerator ShowHitEffect() {
+	private IEnumerator ShowHitEffect(CharacterScript victim) {
 		yield return new WaitForSeconds(0.5f);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

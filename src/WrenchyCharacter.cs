@@ -21,19 +21,18 @@ public class WrenchyCharacter : SpecificCharacter {
 		SoundManager.PlayClipEnum(SoundClipEnum.Chem_Sat, 0.5f);
 		
 		if (isHit) {
-			parent.characterObject.StartCoroutine(ShowHitEffect());
+			parent.characterObject.StartCoroutine(ShowHitEffect(victim));
 		}
 		
 		return 0.5f / parent.FinalSpeed;
 	}
 	/// <summary>
-	/// The 0.5 second wait does not scale with FinalSpeed, so at high speed the effect lands after
-	/// the attack ends.
+	/// The wait scales with FinalSpeed like the attack's, so the effect lands with the strike.
 	/// </summary>
-	private IEnumerator ShowHitEffect() {
-		yield return new WaitForSeconds(0.5f);
+	private IEnumerator ShowHitEffect(CharacterScript victim) {
+		yield return new WaitForSeconds(0.5f / parent.FinalSpeed);
 		EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.characterObject.myTransform.position + parent.characterObject.myTransform.forward + Vector3.up*1.2f, 3f);
-		parent.characterObject.PlayGetHitAnimation();
+		victim.characterObject.PlayGetHitAnimation();
 	}
 	
 	public override void PlayMoveSound(){

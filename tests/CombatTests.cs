@@ -48,6 +48,37 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Steps of the shortest walk between two cells, found breadth first.</summary>
+		static int Steps(Vector2 from, Vector2 to)
+		{
+			var steps = new Dictionary<Vector2, int> { { from, 0 } };
+			var queue = new Queue<Vector2>(steps.Keys);
+			while (!steps.ContainsKey(to))
+			{
+				Vector2 cell = queue.Dequeue();
+				foreach (Vector2 next in Cells().Where(c => Map.DistanceBetweenCells(c, cell) == 1 && Map.IsWalkable(c.x, c.y) && !steps.ContainsKey(c)))
+				{
+					steps[next] = steps[cell] + 1;
+					queue.Enqueue(next);
+				}
+			}
+			return steps[to];
+		}
+
+		/// <summary>The straight legs of a smoothed path, looked at every 64th of a leg, stay on walkable cells.</summary>
+		static void AssertWalkableLegs(Vector2 from, List<Vector2> points)
+		{
+			foreach (Vector2 point in points)
+			{
+				for (int i = 0; i <= 64; i++)
+				{
+					Vector2 at = Vector2.Lerp(from, point, i / 64f);
+					Assert.True(Map.IsWalkable(Mathf.Round(at.x), Mathf.Round(at.y)), "leg " + from + " to " + point + " crosses a blocked cell");
+				}
+				from = point;
+			}
+		}
+
 		static CharacterScript Spawn(TestGame game, int unitNumber)
 		{
 			float angle = 0;
@@ -75,10 +106,17 @@ namespace Tests
 					Assert.Equal(ObstacleCells().OrderBy(c => c.x).ThenBy(c => c.y), Cells().Where(c => !Map.IsWalkable(c.x, c.y)));
 					AssertDoorsConnected();
 
-					// From the centre to every corner of the map A* goes around what is blocked; a blocked cell has no path.
+					// From the centre to every corner and edge middle of the map A* takes a shortest way around
+					// what is blocked, and the straightened path units walk cuts through nothing; a blocked cell has no path.
 					Vector2 centre = new Vector2(16, 16);
-					foreach (Vector2 corner in new[] { new Vector2(1, 1), new Vector2(31, 1), new Vector2(1, 31), new Vector2(31, 31) })
-						AssertWalkablePath(centre, AStar.MovePath(centre, corner));
+					foreach (Vector2 edge in new[] { new Vector2(1, 1), new Vector2(31, 1), new Vector2(1, 31), new Vector2(31, 31),
+						new Vector2(16, 1), new Vector2(1, 16), new Vector2(31, 16), new Vector2(16, 31) })
+					{
+						List<Vector2> path = AStar.MovePath(centre, edge);
+						AssertWalkablePath(centre, path);
+						Assert.Equal(Steps(centre, edge), path.Count);
+						AssertWalkableLegs(centre, Map.RealisticPath(path));
+					}
 					foreach (Vector2 blocked in Cells().Where(c => !Map.IsWalkable(c.x, c.y)).Take(3))
 						Assert.Null(AStar.MovePath(centre, blocked));
 					Assert.Equal(0, Engine.ExceptionCount);
@@ -272,6 +310,14 @@ namespace Tests
 				int unitHealth = unit.CurrentHealth;
 				game.Play(30, () => unit.CurrentHealth < unitHealth);
 				Assert.Equal((int)(villain.FinalAttackDamage * 100 / (100 + unit.FinalArmor)) - 4, unitHealth - unit.CurrentHealth);
+
+				// An Angel01's twin bolts at a unit that always dodges: both miss.
+				CharacterScript angel = Spawn(game, 15);
+				unit.ModifierDodgeChance = 100;
+				unitHealth = unit.CurrentHealth;
+				angel.Attack(unit);
+				game.Play(3);
+				Assert.Equal(unitHealth, unit.CurrentHealth);
 			}
 		}
 
@@ -403,6 +449,31 @@ namespace Tests
 				unit.InflictDamage(unit.CurrentHealth);
 				game.Do("wait 2");
 				Assert.Equal(0, Engine.ExceptionCount);
+			}
+		}
+
+		[Fact]
+		public void AMeleeHitMakesTheVictimFlinchAndNotTheAttacker()
+		{
+			using (TestGame game = TestGame.Battle(1))
+			{
+				// Dualklaw, CableNex, WP00, WhiteKnight, AntiBot, Rollur and Wrenchy, at a raised attack
+				// speed so that the swing is over when the hit shows, each hit another enemy.
+				foreach (int number in new[] { 1, 2, 5, 6, 7, 8, 9 })
+				{
+					CharacterScript attacker = Spawn(game, number), victim = Spawn(game, 13);
+					attacker.ModifierSpeed = 1;
+					attacker.Attack(victim);
+					bool attackerFlinched = false, victimFlinched = false;
+					game.Play(1.5f, () =>
+					{
+						attackerFlinched |= attacker.characterObject.modelTransfom.animation.IsPlaying("get_hit");
+						victimFlinched |= victim.characterObject.modelTransfom.animation.IsPlaying("get_hit");
+						return false;
+					});
+					Assert.True(victimFlinched);
+					Assert.False(attackerFlinched, "unit " + number + " flinched at its own hit");
+				}
 			}
 		}
 	}
