@@ -334,6 +334,9 @@ public class Map : MonoBehaviour {
     public static Vector2 GetApproximateWalkableCoordinate(Vector3 position)
     {
         Vector2 cell = GetApproximateCoordinate(position);
+        // A position off the map looks from the nearest cell on its edge.
+        cell.x = Mathf.Clamp(cell.x, 1, Width);
+        cell.y = Mathf.Clamp(cell.y, 1, Height);
 
         if (!IsWalkable(cell.x, cell.y))
         {

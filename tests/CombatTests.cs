@@ -358,6 +358,15 @@ namespace Tests
 					return false;
 				});
 				Assert.False(unit.IsSliding);
+
+				// Outward from a corner cell, diagonally: the unit stays on that corner.
+				Vector2 corner = new[] { new Vector2(1, 1), new Vector2(1, 31), new Vector2(31, 1), new Vector2(31, 31) }.First(c => Map.IsWalkable(c.x, c.y));
+				Vector2 outward = new Vector2(corner.x == 1 ? -1 : 1, corner.y == 1 ? -1 : 1);
+				unit.myTransform.position = Map.GetRealWorldPosition(corner);
+				unit.SlideTo(Map.GetRealWorldPosition(corner) * 3 - Map.GetRealWorldPosition(corner - outward) * 2);
+				Assert.True(game.Play(1, () => !unit.IsSliding));
+				Assert.Equal(corner, GameModel.CurrentUnit.CurrentCoor);
+				Assert.Equal(corner, Map.GetApproximateCoordinate(unit.myTransform.position));
 			}
 		}
 
