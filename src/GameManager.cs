@@ -59,7 +59,7 @@ public class GameManager : MonoBehaviour
 		CharacterAvatarAtlas = characterAvatarAtlas;
 		CurrentSceneIndex = 0;
 
-		UnrefinedLoot = PlayerData.LoadUnrefinedLoop();
+		UnrefinedLoot = PlayerData.LoadUnrefinedLoot();
 		// LoadBoostPack swaps its chips into this list, so the list comes first, sorted by id.
 		AllChipsInfoList = PlayerData.LoadOwnedChipList().OrderBy(chip => chip.uniqueID).ToList();
 		BoostPack = PlayerData.LoadBoostPack();

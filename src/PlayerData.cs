@@ -47,9 +47,7 @@ public class PlayerData  {
 		string chipListString = EncryptedPlayerPrefs.GetString("ownedchiplist");
 		if (!string.IsNullOrEmpty(chipListString))
 		{
-			List<BoostChipInfo> result;
-			result = FromStringToBoostPack(chipListString).Value;
-			return result;
+			return FromStringToBoostPack(chipListString).Value;
 		}
 		return new List<BoostChipInfo>();
 	}
@@ -100,7 +98,7 @@ public class PlayerData  {
 	
 	static int SortByUniqueIDAscending(BoostChipInfo chip1, BoostChipInfo chip2)
 	{
-		return (chip1.uniqueID.CompareTo(chip2.uniqueID));
+		return chip1.uniqueID.CompareTo(chip2.uniqueID);
 	}
 	
 		
@@ -151,7 +149,7 @@ public class PlayerData  {
 	// Pack: #listno#,#boostchip_string1#,#boostchip_string2#
 	static string FromBoostPackToString(List<BoostChipInfo> boostPack, int listNo)
 	{
-		string result = (listNo) + ",";
+		string result = listNo + ",";
 		for (int j = 0; j < boostPack.Count; j++)
 		{
 			result += FromBoostChipToString(boostPack[j]) + ",";
@@ -220,8 +218,8 @@ public class PlayerData  {
 			boostChip.positions = new Vector2[pos.Length];	
 			for (int i=0; i<pos.Length; i++)
 			{
-				string[] OckOckData = pos[i].Split(new char[]{'x'}, System.StringSplitOptions.RemoveEmptyEntries);
-				boostChip.positions[i] = new Vector2(float.Parse(OckOckData[0]), float.Parse(OckOckData[1]));
+				string[] coordinates = pos[i].Split(new char[]{'x'}, System.StringSplitOptions.RemoveEmptyEntries);
+				boostChip.positions[i] = new Vector2(float.Parse(coordinates[0]), float.Parse(coordinates[1]));
 			}
 		}else{
 			boostChip.positions = new Vector2[0];
@@ -234,20 +232,20 @@ public class PlayerData  {
 		return boostChip;
 	}
 	
-	public static EndGameLoot LoadUnrefinedLoop()
+	public static EndGameLoot LoadUnrefinedLoot()
 	{
-		EndGameLoot tempLoop = new EndGameLoot();
-		tempLoop.normalChipCount = EncryptedPlayerPrefs.GetInt("normalChipCount");
-        tempLoop.rareChipCount = EncryptedPlayerPrefs.GetInt("rareChipCount");
-        tempLoop.legendChipCount = EncryptedPlayerPrefs.GetInt("legendChipCount");
-        return tempLoop; 
+		EndGameLoot loot = new EndGameLoot();
+		loot.normalChipCount = EncryptedPlayerPrefs.GetInt("normalChipCount");
+        loot.rareChipCount = EncryptedPlayerPrefs.GetInt("rareChipCount");
+        loot.legendChipCount = EncryptedPlayerPrefs.GetInt("legendChipCount");
+        return loot; 
 	}
 	
-	public static void SaveUnrefinedLoot(EndGameLoot tempLoop)
+	public static void SaveUnrefinedLoot(EndGameLoot loot)
 	{
-		EncryptedPlayerPrefs.SetInt("normalChipCount", tempLoop.normalChipCount);
-        EncryptedPlayerPrefs.SetInt("rareChipCount", tempLoop.rareChipCount);
-        EncryptedPlayerPrefs.SetInt("legendChipCount", tempLoop.legendChipCount);
+		EncryptedPlayerPrefs.SetInt("normalChipCount", loot.normalChipCount);
+        EncryptedPlayerPrefs.SetInt("rareChipCount", loot.rareChipCount);
+        EncryptedPlayerPrefs.SetInt("legendChipCount", loot.legendChipCount);
 	}
 	
 	public static bool IsWeaponSwitchUnlocked()

@@ -228,7 +228,7 @@ namespace Tests
 				Assert.True(game.Shows(GuiItemKind.Texture, "LootNormal"));
 				game.Do("click GREAT", "wait 2");
 				Assert.Equal(1, GameManager.CurrentSceneIndex);
-				Assert.Equal(1, PlayerData.LoadUnrefinedLoop().normalChipCount);
+				Assert.Equal(1, PlayerData.LoadUnrefinedLoot().normalChipCount);
 				Assert.Equal(1, PlayerData.GetUnlockedDifficultLevel());
 				Assert.Equal(2, Count(game, "[audio] loop AdvancingtheTroops"));
 				Assert.Equal(0, Engine.ExceptionCount);
@@ -256,7 +256,7 @@ namespace Tests
 				Assert.Equal(2, PlayerData.GetUnlockedDifficultLevel());
 				game.Do("click BRING IT ON", "wait 0.1");
 				Assert.Equal(1, GameManager.CurrentSceneIndex);
-				Assert.Equal(1, PlayerData.LoadUnrefinedLoop().legendChipCount);
+				Assert.Equal(1, PlayerData.LoadUnrefinedLoot().legendChipCount);
 			}
 		}
 

@@ -36,7 +36,7 @@ namespace Tests
 				BoostChipInfo chip = Assert.Single(GameManager.AllChipsInfoList);
 				Assert.True(WorldShows("Text \"" + chip.chipName + "\" on ChipName"));
 				Assert.Equal(Common.ChipStar(chip.level), Scenes.WorldTexts().Count(t => t.StartsWith("Text \"*\" on Star")));
-				Assert.Equal(1, PlayerData.LoadUnrefinedLoop().normalChipCount);
+				Assert.Equal(1, PlayerData.LoadUnrefinedLoot().normalChipCount);
 				Assert.Equal(chip.uniqueID, Assert.Single(PlayerData.LoadOwnedChipList()).uniqueID);
 				game.Do("click GREAT", "tapobj AnalyzedChipCard", "wait 1", "tapobj NextChipButton", "wait 1");
 				Assert.True(WorldShows("Text \"Rare chip card\" on RareChipCard"));
