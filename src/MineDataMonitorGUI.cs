@@ -224,10 +224,10 @@ public class MineDataMonitorGUI : MonoBehaviour {
             listUnrefinedChipScreenObj.SetActive(true);
 			
 			//Decrease to show prev type
-			int a = 0;
+			int currentQuantity = 0;
 			// Stepping back one tier makes the next search revisit the current tier first while it
 			// still has chips.
-			if (HasChipOfThisType(currentRareType, ref a))
+			if (HasChipOfThisType(currentRareType, ref currentQuantity))
 			{
 				currentRareType-- ;
 			}

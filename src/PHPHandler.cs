@@ -151,7 +151,7 @@ public class PHPHandler : MonoBehaviour {
 	
 	void AddSecurityInfo(ref WWWForm wwwForm, string userID) {
 		MD5 md5 = new MD5CryptoServiceProvider();
-        string temp = string.Empty + userID + newestToken + secretKey;
+        string temp = userID + newestToken + secretKey;
         byte[] hash = md5.ComputeHash(Encoding.ASCII.GetBytes(temp));
         string verifier = System.BitConverter.ToString(hash).Replace("-", string.Empty).ToLower();
 		wwwForm.AddField("verifier", verifier);
@@ -160,8 +160,8 @@ public class PHPHandler : MonoBehaviour {
 	}
 	
 	void ComputeNewToken(string oldToken) {
-		MD5 md52 = new MD5CryptoServiceProvider();
-        byte[] nextTokenHash = md52.ComputeHash(Encoding.ASCII.GetBytes(oldToken + tokenHelper));
+		MD5 md5 = new MD5CryptoServiceProvider();
+        byte[] nextTokenHash = md5.ComputeHash(Encoding.ASCII.GetBytes(oldToken + tokenHelper));
         newestToken = System.BitConverter.ToString(nextTokenHash).Replace("-", string.Empty).ToLower();
 		PlayerData.SaveToken(newestToken);
 	}

@@ -342,8 +342,7 @@ public class StartMenu : MonoBehaviour
 		if(isSuccess)
 		{
 			int score = 0;
-			bool result = int.TryParse(rawString,out score);
-			if(result)
+			if(int.TryParse(rawString,out score))
 			{
 				// Only raises the stored score; a lower server value leaves the local one
 				// untouched.
