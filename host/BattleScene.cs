@@ -1,4 +1,4 @@
-// Scene 2, the battle, and the prefabs it loads (shared/reference/scenes.md).
+// Scene 2, the battle, and the prefabs it loads.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Scene 3, the chip board, and the chip-cell prefab (shared/reference/scenes.md).
+// Scene 3, the chip board, and the chip-cell prefab.
 using UnityEngine;
 
 namespace Host

@@ -1,5 +1,5 @@
 // The engine's part of the game: what the Unity editor held in the scenes and prefabs (objects, components and
-// the inspector values the scripts read). Art is blank; see shared/reference/scenes.md.
+// the inspector values the scripts read). Art is blank.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -53,7 +53,7 @@ public class UnitDatabase : MonoBehaviour
     }	
 
     /// <summary>
-    /// CharacterInfo is copied into a local, filled, then written back. If it is a struct, the
+    /// CharacterInfo is a struct: it is copied into a local, filled, then written back, and the
     /// write-back at the end is what stores the changes.
     /// </summary>
     private void LoadInfoFromFile(int robotNumber)

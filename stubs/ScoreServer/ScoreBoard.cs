@@ -1,5 +1,5 @@
 // Stands in for the game's score server `user.php`: the actions update, get_scoreboard and get_info
-// (shared/reference/data-formats.md section 6), answered from the scores it was sent.
+// (as src/PHPHandler.cs posts them and src/Ranking.cs reads the table), answered from the scores it was sent.
 // Scores live in memory, and in a JSON file when one is given.
 using System;
 using System.Collections.Generic;
