@@ -2,7 +2,7 @@
 namespace DarkTonic.MasterAudio
 {
 	/// <summary>Placeholder so the namespace exists.</summary>
-	public static class MasterAudioInfo
+	public static class MasterAudio
 	{
 	}
 }
