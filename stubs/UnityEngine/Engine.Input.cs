@@ -4,7 +4,7 @@
 //     under the mouse (Camera.main), and a GUI click at a tapped point (Engine.ClickGuiAt).
 //   PhysicsStep: OnTriggerEnter / OnTriggerExit when two enabled colliders of active objects (at least one a
 //     trigger, not on the same root object) start / stop touching.
-//   InputEndFrame: Animation states, particles and audio sources advance by the frame's time.
+//   AdvanceComponents: Animation states, particles and audio sources advance by the frame's time.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -133,7 +133,7 @@ namespace UnityEngine
 			}
 		}
 
-		static partial void InputEndFrame()
+		static partial void AdvanceComponents()
 		{
 			float dt = Time.deltaTime;
 			// inactive ones too: they notice being (re)activated (playAutomatically, playOnAwake)

@@ -92,7 +92,7 @@ namespace UnityEngine
 			ResumeCoroutines(true);
 			foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
 			pendingDestroy.Clear();
-			InputEndFrame();
+			AdvanceComponents();
 			if (pendingLevel >= 0)
 			{
 				int level = pendingLevel;
@@ -142,7 +142,7 @@ namespace UnityEngine
 		static partial void GuiBeginFrame();
 		static partial void GuiEndFrame();
 		static partial void InputBeginFrame();
-		static partial void InputEndFrame();
+		static partial void AdvanceComponents();
 		static partial void PhysicsStep();
 		static partial void ResetSubsystems();
 
