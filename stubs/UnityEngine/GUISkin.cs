@@ -16,7 +16,7 @@ namespace UnityEngine
 
 		static GUIStyle Make(string name, RectOffset padding, RectOffset margin, TextAnchor alignment, bool wordWrap)
 		{
-			var s = new GUIStyle { name = name, fontSize = 14, padding = padding, margin = margin, alignment = alignment, wordWrap = wordWrap };
+			var s = new GUIStyle { name = name, fontSize = GUIStyle.DefaultFontSize, padding = padding, margin = margin, alignment = alignment, wordWrap = wordWrap };
 			s.normal.textColor = new Color(0.9f, 0.9f, 0.9f, 1f);
 			return s;
 		}
