@@ -73,8 +73,8 @@ namespace Tests
 		[Fact]
 		public void ChipsThatReachTheirUnitAtSetUpStartWithIt()
 		{
-			// Bug #1: Resource Toolkit's Init reached the unit before AddChip set it; Cooldown Module and Speed Cooling
-			// showed no start effect. Bug #17: Speed Cooling's heat reduction (level 5: 2 a time point) was never read.
+			// Resource Toolkit's Init reaches the unit, so AddChip sets it first; Cooldown Module and Speed Cooling
+			// show their start effect, and Speed Cooling's heat reduction (level 5: 2 a time point) is read.
 			using (var game = Installed(3, 16, 14, 10, 18, 5).Do(Play))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
@@ -95,12 +95,12 @@ namespace Tests
 				CharacterScript unit = GameModel.CurrentUnit;
 				float movement = unit.FinalMovement;
 				// Overdrive learned as on a level-up, then cast as the AI casts it (CharacterScript.CheckUseSkill).
-				// Bug #2: Skill Rush's OnActiveEffect(null) threw before the skill ran.
+				// Skill Rush's OnActiveEffect(null) must not throw before the skill runs.
 				unit.LevelUpSkill(0);
 				GameModel.Invoke(unit.LearnedSkills[0], Vector3.zero);
 				Assert.Equal(0, Engine.ExceptionCount);
 				Assert.True(unit.ModifierSpeed > 0);
-				// Bug #17: the heat cost reduction and the movement were never read, OnTurnEnd never called.
+				// The heat cost reduction and the movement are read, and OnTurnEnd is called.
 				Assert.Equal(18f, unit.CurrentHeat, 3);
 				Assert.Equal(movement + 2, unit.FinalMovement);
 				Assert.Equal(movement + 2, unit.characterObject.MoveSpeed);
@@ -134,7 +134,7 @@ namespace Tests
 		[Fact]
 		public void WaterCoolingTakesHeatOffEveryKill()
 		{
-			// Bug #14: kills were never passed on to the chips. Water Cooling level 5 takes 15 heat a kill.
+			// Kills are passed on to the chips. Water Cooling level 5 takes 15 heat a kill.
 			using (var game = Installed(15, 5).Do(Play).Do("wait 20"))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
@@ -146,7 +146,7 @@ namespace Tests
 		[Fact]
 		public void RiskyRepairAndSturdyBodyActOnAFatalHit()
 		{
-			// Bug #15: a repair (revive) always cost Rerepair's durability point; Risky Repair Method level 40 makes it always free.
+			// A repair (revive) costs Rerepair's durability point unless it is free; Risky Repair Method level 40 makes it always free.
 			using (var game = Installed(4, 1, 11, 40).Do(Play))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;
@@ -154,7 +154,7 @@ namespace Tests
 				Assert.Equal(1, Lines(game, "WARNING: Start reviving"));
 				Assert.Equal(2, unit.FinalDurability);
 			}
-			// Bug #16: chips never heard of a fall to 0 HP; Sturdy Body level 90 always keeps 1 HP.
+			// Chips hear of a fall to 0 HP; Sturdy Body level 90 always keeps 1 HP.
 			using (var game = Installed(23, 90).Do(Play))
 			{
 				CharacterScript unit = GameModel.CurrentUnit;

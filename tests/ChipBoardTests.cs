@@ -222,7 +222,7 @@ namespace Tests
 		[Fact]
 		public void TurningToAPageWithNoFreeChipDropsTheSelection()
 		{
-			// Bugs #23 and #24: seven chips, the last two installed, chip 1 selected, then NEXT.
+			// Seven chips, the last two installed, chip 1 selected, then NEXT.
 			using (var game = Owning(true, 0, 0, 0, 0, 0, 0, 0).Start().Do(OpenBoard)
 				.Do("click NEXT", Row(0), "click CONFIRM", Row(1), "click CONFIRM", "click PREV", Row(0), "click NEXT", "wait 0.3"))
 			{
