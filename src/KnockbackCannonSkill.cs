@@ -35,9 +35,9 @@ public class KnockbackCannonSkill : SpecifiedSkill
 	
 	IEnumerator IEOnCast ()
 	{
-		// Casting strips ailments 36 and 26 from the caster first.
+		// Casting strips Immobile and StickyGum from the caster first.
 		for (int i = characterScript.ailmentList.Count - 1;i >= 0; i--) {
-			if ((characterScript.ailmentList[i].ailmentNumber == 36) || (characterScript.ailmentList[i].ailmentNumber == 26) ){
+			if ((characterScript.ailmentList[i].ailmentNumber == (int)AilmentEnum.Immobile) || (characterScript.ailmentList[i].ailmentNumber == (int)AilmentEnum.StickyGum) ){
 				characterScript.RemoveAilment (characterScript.ailmentList[i]);
 			}
 		}
@@ -124,8 +124,8 @@ public class KnockbackCannonSkill : SpecifiedSkill
 		int _dameToEnemy = parent.DamageAmount (enemy);
 		enemy.InflictDamage (_dameToEnemy);
 		
-		// Ailment 1 lasts 3 turns.
-		Ailment _ailment = new Ailment (1);
+		// The stun lasts 3 turns.
+		Ailment _ailment = new Ailment ((int)AilmentEnum.Stun);
 		_ailment.EffectDuration = 3f;
 		enemy.AddAilment (_ailment);
 	}

@@ -131,8 +131,8 @@ public class LoseControlSkill : SpecifiedSkill
 
 	public override void OnHitEffect (CharacterScript enemy)
 	{
-		// Ailment 111 lasts durations[Level - 1] turns, the last entry past the table's end.
-		Ailment _ailment = new Ailment (111);
+		// LostControl lasts durations[Level - 1] turns, the last entry past the table's end.
+		Ailment _ailment = new Ailment ((int)AilmentEnum.LostControl);
 		_ailment.EffectDuration = durations[Mathf.Min (parent.Level, durations.Length) - 1];
 		enemy.AddAilment (_ailment);
 	}

@@ -94,7 +94,7 @@ public class ParalyzeSkill : SpecifiedSkill
             SoundManager.PlayClipEnum(SoundClipEnum.electricity_high_spark, 0.5f);
             EffectManager.ShowEffect(GraphicalEffect.HitByNormal, parent.PickedTarget.characterObject.myTransform.position + 1.5f * Vector3.up);
             parent.PickedTarget.characterObject.PlayGetHitAnimation();
-            stunAilment = new Ailment(1);
+            stunAilment = new Ailment((int)AilmentEnum.Stun);
             // The ailment outlasts any fight; it only ends through RemoveAilmentByType on release.
             stunAilment.EffectDuration = 9990f;
             parent.PickedTarget.AddAilment(stunAilment);

@@ -24,7 +24,7 @@ namespace Tests
 				paralyze.OnInvoked();
 				paralyze.OnPickedTargetUnit(unit);
 				GameModel.CastSkill(paralyze);
-				game.Play(2, () => unit.ailmentList.Any(ailment => ailment.ailmentNumber == 1));
+				game.Play(2, () => unit.ailmentList.Any(ailment => ailment.ailmentNumber == (int)AilmentEnum.Stun));
 				Assert.NotEqual(rest, hand.localPosition);
 				unit.InflictDamage(unit.CurrentHealth);
 				game.Do("wait 0.6");
