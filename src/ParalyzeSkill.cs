@@ -17,9 +17,9 @@ public class ParalyzeSkill : SpecifiedSkill
     private Transform handTransform1;
     private Transform handTransform4;
     private Transform handTransform5;
-    private Vector3 hand3OrigionalPos;
+    private Vector3 hand1OrigionalPos;
     private Vector3 hand2OrigionalPos;
-    private Vector3 hand3TargetPos;
+    private Vector3 hand1TargetPos;
     private Vector3 hand2TargetPos;
     private bool isMovingHand;
     private float flyDurationRemain;
@@ -82,12 +82,11 @@ public class ParalyzeSkill : SpecifiedSkill
         {
             isMovingHand = true;
             flyDurationRemain = 0.2f;
-            // Names are mismatched: hand3 fields hold hand 1's position and hand2 fields hand 2's;
-            // the first hand reaches the target, the second the midpoint.
-            hand3OrigionalPos = handTransform1.localPosition;
+            // The first hand reaches the target, the second the midpoint.
+            hand1OrigionalPos = handTransform1.localPosition;
             hand2OrigionalPos = handTransform2.localPosition;
-            hand3TargetPos = parent.PickedTarget.characterObject.shieldPosTransform.position;
-            hand2TargetPos = (handTransform3.position + hand3TargetPos) / 2f;
+            hand1TargetPos = parent.PickedTarget.characterObject.shieldPosTransform.position;
+            hand2TargetPos = (handTransform3.position + hand1TargetPos) / 2f;
             yield return new WaitForSeconds(0.2f);
             characterObject.LockAnimation();
             SoundManager.PlayClipEnum(SoundClipEnum.claw_attack);
@@ -159,7 +158,7 @@ public class ParalyzeSkill : SpecifiedSkill
             flyDurationRemain -= _deltaTime;
             if (flyDurationRemain <= 0f)
             {
-                handTransform1.position = hand3TargetPos;
+                handTransform1.position = hand1TargetPos;
                 handTransform2.position = hand2TargetPos;
                 isMovingHand = false;
             }
@@ -167,7 +166,7 @@ public class ParalyzeSkill : SpecifiedSkill
             {
                 // Covers the remaining distance at the rate needed to arrive when the timer hits
                 // zero.
-                handTransform1.position += (hand3TargetPos - handTransform1.position) / flyDurationRemain * _deltaTime;
+                handTransform1.position += (hand1TargetPos - handTransform1.position) / flyDurationRemain * _deltaTime;
                 handTransform2.position += (hand2TargetPos - handTransform2.position) / flyDurationRemain * _deltaTime;
             }
         }
@@ -215,7 +214,7 @@ public class ParalyzeSkill : SpecifiedSkill
         yield return new WaitForSeconds(0.5f);
         EffectManager.HideImmediately(cylinderObj);
         handTransform2.localPosition = hand2OrigionalPos;
-        handTransform1.localPosition = hand3OrigionalPos;
+        handTransform1.localPosition = hand1OrigionalPos;
         characterObject.UnlockAnimation();
         yield return new WaitForSeconds(0f);
         _unitDie = false;
