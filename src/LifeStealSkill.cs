@@ -74,26 +74,26 @@ public class LifeStealSkill : SpecifiedSkill
 
     public void ShowLifeStealEffect(Vector3 sourcePosition)
     {
-        Transform transform = characterObject.shieldPosTransform;
+        Transform shieldTransform = characterObject.shieldPosTransform;
         for (int i = 0; i < 4; i++)
         {
             // Four streams at 45, 135, 225 and 315 degrees around the line to the caster.
-            float num = (float)(45 + i * 90);
-            GameObject gameObject = EffectManager.ShowEffect(GraphicalEffect.LifeSteal, sourcePosition, 2f);
-            gameObject.transform.forward = characterObject.myTransform.position - sourcePosition;
-            gameObject.transform.rotation = Quaternion.AngleAxis(num, gameObject.transform.forward) * gameObject.transform.rotation;
-            gameObject.transform.rotation = Quaternion.AngleAxis(45f, gameObject.transform.up) * gameObject.transform.rotation;
-            LifeStealFx component = gameObject.GetComponent<LifeStealFx>();
+            float angle = 45 + i * 90;
+            GameObject streamObj = EffectManager.ShowEffect(GraphicalEffect.LifeSteal, sourcePosition, 2f);
+            streamObj.transform.forward = characterObject.myTransform.position - sourcePosition;
+            streamObj.transform.rotation = Quaternion.AngleAxis(angle, streamObj.transform.forward) * streamObj.transform.rotation;
+            streamObj.transform.rotation = Quaternion.AngleAxis(45f, streamObj.transform.up) * streamObj.transform.rotation;
+            LifeStealFx lifeStealFx = streamObj.GetComponent<LifeStealFx>();
             // Falls back to the unit root when there is no shield mount.
-            if (transform != null)
+            if (shieldTransform != null)
             {
-                component.target = transform;
+                lifeStealFx.target = shieldTransform;
             }
             else
             {
-                component.target = characterObject.myTransform;
+                lifeStealFx.target = characterObject.myTransform;
             }
-            component.Init();
+            lifeStealFx.Init();
         }
     }
 

@@ -310,7 +310,7 @@ public class Skill{
 		skillScript.OnInvokedWithTargetPosition(position);
    		// Cooldown is scaled by the unit's percentage reduction. For example, CoolDown 500 with
    		// reduction 20 gives 500 * 80 / 100 = 400. A reduction of 100 gives 0.
-   		CurrentCoolDown = (float)CoolDown* (100 - source.FinalCooldownReduction)/100;
+   		CurrentCoolDown = CoolDown* (100 - source.FinalCooldownReduction)/100;
 	}
 	public void OnInvokedWithTargetPosition(Vector3 position, float holdDuration){
 		chargeDuration = holdDuration;
@@ -371,7 +371,7 @@ public class Skill{
 		// Stances do not start their cooldown on cast; it starts in OnDisabled when the stance
 		// ends.
 		if (Type != ActivateType.Stance)
-   			CurrentCoolDown = (float)CoolDown* (100 - source.FinalCooldownReduction)/100;
+   			CurrentCoolDown = CoolDown* (100 - source.FinalCooldownReduction)/100;
 	}
 	void RotateToRightDirection(){
 		skillScript.RotateToRightDirection();
@@ -396,7 +396,7 @@ public class Skill{
 		source.ActingSkill = null;
 		//start the cooldown
 		if (Type == ActivateType.Stance)
-   			CurrentCoolDown = (float)CoolDown* (100 - source.FinalCooldownReduction)/100;
+   			CurrentCoolDown = CoolDown* (100 - source.FinalCooldownReduction)/100;
 	}
 	public void OnOtherSkillHitTarget(CharacterScript hittedTarget, int _damage, Skill callerSkill){
 		skillScript.OnTargetHit(hittedTarget,_damage, callerSkill);
@@ -459,9 +459,9 @@ public class Skill{
 
             return;
         }
-        bool condition1 = (CurrentCoolDown <= 0f);
+        bool isCooledDown = (CurrentCoolDown <= 0f);
         // A skill that ignores cooldown passes even while CurrentCoolDown is above 0.
-        if (!condition1 && !IsIgnoreCooldown()) {
+        if (!isCooledDown && !IsIgnoreCooldown()) {
             cantActivateReason = "Skill is cooling down";
             canBeActivatedTemp = false;
             return;
@@ -473,12 +473,12 @@ public class Skill{
         }
         if (!skillScript.CanBeActivated()) {
             canBeActivatedTemp = false;
-            string skillAttempt = skillScript.CantBeActivateReason();
+            string scriptReason = skillScript.CantBeActivateReason();
             // An empty reason from the behaviour is reported as having no suitable target.
-            if (string.IsNullOrEmpty(skillAttempt))
+            if (string.IsNullOrEmpty(scriptReason))
                 cantActivateReason = "There is no suitable target";
             else
-                cantActivateReason = skillAttempt;
+                cantActivateReason = scriptReason;
             return;
         }
         canBeActivatedTemp = true;
@@ -530,10 +530,10 @@ public class Skill{
 			}
 		}
 		if (victim != null){
-			bool d = false;
+			bool isCritted = false;
 			// The damage is truncated to int before the unit's own send-damage calculation. The
 			// flag passed by ref is discarded.
-			normalDamage = source.CalculateSendingDamage(victim, ref d, (int)normalDamage, false, _damageType);
+			normalDamage = source.CalculateSendingDamage(victim, ref isCritted, (int)normalDamage, false, _damageType);
 		}
 		// With no victim the value is the raw boosted damage, truncated.
 		return (int)normalDamage;
@@ -610,8 +610,8 @@ public class Skill{
 		if (Type == ActivateType.Buff)
 			return false;
 		if (!source.CanUseSkill()) return false;
-        bool condition1 = (CurrentCoolDown <= 0f);
-        if (!condition1 && !IsIgnoreCooldown())
+        bool isCooledDown = (CurrentCoolDown <= 0f);
+        if (!isCooledDown && !IsIgnoreCooldown())
             return false;
         if (source.CurrentHeat >= source.MaxHeat)
             return false;   

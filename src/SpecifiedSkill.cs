@@ -58,17 +58,17 @@ public class SpecifiedSkill
             parent.Level++;
         }
         string text = string.Empty;
-        int num = this.DamageAmount();
+        int damage = this.DamageAmount();
         // Skills whose DamageAmount is zero or less get no Power line.
-        if (num > 0)
+        if (damage > 0)
         {
             text = text + this.PowerString() + "\n";
         }
         text = text + this.CooldownString() + "\n";
-        string text2 = this.RangeString();
+        string rangeString = this.RangeString();
         // An empty range string drops the Range line; the base always returns text, so only an
         // override can hide it.
-        if (text2 != string.Empty)
+        if (rangeString != string.Empty)
         {
             text = text + this.RangeString() + "\n";
         }
@@ -106,8 +106,8 @@ public class SpecifiedSkill
             return StatString();
         }
         string text = string.Empty;
-        int num = DamageAmount();
-        if (num > 0)
+        int damage = DamageAmount();
+        if (damage > 0)
         {
             text = text + this.NextLevelStatString("Power") + "\n";
         }
@@ -130,42 +130,42 @@ public class SpecifiedSkill
     {
         int level = parent.Level;
         parent.Level++;
-        float value = 0f;
+        float nextValue = 0f;
         switch (statName)
         {
             case ("Power"):
-                value = (float)DamageAmount();
+                nextValue = DamageAmount();
                 break;
             case ("Cooldown"):
                 if (cooldowns.Length == 0)
                 {
-                    value = parent.CoolDown;
+                    nextValue = parent.CoolDown;
                 }
                 else
                 {
                     // Indexes the table at the next level; a table shorter than that level throws,
                     // so tables must cover every reachable level.
-                    value = cooldowns[parent.Level - 1];
+                    nextValue = cooldowns[parent.Level - 1];
                 }
                 break;
             case ("Range"):
                 if (ranges.Length == 0)
                 {
-                    value = parent.Range;
+                    nextValue = parent.Range;
                 }
                 else
                 {
-                    value = (float)this.ranges[parent.Level - 1];
+                    nextValue = this.ranges[parent.Level - 1];
                 }
                 break;
             case ("Heat Cost"):
                 if (heats.Length == 0)
                 {
-                    value = parent.HeatCost;
+                    nextValue = parent.HeatCost;
                 }
                 else
                 {
-                    value = (float)heats[parent.Level - 1];
+                    nextValue = heats[parent.Level - 1];
                 }
                 break;
         }
@@ -176,50 +176,50 @@ public class SpecifiedSkill
         {
             parent.Level++;
         }
-        float num2 = 0f;
+        float currentValue = 0f;
         switch (statName)
         {
             case ("Power"):
-                num2 = (float)DamageAmount();
+                currentValue = DamageAmount();
                 break;
             case ("Cooldown"):
                 if (cooldowns.Length == 0)
                 {
-                    num2 = parent.CoolDown;
+                    currentValue = parent.CoolDown;
                 }
                 else
                 {
-                    num2 = cooldowns[parent.Level - 1];
+                    currentValue = cooldowns[parent.Level - 1];
                 }
                 break;
             case ("Range"):
                 if (ranges.Length == 0)
                 {
-                    num2 = parent.Range;
+                    currentValue = parent.Range;
                 }
                 else
                 {
-                    num2 = (float)this.ranges[parent.Level - 1];
+                    currentValue = this.ranges[parent.Level - 1];
                 }
                 break;
             case ("Heat Cost"):
                 if (heats.Length == 0)
                 {
-                    num2 = parent.HeatCost;
+                    currentValue = parent.HeatCost;
                 }
                 else
                 {
-                    num2 = (float)heats[parent.Level - 1];
+                    currentValue = heats[parent.Level - 1];
                 }
                 break;
         }
         parent.Level = level;
         // Float equality is enough here because both values come from the same table or formula.
-        if (value == num2)
+        if (nextValue == currentValue)
         {
-            return "<color=cyan>" + statName + ":</color> " + num2;
+            return "<color=cyan>" + statName + ":</color> " + currentValue;
         }
-        return "<color=cyan>" + statName + ":</color> " + num2 + " -> " + value;
+        return "<color=cyan>" + statName + ":</color> " + currentValue + " -> " + nextValue;
     }
 
     public virtual void OnHitEffect(CharacterScript enemy)
@@ -258,74 +258,74 @@ public class SpecifiedSkill
     /// </summary>
     protected List<GameObject> AOEObj(List<Vector2> groupCoors, Color aoeColor)
     {
-        List<GameObject> o = new List<GameObject>();
+        List<GameObject> edges = new List<GameObject>();
         // Set gives constant-time neighbour lookups; duplicates in groupCoors spawn duplicate
         // edges.
         HashSet<Vector2> hashSet = new HashSet<Vector2>(groupCoors);
         for (int i = 0; i < groupCoors.Count; i++)
         {
-            Vector2 vector;
-            vector.x = groupCoors[i].x;
-            vector.y = groupCoors[i].y + 1f;
-            if (!hashSet.Contains(vector))
+            Vector2 neighbour;
+            neighbour.x = groupCoors[i].x;
+            neighbour.y = groupCoors[i].y + 1f;
+            if (!hashSet.Contains(neighbour))
             {
                 // Edge is placed half a cell from the centre and faced outward; the long lifetime
                 // keeps it until removed by the caller.
                 Vector3 position = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.forward;
-                GameObject gameObject = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position, 9999f);
-                gameObject.transform.forward = Vector3.forward;
-                Renderer[] componentsInChildren = gameObject.GetComponentsInChildren<Renderer>();
-                foreach (Renderer renderer in componentsInChildren)
+                GameObject edge = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position, 9999f);
+                edge.transform.forward = Vector3.forward;
+                Renderer[] renderers = edge.GetComponentsInChildren<Renderer>();
+                foreach (Renderer renderer in renderers)
                 {
                     // Setting renderer.material creates a per-instance material copy, so each edge
                     // takes its own tint.
                     renderer.material.SetColor("_TintColor", aoeColor);
                 }
-                o.Add(gameObject);
+                edges.Add(edge);
             }
-            vector.y = groupCoors[i].y - 1f;
-            if (!hashSet.Contains(vector))
+            neighbour.y = groupCoors[i].y - 1f;
+            if (!hashSet.Contains(neighbour))
             {
-                Vector3 position2 = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.back;
-                GameObject gameObject2 = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position2, 9999f);
-                gameObject2.transform.forward = Vector3.back;
-                Renderer[] componentsInChildren2 = gameObject2.GetComponentsInChildren<Renderer>();
-                foreach (Renderer renderer2 in componentsInChildren2)
+                Vector3 position = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.back;
+                GameObject edge = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position, 9999f);
+                edge.transform.forward = Vector3.back;
+                Renderer[] renderers = edge.GetComponentsInChildren<Renderer>();
+                foreach (Renderer renderer in renderers)
                 {
-                    renderer2.material.SetColor("_TintColor", aoeColor);
+                    renderer.material.SetColor("_TintColor", aoeColor);
                 }
-                o.Add(gameObject2);
+                edges.Add(edge);
             }
-            vector.x = groupCoors[i].x + 1f;
-            vector.y = groupCoors[i].y;
-            if (!hashSet.Contains(vector))
+            neighbour.x = groupCoors[i].x + 1f;
+            neighbour.y = groupCoors[i].y;
+            if (!hashSet.Contains(neighbour))
             {
-                Vector3 position3 = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.left;
-                GameObject gameObject3 = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position3, 9999f);
-                gameObject3.transform.forward = Vector3.left;
-                Renderer[] componentsInChildren3 = gameObject3.GetComponentsInChildren<Renderer>();
-                foreach (Renderer renderer3 in componentsInChildren3)
+                Vector3 position = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.left;
+                GameObject edge = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position, 9999f);
+                edge.transform.forward = Vector3.left;
+                Renderer[] renderers = edge.GetComponentsInChildren<Renderer>();
+                foreach (Renderer renderer in renderers)
                 {
-                    renderer3.material.SetColor("_TintColor", aoeColor);
+                    renderer.material.SetColor("_TintColor", aoeColor);
                 }
-                o.Add(gameObject3);
+                edges.Add(edge);
             }
-            vector.x = groupCoors[i].x - 1f;
-            vector.y = groupCoors[i].y;
-            if (!hashSet.Contains(vector))
+            neighbour.x = groupCoors[i].x - 1f;
+            neighbour.y = groupCoors[i].y;
+            if (!hashSet.Contains(neighbour))
             {
-                Vector3 position4 = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.right;
-                GameObject gameObject4 = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position4, 9999f);
-                gameObject4.transform.forward = Vector3.right;
-                Renderer[] componentsInChildren4 = gameObject4.GetComponentsInChildren<Renderer>();
-                foreach (Renderer renderer4 in componentsInChildren4)
+                Vector3 position = Map.GetRealWorldPosition(groupCoors[i]) + 0.5f * Vector3.right;
+                GameObject edge = EffectManager.ShowEffect(GraphicalEffect.AreaOfEffect, position, 9999f);
+                edge.transform.forward = Vector3.right;
+                Renderer[] renderers = edge.GetComponentsInChildren<Renderer>();
+                foreach (Renderer renderer in renderers)
                 {
-                    renderer4.material.SetColor("_TintColor", aoeColor);
+                    renderer.material.SetColor("_TintColor", aoeColor);
                 }
-                o.Add(gameObject4);
+                edges.Add(edge);
             }
         }
-        return o;
+        return edges;
     }
 
     public virtual void OnPickTargetLocation(Vector2 pickedCoor)
@@ -424,17 +424,17 @@ public class SpecifiedSkill
     /// </summary>
     public virtual bool CanBeActivated()
     {
-        bool flag = RequireTargetLocation();
-        bool flag2 = RequireTargetUnit();
-        if (!flag && !flag2)
+        bool needsLocation = RequireTargetLocation();
+        bool needsUnit = RequireTargetUnit();
+        if (!needsLocation && !needsUnit)
         {
             return true;
         }
-        if (flag && GetTargetableCoors().Count == 0)
+        if (needsLocation && GetTargetableCoors().Count == 0)
         {
             return false;
         }
-        if (flag2 && GetTargetableUnits().Count == 0)
+        if (needsUnit && GetTargetableUnits().Count == 0)
         {
             return false;
         }
@@ -557,12 +557,12 @@ public class SpecifiedSkill
         if (!characterObject.IsMoved)
         {
             // Each pass looks around one of the squares the unit could move to.
-            List<Vector2> list = characterScript.MovableSquares();
-            List<CharacterScript> list2 = new List<CharacterScript>();
-            for (int i = 0; i < list.Count; i++)
+            List<Vector2> movableSquares = characterScript.MovableSquares();
+            List<CharacterScript> nearbyEnemies = new List<CharacterScript>();
+            for (int i = 0; i < movableSquares.Count; i++)
             {
-                list2 = GameModel.GetUnitsNearPos(Map.GetRealWorldPosition(list[i]), parent.Range, GameModel.GetEnemySide(characterScript.OwnerSide));
-                if (list2.Contains(targetUnit))
+                nearbyEnemies = GameModel.GetUnitsNearPos(Map.GetRealWorldPosition(movableSquares[i]), parent.Range, GameModel.GetEnemySide(characterScript.OwnerSide));
+                if (nearbyEnemies.Contains(targetUnit))
                 {
                     return true;
                 }
@@ -590,14 +590,14 @@ public class SpecifiedSkill
 
     public virtual CharacterScript AIFindTargetByFragile(List<CharacterScript> targetList)
     {
-        List<int> list = new List<int>();
+        List<int> weights = new List<int>();
         for (int i = 0; i < targetList.Count; i++)
         {
             // Weight is attack per current health, scaled by 100 so integer division keeps
             // precision; e.g. 30 attack and 60 HP gives 50. CurrentHealth of zero throws.
-            list.Add(targetList[i].FinalAttackDamage * 100 / targetList[i].CurrentHealth);
+            weights.Add(targetList[i].FinalAttackDamage * 100 / targetList[i].CurrentHealth);
         }
-        int index = Utility.RandomedAction(list);
+        int index = Utility.RandomedAction(weights);
         return targetList[index];
     }
 
@@ -617,21 +617,21 @@ public class SpecifiedSkill
     /// </summary>
     public List<Vector2> GetTargetInRangeSkills(int _OwnerSide)
     {
-        List<Vector2> list = new List<Vector2>();
+        List<Vector2> coors = new List<Vector2>();
 
-        List<CharacterScript> list2 = GameModel.GetUnitsNearPos(characterObject.myTransform.position, parent.Range, GameModel.GetEnemySide(_OwnerSide));
-        for (int i = list2.Count - 1; i >= 0; i--)
+        List<CharacterScript> enemies = GameModel.GetUnitsNearPos(characterObject.myTransform.position, parent.Range, GameModel.GetEnemySide(_OwnerSide));
+        for (int i = enemies.Count - 1; i >= 0; i--)
         {
-            if (list2[i].isInvisible)
+            if (enemies[i].isInvisible)
             {
-                list2.RemoveAt(i);
+                enemies.RemoveAt(i);
             }
         }
-        for (int j = 0; j < list2.Count; j++)
+        for (int j = 0; j < enemies.Count; j++)
         {
-            list.Add(list2[j].CurrentCoor);
+            coors.Add(enemies[j].CurrentCoor);
         }
-        return list;
+        return coors;
     }
 
 
@@ -640,11 +640,11 @@ public class SpecifiedSkill
     /// </summary>
     public HashSet<Vector2> GetCoorsInRangeAfterMove()
     {
-        List<Vector2> list = characterScript.MovableSquares();
+        List<Vector2> movableSquares = characterScript.MovableSquares();
         HashSet<Vector2> hashSet = new HashSet<Vector2>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < movableSquares.Count; i++)
         {
-            List<Vector2> nearWalkableCells = Map.staticScript.GetNearWalkableCells(list[i], parent.Range);
+            List<Vector2> nearWalkableCells = Map.staticScript.GetNearWalkableCells(movableSquares[i], parent.Range);
             for (int j = 0; j < nearWalkableCells.Count; j++)
             {
                 if (!hashSet.Contains(nearWalkableCells[j]))
@@ -686,48 +686,48 @@ public class SpecifiedSkill
     /// </summary>
     protected List<Vector2> GetCoorV(Vector2 _direction, Vector2 _currentCoor, int _range)
     {
-        List<Vector2> list = new List<Vector2>();
+        List<Vector2> coors = new List<Vector2>();
         for (int i = 1; i <= _range; i++)
         {
-            Vector2 vector = _direction * (float)i;
-            list.Add(_currentCoor + vector);
+            Vector2 centreOffset = _direction * i;
+            coors.Add(_currentCoor + centreOffset);
             for (int j = 1; j < i; j++)
             {
                 if (_direction.x != 0f)
                 {
-                    Vector2 vector2 = _currentCoor + vector + new Vector2(0f, (float)j);
-                    if (Map.IsInbound(vector2))
+                    Vector2 sideCoor = _currentCoor + centreOffset + new Vector2(0f, j);
+                    if (Map.IsInbound(sideCoor))
                     {
-                        list.Add(vector2);
+                        coors.Add(sideCoor);
                     }
-                    vector2 = _currentCoor + vector + new Vector2(0f, (float)(-(float)j));
-                    if (Map.IsInbound(vector2))
+                    sideCoor = _currentCoor + centreOffset + new Vector2(0f, -j);
+                    if (Map.IsInbound(sideCoor))
                     {
-                        list.Add(vector2);
+                        coors.Add(sideCoor);
                     }
                 }
                 else
                 {
-                    Vector2 vector3 = _currentCoor + vector + new Vector2((float)j, 0f);
-                    if (Map.IsInbound(vector3))
+                    Vector2 sideCoor = _currentCoor + centreOffset + new Vector2(j, 0f);
+                    if (Map.IsInbound(sideCoor))
                     {
-                        list.Add(vector3);
+                        coors.Add(sideCoor);
                     }
-                    vector3 = _currentCoor + vector + new Vector2((float)(-(float)j), 0f);
-                    if (Map.IsInbound(vector3))
+                    sideCoor = _currentCoor + centreOffset + new Vector2(-j, 0f);
+                    if (Map.IsInbound(sideCoor))
                     {
-                        list.Add(vector3);
+                        coors.Add(sideCoor);
                     }
                 }
             }
         }
-        return list;
+        return coors;
     }
 
     protected float DistanceToNearestEnemy(Vector3 pos)
     {
-        CharacterScript empty;
-        return DistanceToNearestEnemy(pos, out empty);
+        CharacterScript nearestEnemy;
+        return DistanceToNearestEnemy(pos, out nearestEnemy);
     }
 
     /// <summary>
@@ -735,31 +735,31 @@ public class SpecifiedSkill
     /// </summary>
     protected float DistanceToNearestEnemy(Vector3 position, out CharacterScript nearestEnemy)
     {
-        float num = 999f;
+        float nearestDistance = 999f;
         nearestEnemy = null;
         for (int i = 0; i < GameModel.Units[1 - characterScript.OwnerSide].Count; i++)
         {
-            float num2 = Vector3.Distance(position, GameModel.Units[1 - characterScript.OwnerSide][i].characterObject.myTransform.position);
-            if (num2 < num)
+            float distance = Vector3.Distance(position, GameModel.Units[1 - characterScript.OwnerSide][i].characterObject.myTransform.position);
+            if (distance < nearestDistance)
             {
-                num = num2;
+                nearestDistance = distance;
                 nearestEnemy = GameModel.Units[1 - characterScript.OwnerSide][i];
             }
         }
-        return num;
+        return nearestDistance;
     }
 
     protected Vector2 NearestEnemyCoor(Vector2 unitCoor)
     {
         // Seeds with the first enemy, so an empty enemy list throws.
         Vector2 currentCoor = GameModel.Units[1 - characterScript.OwnerSide][0].CurrentCoor;
-        int num = Map.DistanceBetweenCells(unitCoor, currentCoor);
+        int nearestDistance = Map.DistanceBetweenCells(unitCoor, currentCoor);
         for (int i = 0; i < GameModel.Units[1 - characterScript.OwnerSide].Count; i++)
         {
-            int num2 = Map.DistanceBetweenCells(unitCoor, GameModel.Units[1 - characterScript.OwnerSide][i].CurrentCoor);
-            if (num2 < num)
+            int distance = Map.DistanceBetweenCells(unitCoor, GameModel.Units[1 - characterScript.OwnerSide][i].CurrentCoor);
+            if (distance < nearestDistance)
             {
-                num = num2;
+                nearestDistance = distance;
                 currentCoor = GameModel.Units[1 - characterScript.OwnerSide][i].CurrentCoor;
             }
         }
@@ -769,13 +769,13 @@ public class SpecifiedSkill
     protected CharacterScript NearestEnemy(Vector3 unitPos)
     {
         CharacterScript nearest = GameModel.Units[1 - characterScript.OwnerSide][0];
-        float num = Vector3.Distance(unitPos, nearest.characterObject.myTransform.position);
+        float nearestDistance = Vector3.Distance(unitPos, nearest.characterObject.myTransform.position);
         for (int i = 0; i < GameModel.Units[1 - characterScript.OwnerSide].Count; i++)
         {
-            float num2 = Vector3.Distance(unitPos, GameModel.Units[1 - characterScript.OwnerSide][i].characterObject.myTransform.position);
-            if (num2 < num)
+            float distance = Vector3.Distance(unitPos, GameModel.Units[1 - characterScript.OwnerSide][i].characterObject.myTransform.position);
+            if (distance < nearestDistance)
             {
-                num = num2;
+                nearestDistance = distance;
                 nearest = GameModel.Units[1 - characterScript.OwnerSide][i];
             }
         }
