@@ -64,8 +64,8 @@ public class chip008 : SpecifiedChip
 	public override void OnActiveEffect (CharacterScript affectedCharacter)
 	{
 		parent.unit.EffectActiveList.Add (ChipNameEnum.Water_Leak);
-		GameObject effectHealing = EffectManager.ShowEffect (GraphicalEffect.WaterFountain, 
+		GameObject effectLeak = EffectManager.ShowEffect (GraphicalEffect.WaterFountain, 
 			affectedCharacter.characterObject.myTransform.position + affectedCharacter.characterObject.myTransform.up * 0.25f, 1f);
-		effectHealing.transform.parent = affectedCharacter.characterObject.myTransform;
+		effectLeak.transform.parent = affectedCharacter.characterObject.myTransform;
 	}
 }

@@ -80,11 +80,11 @@ public class chip009 : SpecifiedChip
 
 	public override void OnActiveEffect (CharacterScript affectedCharacter)
 	{
-		GameObject effectHealing = EffectManager.ShowEffect (GraphicalEffect.ElectricRod, firstVictimPos, 1f);
+		GameObject effectRod = EffectManager.ShowEffect (GraphicalEffect.ElectricRod, firstVictimPos, 1f);
 		// Points the arc from the first victim toward each splashed unit; child 0 marks the far
 		// end.
-		effectHealing.transform.forward = affectedCharacter.characterObject.myTransform.position - firstVictimPos;
-		effectHealing.transform.position += 0.5f * Vector3.up;
-		effectHealing.transform.GetChild (0).position = affectedCharacter.characterObject.myTransform.position + 0.5f * Vector3.up;
+		effectRod.transform.forward = affectedCharacter.characterObject.myTransform.position - firstVictimPos;
+		effectRod.transform.position += 0.5f * Vector3.up;
+		effectRod.transform.GetChild (0).position = affectedCharacter.characterObject.myTransform.position + 0.5f * Vector3.up;
 	}
 }

@@ -55,8 +55,8 @@ public class chip016 : SpecifiedChip
 
 	public override void OnActiveEffect (CharacterScript affectedCharacter)
 	{
-		GameObject effectHealing = EffectManager.ShowEffect (GraphicalEffect.StrengthBoost, 
+		GameObject effectBoost = EffectManager.ShowEffect (GraphicalEffect.StrengthBoost, 
 			                                   parent.unit.characterObject.myTransform.position + 0.5f * Vector3.up, 2f);
-		effectHealing.transform.parent = affectedCharacter.characterObject.myTransform;
+		effectBoost.transform.parent = affectedCharacter.characterObject.myTransform;
 	}
 }

@@ -54,8 +54,8 @@ public class chip017 : SpecifiedChip
 
 	public override void OnActiveEffect (CharacterScript affectedCharacter)
 	{
-		GameObject effectHealing = EffectManager.ShowEffect (GraphicalEffect.SpeedBoost, 
+		GameObject effectBoost = EffectManager.ShowEffect (GraphicalEffect.SpeedBoost, 
 			                                   parent.unit.characterObject.myTransform.position + 0.5f * Vector3.up, 2f);
-		effectHealing.transform.parent = affectedCharacter.characterObject.myTransform;
+		effectBoost.transform.parent = affectedCharacter.characterObject.myTransform;
 	}
 }

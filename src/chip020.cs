@@ -54,8 +54,8 @@ public class chip020 : SpecifiedChip
 
 	public override void OnActiveEffect (CharacterScript affectedCharacter)
 	{
-		GameObject effectHealing = EffectManager.ShowEffect (GraphicalEffect.MovementBoost, 
+		GameObject effectBoost = EffectManager.ShowEffect (GraphicalEffect.MovementBoost, 
 			                                   parent.unit.characterObject.myTransform.position + 0.5f * Vector3.up, 2f);
-		effectHealing.transform.parent = affectedCharacter.characterObject.myTransform;
+		effectBoost.transform.parent = affectedCharacter.characterObject.myTransform;
 	}
 }

@@ -81,9 +81,9 @@ public class chip022 : SpecifiedChip
 					// + 0.6 = 1.2 applies 1 and keeps 0.2.
 					if (remainDamage >= 1)
 					{
-						int x = Mathf.FloorToInt(remainDamage);
-						this.parent.unit.ModifierItemAttackDamage += x;
-						remainDamage -= x;
+						int wholeDamage = Mathf.FloorToInt(remainDamage);
+						this.parent.unit.ModifierItemAttackDamage += wholeDamage;
+						remainDamage -= wholeDamage;
 					}
 				}
 			}
