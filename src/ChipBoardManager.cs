@@ -82,8 +82,8 @@ public class ChipBoardManager : MonoBehaviour
             int colum = i % _height + 1;
             // Rows step along -x and columns along +z, each 1.5 units apart. Cell (2, 2) sits at x
             // = -1.5, z = 1.5 from point11Pos.
-            cellPosi.x = point11Pos.x - ((float)row - 1) * _cellWidth;
-            cellPosi.z = point11Pos.z + ((float)colum - 1) * _cellWidth;
+            cellPosi.x = point11Pos.x - (row - 1) * _cellWidth;
+            cellPosi.z = point11Pos.z + (colum - 1) * _cellWidth;
             cellPosi.y = 0;
             cellCoor.x = row;
             cellCoor.y = colum;
@@ -311,7 +311,7 @@ public class ChipBoardManager : MonoBehaviour
     public void AddChip(int chipIndex)
     {
         BoostChipInfo chip = GameManager.AllChipsInfoList[chipIndex];
-        List<int> cellHighlights = GetCanHighlightCell((ChipShapeType)(chip.shapeType));
+        List<int> cellHighlights = GetCanHighlightCell((ChipShapeType)chip.shapeType);
         for (int i = 0; i < cellHighlights.Count; i++)
         {
             Highlight(cellHighlights[i]);
@@ -1217,22 +1217,22 @@ public class ChipBoardManager : MonoBehaviour
             return;
         }
 
-        Vector2[] company = null;
+        Vector2[] chosenSlots = null;
         for (int i = 0; i < _list.Count; i++)
         {
             Vector2 coor = chipcellPosition[_list[i]];
-            company = Array.Find(avaiableSlots.ToArray(), obj => Array.IndexOf(obj, coor) >= 0);
-            if (company != null)
+            chosenSlots = Array.Find(avaiableSlots.ToArray(), obj => Array.IndexOf(obj, coor) >= 0);
+            if (chosenSlots != null)
             {
                 break;
             }
         }
-        if (company == null)
+        if (chosenSlots == null)
         {
-            company = avaiableSlots[0];
+            chosenSlots = avaiableSlots[0];
         }
 
-        UpdateIndexCellHighlight(FromSlotsToIndexes(company));
+        UpdateIndexCellHighlight(FromSlotsToIndexes(chosenSlots));
     }
     #region Chip Shape detail
     /// <summary>

@@ -359,7 +359,7 @@ public class ChipsManager : MonoBehaviour
         {
             Debug.LogError("Khong the save chip");
             LoadCurrentBoard();
-            currentChipIndex = 0 + currentChipPage * 5;
+            currentChipIndex = 0 + currentChipPage * this.chipsPerPage;
             haveChangeChip = true;
             movingChipUsed = false;
             return;
@@ -409,7 +409,7 @@ public class ChipsManager : MonoBehaviour
         {
             Debug.LogError("Khong the save chip");
             LoadCurrentBoard();
-            currentChipIndex = 0 + currentChipPage * 5;
+            currentChipIndex = 0 + currentChipPage * this.chipsPerPage;
             haveChangeChip = true;
             movingChipUsed = false;
             return;
@@ -692,7 +692,7 @@ public class ChipsManager : MonoBehaviour
             //Display chip name, chip description string
             Chip _chipScript = GameManager.AllChipsScriptList[_i];
             GUI.Box(selectedShapeChipRate12Rects[i], string.Empty);
-			GUI.DrawTexture(selectedShapeChipRate12Rects[i], shapeChipTex[(int)_chipInfo.shapeType], ScaleMode.ScaleToFit);
+			GUI.DrawTexture(selectedShapeChipRate12Rects[i], shapeChipTex[_chipInfo.shapeType], ScaleMode.ScaleToFit);
             GUI.BeginGroup(selectedChipDescRects[i]);
             GUI.Label(selectedChipDescLineLocalRects[0], _chipInfo.chipName, chipNameStyle);
             //Star count
