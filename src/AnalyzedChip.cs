@@ -47,9 +47,7 @@ public class AnalyzedChip : MonoBehaviour {
 		string s = string.Empty;
 		string tmpStr = string.Empty;
 		
-		bool uselessFlag = false;
 		for(int i = 0; i < origionalString.Length; i++) {
-			uselessFlag = false;
 			string tmpStr2 = string.Empty;
 			// tmpStr2 is the rest of the word from i on; it is empty on whitespace.
 			if(!char.IsWhiteSpace(origionalString[i])) {
@@ -70,8 +68,6 @@ public class AnalyzedChip : MonoBehaviour {
 				tmpStr = tmpStr2;
 				
 				i += tmpStr2.Length-1;
-				
-				uselessFlag = true;
 			}
 		}
 		
