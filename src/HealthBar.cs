@@ -80,32 +80,32 @@ public class HealthBar : MonoBehaviour
         this.numberOfBars = Mathf.Min(50f, this.unit.FinalMaxHP / this.numberOfHPPerBar);
         this.singleBarHeight = this.totalBarHeight / this.numberOfBars;
         // Health is capped at 50 segments' worth too, so it never overflows the column.
-        float num = Mathf.Min(50f * this.numberOfHPPerBar, (float)this.unit.CurrentHealth) / this.numberOfHPPerBar;
-        for (int i = 0; (float)i < num; i++)
+        float healthBarCount = Mathf.Min(50f * this.numberOfHPPerBar, this.unit.CurrentHealth) / this.numberOfHPPerBar;
+        for (int i = 0; i < healthBarCount; i++)
         {
-            if (num - (float)i >= 1f)
+            if (healthBarCount - i >= 1f)
             {
                 GameObject healthBarObj = this.GetHealthBarObj(i);
                 healthBarObj.transform.localScale = new Vector3(healthBarObj.transform.localScale.x, this.singleBarHeight, healthBarObj.transform.localScale.z);
                 // Full segments stack downward from firstLocalBarPos; localPosition is the segment
                 // centre, hence the half-height offset.
-                healthBarObj.transform.localPosition = this.firstLocalBarPos + (this.singleBarHeight / 2f + (float)i * this.singleBarHeight) * Vector3.down;
+                healthBarObj.transform.localPosition = this.firstLocalBarPos + (this.singleBarHeight / 2f + i * this.singleBarHeight) * Vector3.down;
                 healthBarObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
             }
             else
             {
-                GameObject healthBarObj2 = this.GetHealthBarObj(i);
-                // Last partial segment: e.g. 350 HP gives num 3.5, so segment 3 is drawn at half
-                // height, directly below the three full ones.
-                float num2 = (num - (float)i) * this.singleBarHeight;
-                healthBarObj2.transform.localScale = new Vector3(healthBarObj2.transform.localScale.x, num2, healthBarObj2.transform.localScale.z);
-                healthBarObj2.transform.localPosition = this.firstLocalBarPos + ((float)((int)num) * this.singleBarHeight + num2 / 2f) * Vector3.down;
-                healthBarObj2.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                GameObject healthBarObj = this.GetHealthBarObj(i);
+                // Last partial segment: e.g. 350 HP gives healthBarCount 3.5, so segment 3 is drawn
+                // at half height, directly below the three full ones.
+                float lastBarHeight = (healthBarCount - i) * this.singleBarHeight;
+                healthBarObj.transform.localScale = new Vector3(healthBarObj.transform.localScale.x, lastBarHeight, healthBarObj.transform.localScale.z);
+                healthBarObj.transform.localPosition = this.firstLocalBarPos + ((int)healthBarCount * this.singleBarHeight + lastBarHeight / 2f) * Vector3.down;
+                healthBarObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
             }
         }
         // Segments left over from a higher earlier value are hidden, not destroyed, so
         // GetHealthBarObj can reuse them.
-        for (int j = Mathf.CeilToInt(num); j < this.healthBarList.Count; j++)
+        for (int j = Mathf.CeilToInt(healthBarCount); j < this.healthBarList.Count; j++)
         {
             this.healthBarList[j].renderer.enabled = false;
         }
@@ -117,26 +117,26 @@ public class HealthBar : MonoBehaviour
         this.singleBarHeight = this.totalBarHeight / this.numberOfBars;
         // Shield is neither capped at 50 segments nor at max HP, but uses the same segment height
         // as health, so both columns share one scale.
-        float num = this.unit.FinalShield / this.numberOfHPPerBar;
-        for (int i = 0; (float)i < num; i++)
+        float shieldBarCount = this.unit.FinalShield / this.numberOfHPPerBar;
+        for (int i = 0; i < shieldBarCount; i++)
         {
-            if (num - (float)i >= 1f)
+            if (shieldBarCount - i >= 1f)
             {
                 GameObject shieldBarObj = this.GetShieldBarObj(i);
                 shieldBarObj.transform.localScale = new Vector3(shieldBarObj.transform.localScale.x, this.singleBarHeight, shieldBarObj.transform.localScale.z);
-                shieldBarObj.transform.localPosition = this.firstLocalShieldBarPos + (this.singleBarHeight / 2f + (float)i * this.singleBarHeight) * Vector3.down;
+                shieldBarObj.transform.localPosition = this.firstLocalShieldBarPos + (this.singleBarHeight / 2f + i * this.singleBarHeight) * Vector3.down;
                 shieldBarObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
             }
             else
             {
-                GameObject shieldBarObj2 = this.GetShieldBarObj(i);
-                float num2 = (num - (float)i) * this.singleBarHeight;
-                shieldBarObj2.transform.localScale = new Vector3(shieldBarObj2.transform.localScale.x, num2, shieldBarObj2.transform.localScale.z);
-                shieldBarObj2.transform.localPosition = this.firstLocalShieldBarPos + ((float)((int)num) * this.singleBarHeight + num2 / 2f) * Vector3.down;
-                shieldBarObj2.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                GameObject shieldBarObj = this.GetShieldBarObj(i);
+                float lastBarHeight = (shieldBarCount - i) * this.singleBarHeight;
+                shieldBarObj.transform.localScale = new Vector3(shieldBarObj.transform.localScale.x, lastBarHeight, shieldBarObj.transform.localScale.z);
+                shieldBarObj.transform.localPosition = this.firstLocalShieldBarPos + ((int)shieldBarCount * this.singleBarHeight + lastBarHeight / 2f) * Vector3.down;
+                shieldBarObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
             }
         }
-        for (int j = Mathf.CeilToInt(num); j < this.shieldBarList.Count; j++)
+        for (int j = Mathf.CeilToInt(shieldBarCount); j < this.shieldBarList.Count; j++)
         {
             this.shieldBarList[j].renderer.enabled = false;
         }
@@ -146,11 +146,11 @@ public class HealthBar : MonoBehaviour
     {
         // Heat ratio is clamped to 1 for size and position; the alpha below uses the unclamped
         // ratio.
-        float num = this.heatMaxLength * Mathf.Min(this.unit.CurrentHeat / this.unit.FinalMaxHeat, 1f);
+        float heatLength = this.heatMaxLength * Mathf.Min(this.unit.CurrentHeat / this.unit.FinalMaxHeat, 1f);
         this.heatTex.localScale = new Vector3(this.heatTex.localScale.x, Mathf.Min(this.unit.CurrentHeat / this.unit.FinalMaxHeat, 1f), this.heatTex.localScale.z);
         // Shifting down by half the length keeps the top edge at its starting position while the
         // gauge grows downward.
-        this.heatTex.localPosition = this.heatTopLocalPos + num / 2f * Vector3.down;
+        this.heatTex.localPosition = this.heatTopLocalPos + heatLength / 2f * Vector3.down;
         this.heatMaterial.color = new Color(this.heatMaterial.color.r, this.heatMaterial.color.g, this.heatMaterial.color.b, this.unit.CurrentHeat / this.unit.FinalMaxHeat);
     }
 
@@ -162,9 +162,9 @@ public class HealthBar : MonoBehaviour
     {
         while (this.healthBarList.Count <= barIndex)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.healthBar);
-            gameObject.transform.parent = this.healthBar.transform.parent;
-            this.healthBarList.Add(gameObject);
+            GameObject newBarObj = (GameObject)UnityEngine.Object.Instantiate(this.healthBar);
+            newBarObj.transform.parent = this.healthBar.transform.parent;
+            this.healthBarList.Add(newBarObj);
         }
         this.healthBarList[barIndex].renderer.enabled = true;
         return this.healthBarList[barIndex];
@@ -174,9 +174,9 @@ public class HealthBar : MonoBehaviour
     {
         while (this.shieldBarList.Count <= barIndex)
         {
-            GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.shieldBar);
-            gameObject.transform.parent = this.shieldBar.transform.parent;
-            this.shieldBarList.Add(gameObject);
+            GameObject newBarObj = (GameObject)UnityEngine.Object.Instantiate(this.shieldBar);
+            newBarObj.transform.parent = this.shieldBar.transform.parent;
+            this.shieldBarList.Add(newBarObj);
         }
         this.shieldBarList[barIndex].renderer.enabled = true;
         return this.shieldBarList[barIndex];
