@@ -75,8 +75,7 @@ public class InputManager : MonoBehaviour
     /// </summary>
     private Camera FindCameraWithTag(string tag)
     {
-        Camera[] allCameras;
-        allCameras = Camera.allCameras;
+        Camera[] allCameras = Camera.allCameras;
         for (int i = 0; i < allCameras.Length; i++)
         {
             Camera camera = allCameras[i];
