@@ -16,9 +16,7 @@ public class TextMeshWithFormat : MonoBehaviour {
 	string WordWrapString(string origionalString, float width) {
 		string returnString = string.Empty;
 		string currentLine = string.Empty;
-		bool lastestLineEndWithSpace = false;
 		for (int i = 0; i < origionalString.Length; i++) {
-			lastestLineEndWithSpace = false;
 			string currentWord = string.Empty;
 			if (!char.IsWhiteSpace(origionalString[i])) {
 				for (int j = i; j < origionalString.Length; j++) {
@@ -37,7 +35,6 @@ public class TextMeshWithFormat : MonoBehaviour {
 				returnString += currentLine + "\n";
 				currentLine = currentWord;
 				i += Mathf.Max(currentWord.Length - 1, 0);
-				lastestLineEndWithSpace = true;
 			}
 		}
 		returnString += currentLine;
