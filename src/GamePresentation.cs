@@ -1147,7 +1147,7 @@ public class GamePresentation : MonoBehaviour {
         AnimatedAtlasManager.PlayAnimatedImage(staticScript.scoreUnderlineRect, GIFTNAMEENUM.ScoreUnderline, 37, 0.05f);
         // The ids 37, 67 and 154 are kept in playingGiftListAtEndGame so every end screen
         // animation can be stopped together.
-        AnimatedAtlasManager.PlayAnimatedImage(staticScript.scoreRotatorRect, GIFTNAMEENUM.ScoreRoundAnimation, 67, 0.016666668f);
+        AnimatedAtlasManager.PlayAnimatedImage(staticScript.scoreRotatorRect, GIFTNAMEENUM.ScoreRoundAnimation, 67, 1f / 60f);
         staticScript.playingGiftListAtEndGame.Add(37);
         staticScript.playingGiftListAtEndGame.Add(67);
 
@@ -1171,7 +1171,7 @@ public class GamePresentation : MonoBehaviour {
                 // check if player score new high score, if so, display effects
                 if (GameModel.Score > GameModel.LastHighScore) {
                     AnimatedAtlasManager.PlayAnimatedImageRotate(highScoreReachedRect, GIFTNAMEENUM.HighScoreReachedEffect,
-                                                         154, 0.033333335f, 0, false);
+                                                         154, 1f / 30f, 0, false);
                     playingGiftListAtEndGame.Add(154);
                     // skip to next step
                     staticScript.nextEndGameStepCountdown = 2;
