@@ -334,9 +334,9 @@ public class GameModel : MonoBehaviour {
 
 	IEnumerator IEDeployCurrentUnit(int unitNumber){
 		GameObject unitObj = (GameObject)Instantiate (Resources.Load (Common.characterPrefabs [unitNumber]));
-		// The hero starts at the map centre. Integer division happens before the cast, so
-		// CeilToInt has no effect: a width of 21 gives 10.
-		Vector2 spawnCoor = new Vector2 (Mathf.CeilToInt ((float)(Map.Width / 2)), Mathf.CeilToInt ((float)(Map.Height / 2)));
+		// The hero starts at the map centre. The integer division comes first, so CeilToInt
+		// has no effect: a width of 21 gives 10.
+		Vector2 spawnCoor = new Vector2 (Mathf.CeilToInt (Map.Width / 2), Mathf.CeilToInt (Map.Height / 2));
 		unitObj.transform.position = Map.GetRealWorldPosition (spawnCoor);
 		unitObj.GetComponent<CharacterObject> ().ownerSide = 0;
 
