@@ -106,13 +106,13 @@ public class EnemySpawnManager : MonoBehaviour {
 
 	void SwitchMode()
 	{
-		SpawnModeEnum oldMode;
+		SpawnModeEnum newMode;
 		
 		do{
 			// Rerolls until the mode differs, so every switch changes mode.
-			oldMode = (SpawnModeEnum) Random.Range(0, 4);
-		}while(oldMode == currentSpawnMode);
-		currentSpawnMode= oldMode;
+			newMode = (SpawnModeEnum) Random.Range(0, 4);
+		}while(newMode == currentSpawnMode);
+		currentSpawnMode= newMode;
 
 		switch (currentSpawnMode)
 		{
