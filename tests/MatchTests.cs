@@ -130,7 +130,7 @@ namespace Tests
 				game.Do("tap 1024 100", "wait 1");
 				Assert.Equal(new Vector2(2, -4), new Vector2(follow.distance, follow.xDistance));
 
-				// QUIT GAME: back to the menu, whose theme starts a second later (bugs.md #11).
+				// QUIT GAME: back to the menu, whose theme starts a second later.
 				game.Do("tap 1152 100", "click QUIT GAME", "wait 0.5");
 				Assert.Equal(1, GameManager.CurrentSceneIndex);
 				Assert.Equal(1, Count(game, "[flurry] event Quit Game"));
@@ -177,7 +177,7 @@ namespace Tests
 			{
 				Assert.True(PlayerData.IsWeaponSwitchUnlocked());
 				Assert.True(GamePresentation.IsPausedLogically);
-				// GREAT shows the tutorial over the ammo button; a tap on it turns splash on (bugs.md #22: the button read NORMAL).
+				// GREAT shows the tutorial over the ammo button; a tap on it turns splash on and the button reads SPLASH.
 				game.Do("click GREAT", "wait 0.5");
 				Rect button = GamePresentation.AttackModeButtonRect;
 				game.Do("tap " + button.center.x + " " + button.center.y, "wait 0.1");
@@ -208,7 +208,7 @@ namespace Tests
 				Assert.True(Appears(game, "You have gained a new chip"));
 
 				// The unit dies while the game is paused, so no other death comes between: no "+1 Research Point"
-				// for it (bugs.md #20). An enemy skill cancelled for want of a target does not end the match again.
+				// for it. An enemy skill cancelled for want of a target does not end the match again.
 				game.Do("tap 1152 100", "wait 5");
 				int score = GameModel.Score;
 				KillPlayer(game);
@@ -241,7 +241,7 @@ namespace Tests
 			using (var game = TestGame.Battle(3, PlayerData.SetUnlockWeaponSwitch))
 			{
 				Assert.True(game.Play(300, () => Villain() != null));
-				// As if 150 kills had gone by: Score / 50 is 3, past the legend tier (bugs.md #19).
+				// As if 150 kills had gone by: Score / 50 is 3, past the legend tier.
 				GameModel.Score = 150;
 				KillVillain(game);
 				Assert.Equal(1, GameModel.CurrentGameLoot.legendChipCount);
