@@ -32,14 +32,14 @@ public class Room : MonoBehaviour {
 	{
 		minCoor = Map.GetApproximateCoordinate(minPoint.position);
 		maxCoor = Map.GetApproximateCoordinate(maxPoint.position);
-		Vector2 randomCoor = Vector2.zero;
+		Vector2 coor = Vector2.zero;
 		for (int x=(int)minCoor.x; x<=maxCoor.x; x++)
 		{
-			randomCoor.x = x;
+			coor.x = x;
 			for (int y=(int)minCoor.y; y<=maxCoor.y; y++)
 			{
-				randomCoor.y = y;
-				availableCoors.Add(randomCoor);
+				coor.y = y;
+				availableCoors.Add(coor);
 			}
 		}
 		Map.IndoorCoors.AddRange(availableCoors);
@@ -94,14 +94,14 @@ public class Room : MonoBehaviour {
             int startRandom_y = Random.Range((int)minCoor.y, (int)maxCoor.y + 1);
 
             List<Vector2> checkList = new List<Vector2>();
-            Vector2 tempCool = Vector2.zero;
+            Vector2 tempCoor = Vector2.zero;
             for (int i = startRandom_x; i < startRandom_x + obSize.x; i++)
             {
-			 	tempCool.x = i;
+			 	tempCoor.x = i;
                 for (int j = startRandom_y; j < startRandom_y + obSize.y; j++)
                 {
-                    tempCool.y = j;
-                    checkList.Add(tempCool);
+                    tempCoor.y = j;
+                    checkList.Add(tempCoor);
                 }
             }
             bool isValid = true;
@@ -177,15 +177,15 @@ public class Room : MonoBehaviour {
 			{
 				// Tiles are marked as blocked before the path test, so the test sees the obstacle
 				// in place; the mark is undone if the placement is rejected.
-				for (int do_ = 0; do_ < checkList.Count; do_++)
+				for (int i = 0; i < checkList.Count; i++)
 				{
-					Map.AddUnwalkable(checkList[do_]);
+					Map.AddUnwalkable(checkList[i]);
 				}
 				//Test connectivity
 				AStar.UpdateBounds((int)maxCoor.y, (int)minCoor.y, (int)minCoor.x, (int)maxCoor.x);
-				for (int do_=0; do_<doorCoors.Length - 1; ++do_)
+				for (int i=0; i<doorCoors.Length - 1; ++i)
 				{
-					List<Vector2> result = AStar.MovePath(doorCoors[do_], doorCoors[do_ + 1]);
+					List<Vector2> result = AStar.MovePath(doorCoors[i], doorCoors[i + 1]);
 					if (result == null)
 					{
 						isValid = false;
@@ -195,9 +195,9 @@ public class Room : MonoBehaviour {
 				AStar.UpdateBounds(Map.Height, 1, 1, Map.Width);
 				if (!isValid)
 				{
-					for (int do_ = 0; do_ < checkList.Count; do_++)
+					for (int i = 0; i < checkList.Count; i++)
 					{
-						Map.AddWalkable(checkList[do_]);
+						Map.AddWalkable(checkList[i]);
 					}
 				}
 			}
@@ -206,9 +206,9 @@ public class Room : MonoBehaviour {
             {
 				//All places pass
 				//Remove this positions out of available list
-                for (int if_ = 0; if_ < checkList.Count; if_++)
+                for (int i = 0; i < checkList.Count; i++)
                 {
-                    availableCoors.Remove(checkList[if_]);
+                    availableCoors.Remove(checkList[i]);
                 }
 				
 				GameObject toInstantiate = GameObject.Instantiate(Resources.Load(obstacleType.Key), Map.GetRealWorldPosition(checkList[0]), Quaternion.identity) as GameObject;
