@@ -1177,7 +1177,6 @@ public class CharacterScript {
         }
         System.Collections.Generic.List<CharacterScript> singleVictim = new System.Collections.Generic.List<CharacterScript>();
 
-        #region class 3386
         bool canBeMirrored = true;
         // Ailment 28 makes the victim untargetable, and then no attack coroutine starts at all,
         // including no cooldown.
@@ -1192,7 +1191,6 @@ public class CharacterScript {
             UpdateTakenHitCharacters(singleVictim, CurrentCoor);
             characterObject.StartCoroutine(_Attack(singleVictim));
         }
-        #endregion class 3386
     }
 
     private System.Collections.IEnumerator _Attack(System.Collections.Generic.List<CharacterScript> victims) {
@@ -1670,7 +1668,6 @@ public class CharacterScript {
             CurrentCoor,
             FinalMovement);
 
-        // Asn_c855
         for(int i = 0; i < ailmentList.Count; i++) {
             if(ailmentList[i].ailmentNumber == 4) {
                 for(int j = movableSquares.Count - 1; j >= 0; j--) {
@@ -2265,10 +2262,6 @@ public class CharacterScript {
     }
 
 
-    /// <summary>
-    /// Asn_c288
-    /// </summary>
-    /// <param name="ailment"></param>
     public void AddAilment(Ailment ailment) {
         // Dying units take no new ailments.
         if(!isDying) {
@@ -2291,7 +2284,6 @@ public class CharacterScript {
                 ailment.CurrentOfStacks = ailmentCount;
                 ailment.OnAddAilment();
             } else {
-                // Asn_c288
                 if(ailmentBufferContainer != null && ailment.EffectDuration > ailmentBufferContainer.EffectDuration) {
                     ailmentBufferContainer.EffectDuration = ailment.EffectDuration;
                 }

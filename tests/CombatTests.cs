@@ -1,4 +1,4 @@
-// Battle jobs 1-5 (map, deploy, enemy waves, combat, skills) run from the start, and the slips they showed.
+// The battle (scene 2) run from the start: map, enemy waves, combat and skills.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -87,7 +87,7 @@ namespace Tests
 			return GameModel.Units[1].Last(unit => unit.characterNumber == unitNumber);
 		}
 
-		// ---- 1. Map ----
+		// ---- Map ----
 
 		[Fact]
 		public void TheRoomsAppearByChanceTheirObstaclesBlockTheirCellsAndPathsGoAround()
@@ -161,7 +161,7 @@ namespace Tests
 			}
 		}
 
-		// ---- 3. Enemy waves ----
+		// ---- Enemy waves ----
 
 		[Fact]
 		public void EnemiesSpawnOnTheRingAndWavesAndTechsAreAnnounced()
@@ -232,7 +232,7 @@ namespace Tests
 			}
 		}
 
-		// ---- 4. Combat ----
+		// ---- Combat ----
 
 		[Fact]
 		public void TheCannoneerShootsItsTargetKillsItGainsExpAndLevelsUp()
@@ -387,7 +387,7 @@ namespace Tests
 			}
 		}
 
-		// ---- 5. Skills ----
+		// ---- Skills ----
 
 		[Fact]
 		public void ALearnedSkillIsCastWithHeatAndCooldownAndTheBarShowsIt()
