@@ -76,11 +76,11 @@ public class CharacterObject : MonoBehaviour
 		set { isMoving = value; }
 	}
 
-	private bool _isMovingToAttack;
+	private bool _isMovingToKite;
 	public bool IsMovingToKite
 	{
-		get { return _isMovingToAttack; }
-		set { _isMovingToAttack = value; }
+		get { return _isMovingToKite; }
+		set { _isMovingToKite = value; }
 	}
 
 	private bool isMoved;
