@@ -1177,16 +1177,16 @@ public class CharacterScript {
         }
         System.Collections.Generic.List<CharacterScript> singleVictim = new System.Collections.Generic.List<CharacterScript>();
 
-        bool canBeMirrored = true;
+        bool canBeAttacked = true;
         // Ailment 28 makes the victim untargetable, and then no attack coroutine starts at all,
         // including no cooldown.
         for(int i = 0; i < victim.ailmentList.Count; i++) {
             if(victim.ailmentList[i].ailmentNumber == 28) {
-                canBeMirrored = false;
+                canBeAttacked = false;
                 break;
             }
         }
-        if(canBeMirrored) {
+        if(canBeAttacked) {
             singleVictim.Add(victim);
             UpdateTakenHitCharacters(singleVictim, CurrentCoor);
             characterObject.StartCoroutine(_Attack(singleVictim));
