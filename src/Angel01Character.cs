@@ -142,17 +142,17 @@ public class Angel01Character : SpecificCharacter
 
         this.rightGunAnimation.Play("attack");
         // The right-gun bolt is offset 0.2 to the right.
-        GameObject fakeBulletObj = EffectManager.ShowEffect(GraphicalEffect.AngelBolt, this.parent.characterObject.transform.position + 0.66f * Vector3.up + 0.8f * this.parent.characterObject.transform.forward + 0.2f * this.parent.characterObject.transform.right, 20.0f);
+        GameObject rightBulletObj = EffectManager.ShowEffect(GraphicalEffect.AngelBolt, this.parent.characterObject.transform.position + 0.66f * Vector3.up + 0.8f * this.parent.characterObject.transform.forward + 0.2f * this.parent.characterObject.transform.right, 20.0f);
 
-        BaseAmmunition fakeBulletScript = fakeBulletObj.GetComponent<BaseAmmunition>();
-        fakeBulletScript.Target = targetedEnemy.characterObject.transform;
-        fakeBulletScript.TargetEnemy = targetedEnemy;
-        fakeBulletScript.delay = 0.02f;
-        fakeBulletScript.Start();
-        fakeBulletScript.DamageAmount = isHit ? damage / 2 : 0;
-        fakeBulletScript.IsCritted = isCrit;
+        BaseAmmunition rightBulletScript = rightBulletObj.GetComponent<BaseAmmunition>();
+        rightBulletScript.Target = targetedEnemy.characterObject.transform;
+        rightBulletScript.TargetEnemy = targetedEnemy;
+        rightBulletScript.delay = 0.02f;
+        rightBulletScript.Start();
+        rightBulletScript.DamageAmount = isHit ? damage / 2 : 0;
+        rightBulletScript.IsCritted = isCrit;
 
-        this.parent.OnCreateAmmunition(fakeBulletScript);
+        this.parent.OnCreateAmmunition(rightBulletScript);
 
 
         SoundManager.PlayClipEnum(SoundClipEnum.energy_swosh, 0.1f);
