@@ -628,8 +628,7 @@ public class Skill{
 	public int LearnChance(){
         // Each failed learn attempt adds 10 to the behaviour's base chance. For example, 2
         // failures on a base of 15 give 35.
-        int result = 10 * LearnAttempFailed + skillScript.LearnChance();
-		return result;
+        return 10 * LearnAttempFailed + skillScript.LearnChance();
 	}
 	#endregion
 	#region Reference

@@ -108,8 +108,7 @@ public class Utility : MonoBehaviour
 	/// Uses float factorials, so large n loses precision in the result.
 	/// </summary>
 	public static float Cnk (int n, int k) {
-		float tempValue = Factorial_n(n) / (Factorial_n(k) * Factorial_n(n-k));
-		return tempValue;
+		return Factorial_n(n) / (Factorial_n(k) * Factorial_n(n-k));
 	}
 	
 	public static float Factorial_n (int n) {
